@@ -1,0 +1,124 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Redpack;
+
+
+/// <summary>
+/// Offers an hour's worth of coin output for watching a rewarded video, capped per day.
+/// </summary>
+public class CoinDialog : BasePanel
+{
+    private Text lblCoin;
+    private Button videoButton;
+    private double coinValue = 0;
+    public Text leftCount;
+    public bool canDouble;
+    private string screenAdString;
+    private double offlineCoin;
+
+
+    public override void BackButtonClick(GameObject go)
+    {
+        MainManager.UIMgr.PopPanel();
+    }
+
+    public override void OnEnter(params object[] args)
+    {
+        if (canvasGroup == null)
+        {
+            canvasGroup = transform.GetOrAddComponent<CanvasGroup>();
+        }
+        this.canvasGroup.alpha = 1;
+        this.canvasGroup.blocksRaycasts = true;
+        InitUI();
+        AddEvent();
+    }
+
+
+    public override void OnExit()
+    {
+        this.canvasGroup.alpha = 0;
+        this.canvasGroup.blocksRaycasts = false;
+        RemoveEvent();
+    }
+
+    public override void OnPause()
+    {
+        this.canvasGroup.alpha = 0;
+        this.canvasGroup.blocksRaycasts = false;
+    }
+
+    public override void OnResume()
+    {
+        this.canvasGroup.alpha = 1;
+        this.canvasGroup.blocksRaycasts = true;
+    }
+
+
+    private void InitUI()
+    {
+        this.lblCoin = transform.GetChild<Text>("lblCoin");
+        this.videoButton = transform.GetChild<Button>("VideoButton");
+        // The reward is 3600 times the current output rate and is recomputed on every entry; e.g.
+        // a rate of 5 gives 18000.
+        this.coinValue = FoodDao.Instance.GetOutputCoin() * 3600;
+        lblCoin.text = string.Format("立即获得{0}铜币", Utils.GetShowNum(coinValue, 3));
+        // The shown remainder is taken from a fixed 15; e.g. 4 used today shows 11.
+        int leftC = 15 - RedpackSystem.UserInfo.today_coin_double_count;
+        leftCount.text = "每日限领15次剩余<color=#DF2A17>" + leftC + "</color>次";
+
+    }
+
+    private void AddEvent()
+    {
+        Utils.AddClickEvent(videoButton.gameObject, OnGetClick, ESoundEffectType.Coin_Output);
+    }
+
+    private void RemoveEvent()
+    {
+    }
+
+    private void OnGetClick(GameObject go)
+    {
+        // ShowDouble is false when no rewarded code is configured, no video is preloaded yet, or
+        // the code is still in cooldown.
+        if (!AdManager.I.ShowDouble())
+        {
+            Redpack.ViewManager.Instance.OpenMessage("稍后再观看视频");
+            return;
+        }
+        // The daily limit here comes from the server config, not from the 15 on the label.
+        if (RedpackSystem.UserInfo.today_coin_double_count < RedpackSystem.Config.limit.coin_video_count)
+        {
+            // The callback runs only after the native side reports completion; b is true only when
+            // the reward status is 1.
+            AdManager.I.ShowRewardAd(b =>
+            {
+                if (b)
+                {
+                    // Coins are added and food saved before the panel closes, so the grant does
+                    // not depend on the panels that follow.
+                    CoinDao.Instance.Add(coinValue);
+                    FoodDao.Instance.isVideo = 1;
+                    (ModuleManager.Instance.GetModule("MergeModule") as MergeModule).SaveFood();
+                    // This panel is popped first so CoinShow is pushed on top of the previous
+                    // panel, receiving the reward as its argument.
+                    this.BackButtonClick(null);
+                    MainManager.UIMgr.PushPanel(UIPanelType.CoinShow, coinValue);
+                    // The local count rises only on a granted reward, and the server is told
+                    // afterwards.
+                    RedpackSystem.UserInfo.today_coin_double_count++;
+                    HttpData httpData = new HttpData();
+                    httpData.Add("type", "102");
+                    HttpManager.Instance.Post("user/viewVideo", httpData, null);
+                }
+            });
+            return;
+        }
+        Redpack.ViewManager.Instance.OpenMessage("今日观看视频次数已用完");
+    }
+
+
+}

@@ -1,0 +1,74 @@
+using System;
+using Newtonsoft.Json;
+using OPS.Obfuscator.Attribute;
+using UnityEngine;
+
+namespace Redpack
+{
+    public class AdRequest
+    {
+        public string Sign;
+        public cmf Kind;
+        public AdPosition Placement;
+        public Vector2 Size;
+        public int count ;
+        public  string value;
+
+        public Action<string> Callback;
+        public Action<string, bool> ResultCallback;
+
+        /// <summary>
+        /// Used for a known sign; Kind stays at its default unless set by the caller.
+        /// </summary>
+        public AdRequest(string sig)
+        {
+            Sign = sig;
+            count = 1;
+        }
+
+        /// <summary>
+        /// Index is 1-based; it maps to the 0-based slot in GetRecord. Sign stays null when no slot
+        /// exists.
+        /// </summary>
+        public AdRequest(int type, int index = 1)
+        {
+            var readAd  = AdManager.GetInstance().GetRecord(type, index - 1);
+            if(readAd !=null)
+                Sign = readAd.Sign;
+            count = 1;
+
+            // Maps ad type ids to kinds; unknown types fall back to the banner kind.
+            switch (type)
+            {
+                case 0: 
+                    Kind = cmf.v;
+                    break;
+                case 1: 
+                    Kind = cmf.bd;
+                    break;
+                case 2:
+                    Kind = cmf.bc;
+                    break;
+                case 3:
+                    Kind = cmf.be;
+                    break;
+                case 4:
+                    Kind = cmf.ba;
+                    break;
+                case 5:
+                    Kind = cmf.bb;
+                    break;
+                default:
+                    Kind = cmf.v;
+                    break;
+            }
+        }
+    }
+    
+    [DoNotObfuscateClass]
+    public class RewardVideoInfo
+    {
+        public string id ;
+        public int statue;
+    }
+}

@@ -1,0 +1,178 @@
+using Newtonsoft.Json;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Redpack
+{
+    /// <summary>
+    /// Daily sign-in module. It fetches the award list, claims the daily award and the video bonus,
+    /// and updates the cached user info.
+    /// </summary>
+    public class SignModule : BaseModule
+    {
+        public SignAward[] signAwards;
+        System.Action<object> SignAwardBackFunc;
+        public System.Action<object> SignCallbackFunc;
+
+        public override void Onload()
+        {
+            base.Onload();
+        }
+
+        public override void Reset()
+        {
+            base.Reset();
+        }
+
+
+        /// <summary>
+        /// If a "sign/list" request is still pending, HttpManager drops this one. The stored func
+        /// is then what the pending response invokes.
+        /// </summary>
+        public void GetSignAwardList(System.Action<object> func)
+        {
+            HttpManager.Instance.Post("sign/list", new Dictionary<string, string>(), GetSignAwardsOnServer);
+            SignAwardBackFunc = func;
+        }
+        /// <summary>
+        /// Reached only after HttpManager has checked the response code. A failed parse or a
+        /// non-zero code leaves signAwards unchanged and skips the callback.
+        /// </summary>
+        private void GetSignAwardsOnServer(object obj)
+        {
+            string json = obj.ToString();
+            Debug.Log("json:" + json);
+            SignAwardsData itemData = JsonConvert.DeserializeObject<SignAwardsData>(json);
+            string dataStr = JsonConvert.SerializeObject(itemData, Newtonsoft.Json.Formatting.Indented);
+            Debug.Log("data:" + dataStr);
+            if (itemData != null && itemData.code == 0)
+            {
+                signAwards = itemData.result.list;
+                SignAwardBackFunc?.Invoke(itemData.result);
+            }
+            else
+            {
+                Debug.LogError("没有正确返回签到奖励表");
+            }
+
+        }
+        /// <summary>
+        /// SignCallbackFunc doubles as an in-flight guard: while it is set, repeat calls return
+        /// without sending. OnSign clears it only on code 0 or 2001.
+        /// </summary>
+        public void ReceiveSignAward(System.Action<object> func)
+        {
+            if (SignCallbackFunc != null)
+            {
+                return;
+            }
+            this.SignCallbackFunc = func;
+            HttpData httpData = new HttpData();
+            HttpManager.Instance.Post("sign/receive", httpData, OnSign);
+        }
+        private void OnSign(object obj)
+        {
+            string json = obj.ToString();
+            Debug.Log("json:" + json);
+            NetData netdata = JsonConvert.DeserializeObject<NetData>(json);
+            string dataStr = JsonConvert.SerializeObject(netdata, Newtonsoft.Json.Formatting.Indented);
+            Debug.Log("netData:" + dataStr);
+            // The body is parsed twice: as NetData for the code, then as SignData for the result
+            // payload.
+            if (netdata != null && netdata.code == 0)
+            {
+                SignData itemData = JsonConvert.DeserializeObject<SignData>(json);
+                // The streak wraps when it reaches 7, so values run 1 to 6, e.g. 6 becomes 7 and
+                // then 1.
+                RedpackSystem.UserInfo.continuity_sign++;
+                if (RedpackSystem.UserInfo.continuity_sign >= 7)
+                {
+                    RedpackSystem.UserInfo.continuity_sign = 1;
+                }
+                // Stored as Unix seconds from App.GetTimeSpan.
+                RedpackSystem.UserInfo.last_sign_in = App.GetTimeSpan();
+                if (itemData.result.gold > 0)
+                {
+                    RedpackSystem.UserInfo.GoldChange(itemData.result.gold);
+                }
+
+                SignCallbackFunc?.Invoke(itemData.result.gold);
+                SignCallbackFunc = null;
+                if (ViewManager.Instance.GetUIPage(UIType.UI_Sign) != null)
+                {
+                    (ViewManager.Instance.GetUIPage(UIType.UI_Sign) as UI_Sign).SignListRefresh(itemData.result.sign_num);
+                }
+            }
+            else if (netdata != null && netdata.code == 2001)
+            {
+                // Code 2001 is treated as already signed. The time is recorded, the callback gets
+                // null and no gold is added.
+                RedpackSystem.UserInfo.last_sign_in = App.GetTimeSpan();
+                SignCallbackFunc?.Invoke(null);
+                SignCallbackFunc = null;
+            }
+        }
+
+        /// <summary>
+        /// Shares the SignCallbackFunc guard with ReceiveSignAward, so a pending daily claim blocks
+        /// the video claim, and the reverse.
+        /// </summary>
+        public void ReceiveSignVideoGold(System.Action<object> func)
+        {
+            if (SignCallbackFunc != null)
+            {
+                return;
+            }
+            this.SignCallbackFunc = func;
+            HttpData httpData = new HttpData();
+            HttpManager.Instance.Post("sign/videoGold", httpData, OnSignVideoGold);
+        }
+        private void OnSignVideoGold(object obj)
+        {
+            string json = obj.ToString();
+            Debug.Log("json:" + json);
+            NetData netdata = JsonConvert.DeserializeObject<NetData>(json);
+            string dataStr = JsonConvert.SerializeObject(netdata, Newtonsoft.Json.Formatting.Indented);
+            Debug.Log("netData:" + dataStr);
+            if (netdata != null && netdata.code == 0)
+            {
+                SignVideoData itemData = JsonConvert.DeserializeObject<SignVideoData>(json);
+                RedpackSystem.UserInfo.today_gold_double_count++;
+                if (itemData.result.gold > 0)
+                {
+                    RedpackSystem.UserInfo.GoldChange(itemData.result.gold);
+                }
+                SignCallbackFunc?.Invoke(itemData.result.gold);
+                SignCallbackFunc = null;
+            }
+            else
+            {
+                // Any non-zero code reports 0 gold and tells the player that today's video gold is
+                // used up.
+                SignCallbackFunc?.Invoke(0);
+                SignCallbackFunc = null;
+                ViewManager.Instance.OpenMessage("今日视频领取金币已使用。");
+            }
+        }
+
+
+        /// <summary>
+        /// Sums money over awards of type 1 only. Returns 0 before the list is fetched.
+        /// </summary>
+        public float GetAllRewardMoney()
+        {
+            float allRewValue = 0;
+            if (signAwards != null)
+            {
+                for (int i = 0; i < signAwards.Length; i++)
+                {
+                    if (signAwards[i].type == 1)
+                    {
+                        allRewValue += signAwards[i].money;
+                    }
+                }
+            }
+            return allRewValue;
+        }
+    }
+}
