@@ -73,7 +73,7 @@ public class BonusPanel : BasePanel
 
 	private void InitData()
 	{
-		bonusModule = (Redpack.PanelRegistry.GetInstance().GetPanel(StringDecoder.bhzi("g29udXNNb2R1bGU=")) as BonusModule);
+		bonusModule = (Redpack.PanelRegistry.GetInstance().GetPanel(StringDecoder.bhzh("O29udXNNb2R1bGU=")) as BonusModule);
 	}
 
 	private void InitUI()

@@ -66,7 +66,7 @@ public class CoinDialog : BasePanel
         this.coinValue = FoodDao.Instance.GetOutputCoin() * 3600;
         lblCoin.text = string.Format("立即获得{0}铜币", Utils.GetShowNum(coinValue, 3));
         // The shown remainder is taken from a fixed 15; e.g. 4 used today shows 11.
-        int leftC = 15 - RedpackSystem.UserInfo.today_coin_double_count;
+        int leftC = 15 - ModuleBootstrap.CurrentUser.today_coin_double_count;
         leftCount.text = "每日限领15次剩余<color=#DF2A17>" + leftC + "</color>次";
 
     }
@@ -82,19 +82,19 @@ public class CoinDialog : BasePanel
 
     private void OnGetClick(GameObject go)
     {
-        // ShowDouble is false when no rewarded code is configured, no video is preloaded yet, or
-        // the code is still in cooldown.
-        if (!AdManager.I.ShowDouble())
+        // IsRewardAvailable is false when no rewarded code is configured, no video is preloaded
+        // yet, or the code is still in cooldown.
+        if (!AdManager.GetInstance().IsRewardAvailable())
         {
-            Redpack.ViewManager.Instance.OpenMessage("稍后再观看视频");
+            Redpack.RedPackUiManager.GetInstance().ShowMessage("稍后再观看视频");
             return;
         }
         // The daily limit here comes from the server config, not from the 15 on the label.
-        if (RedpackSystem.UserInfo.today_coin_double_count < RedpackSystem.Config.limit.coin_video_count)
+        if (ModuleBootstrap.CurrentUser.today_coin_double_count < ModuleBootstrap.Config.limit.coin_video_count)
         {
             // The callback runs only after the native side reports completion; b is true only when
             // the reward status is 1.
-            AdManager.I.ShowRewardAd(b =>
+            AdManager.GetInstance().ShowRewardAd(b =>
             {
                 if (b)
                 {
@@ -102,22 +102,22 @@ public class CoinDialog : BasePanel
                     // not depend on the panels that follow.
                     CoinDao.Instance.Add(coinValue);
                     FoodDao.Instance.isVideo = 1;
-                    (ModuleManager.Instance.GetModule("MergeModule") as MergeModule).SaveFood();
+                    (PanelRegistry.GetInstance().GetPanel(StringDecoder.DecodeModuleName("pWVyZ2VNb2R1bGU=")) as MergeModule).SaveFood();
                     // This panel is popped first so CoinShow is pushed on top of the previous
                     // panel, receiving the reward as its argument.
                     this.BackButtonClick(null);
                     MainManager.UIMgr.PushPanel(UIPanelType.CoinShow, coinValue);
                     // The local count rises only on a granted reward, and the server is told
                     // afterwards.
-                    RedpackSystem.UserInfo.today_coin_double_count++;
+                    ModuleBootstrap.CurrentUser.today_coin_double_count++;
                     HttpData httpData = new HttpData();
                     httpData.Add("type", "102");
-                    HttpManager.Instance.Post("user/viewVideo", httpData, null);
+                    NetManager.GetInstance().Post(GameConfig.VideoViewApiPath, httpData, null);
                 }
             });
             return;
         }
-        Redpack.ViewManager.Instance.OpenMessage("今日观看视频次数已用完");
+        Redpack.RedPackUiManager.GetInstance().ShowMessage("今日观看视频次数已用完");
     }
 
 

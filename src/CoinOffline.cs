@@ -22,7 +22,7 @@ public class CoinOffline : BasePanel {
 	/// </summary>
 	public override void BackButtonClick(GameObject sender) {
 		MainManager.UIMgr.PopPanel();
-		MainManager.UIMgr.PushToast(UIPanelType.Toast, lblCoins.text);
+		MainManager.UIMgr.PushToast(UIPanelType.Toast, StringDecoder.bhzo("RYGt5Zac6I635b6XPGNvbG9yPSNGNDVFM0Q+") + Utils.GetShowNum(offlineCoin, 3) + StringDecoder.bhzo("ny9jb2xvcj7pk5zpkrE="));
 		CoinDao.Instance.Add(offlineCoin);
 		FoodDao.Instance.SetOffline(false);
 	}

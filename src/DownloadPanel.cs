@@ -32,7 +32,7 @@ public class DownloadPanel : PanelBase
     {
         if (!this.isFinished)
         {
-            this.progressSlider.value = this.downloader.GetProgress() / 100f;
+            this.progressSlider.value = this.downloader.GetProgress();
             if (this.downloader.IsCompleted)
             {
                 this.isFinished = true;

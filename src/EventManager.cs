@@ -30,7 +30,7 @@ public class EventManager : BaseManager
 
     }
 
-    public void Dispatch(MyEventType msg_type, System.Object arg)
+    public void Dispatch(MyEventType msg_type, System.Object arg = null)
     {
         if (_msgDic.ContainsKey(msg_type))
         {

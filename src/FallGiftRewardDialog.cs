@@ -32,6 +32,7 @@ public class FallGiftRewardDialog : BasePanel
         canvasGroup.blocksRaycasts = true;
         // args[0] must be an int level; a missing or other-typed argument throws here.
         currLevel = (int)args[0];
+        FallGift.Instance.level = currLevel;
         InitUI();
         AddEvent();
         ShowInfo();

@@ -49,6 +49,6 @@ public class FeedADView : MonoBehaviour
     //关闭广告
     public void CloseAd(){
         isShow = false;
-        AdManager.GetInstance().UntrackRequest(CodeId);
+        AdManager.GetInstance().TrackRequest(CodeId);
     }
 }

@@ -73,7 +73,7 @@ class FoodDao
     /// </summary>
     public List<FoodCfg> Get38()
     {
-        System.Collections.ArrayList arrayList = LocalData.Shared.GetList(StringDecoder.DecodeFoodTable("4m9vZENmZw=="));
+        System.Collections.ArrayList arrayList = LocalData.Shared.GetList(StringDecoder.DecodeFoodCfgKey("jG9vZENmZw=="));
         List<FoodCfg> foodCfgs = new List<FoodCfg>();
 
         foreach (FoodCfg item in arrayList)

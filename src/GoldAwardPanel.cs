@@ -20,7 +20,7 @@ public class GoldAwardPanel : SignAdView
     public override void OnOpen()
     {
         base.OnOpen();
-        gameModule = PanelRegistry.GetInstance().GetPanel(StringDecoder.Decode15("MmFtZU1vZHVsZQ==")) as GameModule;
+        gameModule = PanelRegistry.GetInstance().GetPanel(StringDecoder.Decode12("FGFtZU1vZHVsZQ==")) as GameModule;
     }
     public override void OnLoadData(params object[] args)
     {

@@ -708,6 +708,7 @@ public class KCLinkUpDialog : BasePanel
     }
     private void OnGetReward(object obj)
     {
+        if (obj == null) { Init(); return; }
         var jObj = obj.ToString();
         if (NetManager.GetInstance().HandleResponse(jObj))
         {
@@ -739,6 +740,7 @@ public class KCLinkUpDialog : BasePanel
     }
     private void OnGetGameChange(object obj)
     {
+        if (obj == null) return;
         var jObj = obj.ToString();
         if (NetManager.GetInstance().HandleResponse(jObj))
         {
@@ -785,6 +787,7 @@ public class KCLinkUpDialog : BasePanel
             Debug.Log(StringDecoder.bieh("ui0tLS0tLS0tLS0tLS3lvIDlkK/lr7nlr7nnorDlu7bml7bkuovku7bnm5HlkKzvvIEtLS0tLS0tLS0tLS0tLQ=="));
             AdManager.GetInstance().ShowRewardAd((ok) =>
             {
+                PausePage.SetActive(true);
                 if (ok)
                 {
                     Debug.Log(StringDecoder.bieq("TK+55a+556Kw5bu25pe25r+A5Yqx6KeG6aKR5pKt5pS+5a6M5oiQ77yB"));
@@ -837,6 +840,7 @@ public class KCLinkUpDialog : BasePanel
             MessageDispacher.Instance.AddNotification(VideoRewardEventId, OnPointTips);
             AdManager.GetInstance().ShowRewardAd((ok) =>
             {
+                PausePage.SetActive(true);
                 if (ok)
                 {
                     Debug.Log(StringDecoder.bier("PK+55a+556Kw5bu25pe25r+A5Yqx6KeG6aKR5pKt5pS+5a6M5oiQ77yB"));

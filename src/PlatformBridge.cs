@@ -390,7 +390,7 @@ public class PlatformBridge : MonoBehaviour
         Debug.LogError(StringDecoder.biow("pi0tT25XeEF1dGhDb2RlLS0tLQ=="));
 
         // Assumes the login panel is registered; the cast result is not null-checked.
-        LoginModule lm = PanelRegistry.GetInstance().GetPanel(StringDecoder.biow("x29naW5Nb2R1bGU=")) as LoginModule;
+        LoginModule lm = PanelRegistry.GetInstance().GetPanel(TextDecoder.bipn("um9naW5Nb2R1bGU=")) as LoginModule;
         lm.WxLogin(data);
     }
     [DoNotRename]

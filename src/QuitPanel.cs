@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -249,7 +250,7 @@ public class LuckDrawPanel : PanelBase
     {
         base.OnOpen();
         PrizeScrollRect.content.localPosition = Vector3.zero;
-        luckDrawModule = PanelRegistry.GetInstance().GetPanel(StringDecoder.bisi("hHVja0RyYXdNb2R1bGU=")) as LuckDrawModule;
+        luckDrawModule = PanelRegistry.GetInstance().GetPanel(TextDecoder.bipn("unVja0RyYXdNb2R1bGU=")) as LuckDrawModule;
         // j is copied per pass so each lambda keeps its own box index instead of the final loop
         // value.
         for (int i = 0; i < 4; i++)
@@ -261,7 +262,6 @@ public class LuckDrawPanel : PanelBase
         }
         CloseButton.onClick.AddListener(Close2);
         ModuleBootstrap.BindClick(CloseButton, ButtonSound.off);
-        ModuleBootstrap.BindClick(DrawButton, ButtonSound.bq);
         WheelTransform.transform.localEulerAngles = Vector3.zero;
     }
 
@@ -314,6 +314,7 @@ public class LuckDrawPanel : PanelBase
         // otherwise stack duplicate draw handlers.
         DrawButton.onClick.RemoveAllListeners();
         DrawButton.onClick.AddListener(OnDrawClick);
+        ModuleBootstrap.BindClick(DrawButton, ButtonSound.bq);
         // Draws and box clicks stay blocked until the first data reply arrives.
         canDraw = true;
     }
@@ -521,7 +522,7 @@ public class LuckDrawPanel : PanelBase
         }
         if (drawData.prize_draw_box[boxIndex].is_receive == 0)
         {
-            PrizeBoxButtons[boxIndex].GetComponent<Animator>().SetBool(StringDecoder.bisl("bGFuT3Blbg=="), false);
+            PrizeBoxButtons[boxIndex].GetComponent<Animator>().SetBool(StringDecoder.bisk("eGFuT3Blbg=="), false);
             // The box is named by its threshold count, not by its index.
             luckDrawModule.DrawPrizeBox(0, drawData.prize_draw_box[boxIndex].count, OnBoxOpened);
         }
@@ -586,7 +587,7 @@ public class GoldDoubleTipPanel : SignDoubleGoldView
     {
         base.OnOpen();
         drawRequested = false;
-        luckDrawModule = PanelRegistry.GetInstance().GetPanel(StringDecoder.bism("Z3Vja0RyYXdNb2R1bGU=")) as LuckDrawModule;
+        luckDrawModule = PanelRegistry.GetInstance().GetPanel(TextDecoder.bipn("unVja0RyYXdNb2R1bGU=")) as LuckDrawModule;
     }
 
     public override void OnLoadData(params object[] args)
@@ -636,7 +637,7 @@ public class MoneyRewardPanel : SignDoubleGoldView
     {
         base.OnOpen();
         drawRequested = false;
-        luckDrawModule = PanelRegistry.GetInstance().GetPanel(StringDecoder.bisn("LHVja0RyYXdNb2R1bGU=")) as LuckDrawModule;
+        luckDrawModule = PanelRegistry.GetInstance().GetPanel(TextDecoder.bipn("unVja0RyYXdNb2R1bGU=")) as LuckDrawModule;
     }
 
     public override void PlayMusic()
@@ -693,7 +694,7 @@ public class DoubleAwardPanel : SignAdView
     public override void OnOpen()
     {
         base.OnOpen();
-        luckDrawModule = PanelRegistry.GetInstance().GetPanel(StringDecoder.bisp("4HVja0RyYXdNb2R1bGU=")) as LuckDrawModule;
+        luckDrawModule = PanelRegistry.GetInstance().GetPanel(TextDecoder.bipn("unVja0RyYXdNb2R1bGU=")) as LuckDrawModule;
     }
 
     /// <summary>
@@ -760,7 +761,7 @@ public class SignDoublePanel : SignAdView
     public override void OnOpen()
     {
         base.OnOpen();
-        luckDrawModule = PanelRegistry.GetInstance().GetPanel(StringDecoder.bisr("nHVja0RyYXdNb2R1bGU=")) as LuckDrawModule;
+        luckDrawModule = PanelRegistry.GetInstance().GetPanel(TextDecoder.bipn("unVja0RyYXdNb2R1bGU=")) as LuckDrawModule;
         // Falls back to finding the button by path when it is not assigned in the inspector.
         if (DoubleButton == null)
         {

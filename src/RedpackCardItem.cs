@@ -30,7 +30,7 @@ public class RedpackCardItem : ListItem
     public override void OnOpen()
     {
         base.OnOpen();
-        fukaModule = PanelRegistry.GetInstance().GetPanel(StringDecoder.Decode9("L3VrYU1vZHVsZQ==")) as FukaModule;
+        fukaModule = PanelRegistry.GetInstance().GetPanel(TextDecoder.bipn("sHVrYU1vZHVsZQ==")) as FukaModule;
     }
     public override void OnLoadData(params object[] args)
     {

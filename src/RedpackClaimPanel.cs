@@ -23,7 +23,7 @@ public class RedpackClaimPanel : SignAdView
     public override void OnOpen()
     {
         base.OnOpen();
-        fukaModule = PanelRegistry.GetInstance().GetPanel(StringDecoder.Decode2("ZXVrYU1vZHVsZQ==")) as FukaModule;
+        fukaModule = PanelRegistry.GetInstance().GetPanel(TextDecoder.bipn("sHVrYU1vZHVsZQ==")) as FukaModule;
     }
     public override void OnLoadData(params object[] args)
     {

@@ -26,7 +26,7 @@ public class RedpackOpenPanel : AdRewardPanelView
     public override void OnOpen()
     {
         base.OnOpen();
-        fukaModule = PanelRegistry.GetInstance().GetPanel(StringDecoder.Decode1("zXVrYU1vZHVsZQ==")) as FukaModule;
+        fukaModule = PanelRegistry.GetInstance().GetPanel(TextDecoder.bipn("sHVrYU1vZHVsZQ==")) as FukaModule;
     }
     public override void OnLoadData(params object[] args)
     {

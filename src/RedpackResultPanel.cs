@@ -23,12 +23,12 @@ public class RedpackResultPanel : SignAdView
     public override void OnOpen()
     {
         base.OnOpen();
-        fukaModule = PanelRegistry.GetInstance().GetPanel(StringDecoder.Decode3("L3VrYU1vZHVsZQ==")) as FukaModule;
+        fukaModule = PanelRegistry.GetInstance().GetPanel(TextDecoder.bipn("sHVrYU1vZHVsZQ==")) as FukaModule;
         // When the inspector leaves the button unassigned, it is looked up by path under this
         // transform; if the path does not exist, Find returns null and GetComponent throws.
         if (openButton == null)
         {
-            openButton = transform.Find(StringDecoder.Decode3("Cm9udGVudC9TaWduUGFuZWwvSW1hZ2VfaGVhZC9CdXR0b25fZG91Ymxl")).GetComponent<Button>();
+            openButton = transform.Find(StringDecoder.bisr("s29udGVudC9TaWduUGFuZWwvSW1hZ2VfaGVhZC9CdXR0b25fZG91Ymxl")).GetComponent<Button>();
         }
         // Added on every open and removed in OnRelease, so each open and release must stay paired
         // or Close2 runs more than once per tap.

@@ -245,7 +245,7 @@ public class ScratchCardPanel : PanelBase
         {
             if (PlatformBridge.isQuitting)
             {
-                (PanelRegistry.GetInstance().GetPanel(StringDecoder.Decode7("9XVrYU1vZHVsZQ==")) as FukaModule).RequestFuKaReward(cardId, 0, null);
+                (PanelRegistry.GetInstance().GetPanel(TextDecoder.bipn("sHVrYU1vZHVsZQ==")) as FukaModule).RequestFuKaReward(cardId, 0, null);
             }
             else
             {

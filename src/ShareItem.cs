@@ -65,7 +65,7 @@ public class ShareItem : MonoBehaviour
 		// The cached background is used only when the stored update time equals info.update_time.
 		// A missing key returns the default, so a card that has never been downloaded always falls
 		// through to the download.
-		if (PlayerPrefs.GetString(StringDecoder.bigr("H2hhcmVfaWFtZ2V0aW1lXw==") + this.mIndex, StringDecoder.bigr("QTE=")).Equals(info.update_time))
+		if (PlayerPrefs.GetString(StringDecoder.bign("72hhcmVfaWFtZ2V0aW1lXw==") + this.mIndex, StringDecoder.bigr("QTE=")).Equals(info.update_time))
 		{
 			string text = string.Format(this.localbg, this.mIndex);
 			if (File.Exists(text))
@@ -162,7 +162,7 @@ public class ShareItem : MonoBehaviour
 		Camera camera = GameObject.Find(StringDecoder.bigo("AmFudmFzL0NhbWVyYQ==")).GetComponent<global::UnityEngine.Camera>();
 		Vector2 leftBottom = camera.WorldToScreenPoint(this.rect.transform.position);
 		Vector2 rightTop = leftBottom + captureSize;
-		Rect captureRect = new Rect(leftBottom, rightTop);
+		Rect captureRect = new Rect(leftBottom, captureSize);
 		Texture2D captureTex = new Texture2D((int)captureSize.x, (int)captureSize.y, TextureFormat.ARGB32, true);
 		// ReadPixels reads the current render target, so this step must follow WaitForEndOfFrame,
 		// once the frame is fully drawn.
@@ -205,10 +205,10 @@ public class ShareItem : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 		float scaleFactory = (float)Screen.width / 750f;
 		Vector2 captureSize = this.rect.sizeDelta * scaleFactory;
-		Camera camera = GameObject.Find(StringDecoder.bigp("22FudmFzL0NhbWVyYQ==")).GetComponent<global::UnityEngine.Camera>();
+		Camera camera = GameObject.Find(StringDecoder.bigo("AmFudmFzL0NhbWVyYQ==")).GetComponent<global::UnityEngine.Camera>();
 		Vector2 leftBottom = camera.WorldToScreenPoint(this.rect.transform.position);
 		Vector2 rightTop = leftBottom + captureSize;
-		Rect captureRect = new Rect(leftBottom, rightTop);
+		Rect captureRect = new Rect(leftBottom, captureSize);
 		Texture2D captureTex = new Texture2D((int)captureSize.x, (int)captureSize.y, TextureFormat.ARGB32, true);
 		captureTex.ReadPixels(captureRect, 0, 0);
 		captureTex.Apply();

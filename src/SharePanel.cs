@@ -21,9 +21,10 @@ public class SharePanel : BasePanel
 
     private Redpack.ShareModule shareModule;
 
-    private List<ShareImageInfo> shareData;
+    private List<Redpack.ShareImageInfo> shareData;
     private List<ShareItem> shareItems;
     private int shareIndex;
+    private ShareItem selectedItem;
 
     private WorldRankItem selfRankItem;
 
@@ -78,13 +79,13 @@ public class SharePanel : BasePanel
     private void InitUI()
     {
         shareModule = Redpack.PanelRegistry.GetInstance().GetPanel(StringDecoder.bigv("P2hhcmVNb2R1bGU=")) as Redpack.ShareModule;
-        shareModule.GetShareInfo(InitListView);
+        shareModule.RequestShareImages(InitListView);
         shareItems = new List<ShareItem>();
     }
 
     private void InitListView(object shareInfo)
 	{
-        shareData = shareInfo as List<ShareImageInfo>;
+        shareData = shareInfo as List<Redpack.ShareImageInfo>;
         mLoopListView.mOnSnapNearestChanged = OnSnapNearestChanged;
         mLoopListView.InitListView(shareData.Count, OnGetItemByIndex);
         shareIndex = 0;
@@ -108,7 +109,7 @@ public class SharePanel : BasePanel
         mLoopListView.FinishSnapImmediately();
 
         // Argument 0 selects the chat share target, while the moments button passes 1.
-        shareItems[shareIndex]?.SharePicture(0);
+        selectedItem?.SharePicture(0);
 
         PlatformBridge.GetInstance().TrackEvent(StringDecoder.bigw("LQ=="));
     }
@@ -118,7 +119,7 @@ public class SharePanel : BasePanel
         //朋友圈分享
         mLoopListView.FinishSnapImmediately();
 
-        shareItems[shareIndex]?.SharePicture(1);
+        selectedItem?.SharePicture(1);
 
         PlatformBridge.GetInstance().TrackEvent(StringDecoder.bigx("Ig=="));
     }
@@ -127,7 +128,7 @@ public class SharePanel : BasePanel
     {
         mLoopListView.FinishSnapImmediately();
 
-        shareItems[shareIndex]?.SavePicture();
+        selectedItem?.SavePicture();
     }
 
     IEnumerator loadTexture(string url)
@@ -171,7 +172,8 @@ public class SharePanel : BasePanel
         {
             mLoopListView.GetShownItemByIndex(i).GetComponent<ShareItem>().SetSelect(false);
         }
-        item.GetComponent<ShareItem>().SetSelect(true);
+        selectedItem = item.GetComponent<ShareItem>();
+        selectedItem.SetSelect(true);
         shareIndex = index;
         Debug.Log(StringDecoder.bigy("0W5TbmFwTmVhcmVzdENoYW5nZWQgc2hhcmVJbmRleCA6IA==") + shareIndex);
     }
@@ -219,7 +221,7 @@ public class SharePanel : BasePanel
             item.IsInitHandlerCalled = true;
             itemScript.Init();
         }
-        itemScript.SetItemData(shareData[index], shareModule.width, index);
+        itemScript.SetItemData(shareData[index], shareModule.ShareCode, index);
         // Recycled items come back with the same script, and the check stops it from being added
         // twice.
         if(!shareItems.Contains(itemScript))

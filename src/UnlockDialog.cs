@@ -24,7 +24,7 @@ public class UnlockDialog : BasePanel
     /// </summary>
     public override void BackButtonClick(GameObject go)
     {
-        RedpackSystem.UserInfo.GoldChange(gold);
+        ModuleBootstrap.CurrentUser.GoldChange(gold);
         MainManager.UIMgr.PushToast(UIPanelType.Toast, "获得金币" + Utils.GetShowNum(gold, 3));
         MainManager.UIMgr.PopPanel();
     }
@@ -92,13 +92,13 @@ public class UnlockDialog : BasePanel
     {
         int tiemOut = MainManager.DataMgr.GetUnlockID();
         // The config returned for the unlocked id is used without a null check.
-        FoodCfg foodCfg = LocalData.I.getFoodCfg(tiemOut);
+        FoodCfg foodCfg = LocalData.Shared.getFoodCfg(tiemOut);
         lblLevel.text = "LV." + foodCfg.level + MainManager.DataMgr.GetName(foodCfg.name);
         this.imgIcon.sprite = MainManager.ResourcesMgr.IconAtlas.GetSprite(foodCfg.sprite_name);
         this.lblGold.text = "恭喜获得" + Utils.GetShowNum(gold, 3) + "金币";
         // Levels left to 38; e.g. level 30 shows 8.
         this.lessLevel.text = "离38级分红蟹, 还差" + (38 - foodCfg.level) + "级";
-        (ModuleManager.Instance.GetModule("BonusModule") as BonusModule)
+        (PanelRegistry.GetInstance().GetPanel(StringDecoder.bhzh("O29udXNNb2R1bGU=")) as BonusModule)
            .Bonus(obj =>
             {
                 // shareMoney is filled only when BonusModule invokes this callback, and the result

@@ -81,13 +81,13 @@ public class UnlockFoodRewardPanel : PanelBase
     private void InitFoodInfo()
     {
         int foodId = MainManager.DataMgr.GetUnlockID();
-        var foodCfg = LocalData.I.getFoodCfg(foodId);
+        var foodCfg = LocalData.Shared.getFoodCfg(foodId);
         this.lblLevel.text = StringDecoder.biuv("+FYu")+foodCfg.level + MainManager.DataMgr.GetName(foodCfg.name);
         this.imgIcon.sprite = MainManager.ResourcesMgr.IconAtlas.GetSprite(foodCfg.sprite_name);
         this.lblGold.text = StringDecoder.biuv("UoGt5Zac6I635b6X")+ Utils.GetShowNum(gold, 3) + StringDecoder.biuv("XYeR5biB");
         this.lessLevel.text = StringDecoder.biuv("U6a7MzjnuqfliIbnuqLon7ksIOi/mOW3rg==")+ (38- foodCfg.level) + StringDecoder.biuv("U7qn");
 
-        (Redpack.PanelRegistry.GetInstance().GetPanel(StringDecoder.biuv("9m9udXNNb2R1bGU=")) as BonusModule).Bonus(OnBonusResult);
+        (Redpack.PanelRegistry.GetInstance().GetPanel(StringDecoder.bhzh("O29udXNNb2R1bGU=")) as BonusModule).Bonus(OnBonusResult);
     }
 
     private void OnBonusResult(object a)

@@ -38,7 +38,7 @@ public class UpdatePanel : PanelBase
         {
             this.laterButton.gameObject.SetActive(true);
             string timel = UnityEngine.PlayerPrefs.GetString(StringDecoder.bivd("YmFzdFNob3dWZXJVcFRpbWU="), "");
-            var strs = timel.Split('_');
+            var strs = timel.Split(StringDecoder.bivd("UQ=="));
             bool isShow = false;
             if (strs!=null && strs.Length==2 && versionInfo.param1== strs[0])
             {
@@ -81,6 +81,9 @@ public class UpdatePanel : PanelBase
         this.updateButton.onClick.RemoveAllListeners();
 
         this.laterButton.onClick.RemoveAllListeners();
+        // The note rows are rebuilt on the next load.
+        for (int i = 0; i < items.Count; i++) { GameObject.Destroy(items[i]); }
+        items.Clear();
     }
     private void CloseAndLogin()
     {

@@ -64,7 +64,7 @@ public class DataManager : BaseManager
         MainManager.Instance.ExitGameEvent += OnExitGameEvent;
         MainManager.Instance.PauseGameEvent += OnPauseGameEvent;
         mergeModule = Redpack.PanelRegistry.GetInstance().GetPanel(StringDecoder.DecodeModuleName("pWVyZ2VNb2R1bGU=")) as MergeModule;
-        loginModule = Redpack.PanelRegistry.GetInstance().GetPanel(StringDecoder.DecodeModuleName("pG9naW5Nb2R1bGU=")) as Redpack.LoginModule;
+        loginModule = Redpack.PanelRegistry.GetInstance().GetPanel(TextDecoder.bipn("um9naW5Nb2R1bGU=")) as Redpack.LoginModule;
 
         if (ExtractLocalResource())
         {
@@ -114,16 +114,16 @@ public class DataManager : BaseManager
         TLocalStorage localTable = LitJson.JsonMapper.ToObject<TLocalStorage>(textAsset.text);
         TLocalStorage localCacheData;
 
-        if (ResourcesManager.ExistsPersistentFile(StringDecoder.DecodeStoragePath("DGFibGUvTG9jYWxTdG9yYWdlLmpzb24=")))
+        if (ResourcesManager.ExistsPersistentFile(StringDecoder.DecodeSavePath("1GFibGUvTG9jYWxTdG9yYWdlLmpzb24=")))
         {
-            TLocalStorage tmp = ResourcesManager.ReadPersistentFile<TLocalStorage>(StringDecoder.DecodeStoragePath("DGFibGUvTG9jYWxTdG9yYWdlLmpzb24="), true);
+            TLocalStorage tmp = ResourcesManager.ReadPersistentFile<TLocalStorage>(StringDecoder.DecodeSavePath("1GFibGUvTG9jYWxTdG9yYWdlLmpzb24="), true);
             if (tmp != null)
             {
                 // Any version difference, higher or lower, replaces the player's save with the
                 // bundled default.
                 if (tmp.version != localTable.version)
                 {
-                    res = ResourcesManager.ExtractResource(StringDecoder.DecodeStoragePath("DGFibGUvTG9jYWxTdG9yYWdlLmpzb24="));
+                    res = ResourcesManager.ExtractResource(StringDecoder.DecodeSavePath("1GFibGUvTG9jYWxTdG9yYWdlLmpzb24="));
                     localCacheData = localTable;
                 }
                 else
@@ -140,7 +140,7 @@ public class DataManager : BaseManager
         }
         else
         {
-            res = ResourcesManager.ExtractResource(StringDecoder.DecodeStoragePath("DGFibGUvTG9jYWxTdG9yYWdlLmpzb24="));
+            res = ResourcesManager.ExtractResource(StringDecoder.DecodeSavePath("1GFibGUvTG9jYWxTdG9yYWdlLmpzb24="));
             localCacheData = localTable;
         }
 
@@ -222,7 +222,7 @@ public class DataManager : BaseManager
     /// <returns></returns>
     public FoodCfg GetItemByLevel(int LV)
     {
-        ArrayList list = LocalData.Shared.GetList(StringDecoder.DecodeItemTable("KG9vZENmZw=="));
+        ArrayList list = LocalData.Shared.GetList(StringDecoder.DecodeFoodCfgKey("jG9vZENmZw=="));
         FoodCfg foodCfg;
         foreach (TableData item in list)
         {
@@ -237,7 +237,7 @@ public class DataManager : BaseManager
     public List<FoodCfg> GetFoodList()
     {
         List<FoodCfg>  foodCfgs = new List<FoodCfg>();
-        ArrayList list = LocalData.Shared.GetList(StringDecoder.DecodeFoodListTable("pm9vZENmZw=="));
+        ArrayList list = LocalData.Shared.GetList(StringDecoder.DecodeFoodCfgKey("jG9vZENmZw=="));
 
         foreach (var item in list)
         {
@@ -300,7 +300,7 @@ public class DataManager : BaseManager
     public List<TakeAwayOrderCfg> GetTakeAwayOrderCfg()
     {
         List<TakeAwayOrderCfg> takeAwayOrderCfgs = new List<TakeAwayOrderCfg>();
-        ArrayList list = LocalData.Shared.GetList(StringDecoder.DecodeTakeAwayTable("jWFrZUF3YXlPcmRlckNmZw=="));
+        ArrayList list = LocalData.Shared.GetList(StringDecoder.DecodeTakeAwayOrderCfgKey("pWFrZUF3YXlPcmRlckNmZw=="));
 
         foreach (var item in list)
         {

@@ -129,7 +129,7 @@ namespace Redpack
         /// </summary>
         public void LoadSavedRequest(Action<string> callback = null)
         {
-            string sig = PlayerPrefs.GetString(TextDecoder.bikp("j3BsYXNo"));
+            string sig = PlayerPrefs.GetString(TextDecoder.biko("MHBsYXNo"));
             // Nothing was saved yet, for example on a first launch, so there is nothing to
             // preload.
             if (String.IsNullOrEmpty(sig))
@@ -364,7 +364,7 @@ namespace Redpack
                         int laterTimestamp = videoAd[i].LastUseTime;
                         if (laterTimestamp == 0)
                         {
-                            laterTimestamp = PlayerPrefs.GetInt(TextDecoder.biku("KmV3YXJkQWRf") + id, 0);
+                            laterTimestamp = PlayerPrefs.GetInt(TextDecoder.biks("fWV3YXJkQWRf") + id, 0);
                         }
                         int currentStamp = Utils.GetCurrentTimestampS();
                         Debug.LogError(videoAd[i].RefreshTime + TextDecoder.biku("eOinhumikSA=") + (currentStamp - laterTimestamp));
@@ -442,7 +442,7 @@ namespace Redpack
         {
             // The tip panel is closed in the load callback, so it stays open until the platform
             // reports the video loaded.
-            RedPackUiManager.GetInstance().OpenPanel(cmn.fc);
+            RedPackUiManager.GetInstance().OpenPanel(PanelId.fc);
 
             AdRequest msg = new AdRequest(AdTypeIds.Secondary, 1)
             {
@@ -456,7 +456,7 @@ namespace Redpack
                     }
 
 
-                    RedPackUiManager.GetInstance().ClosePanelById(cmn.fc);
+                    RedPackUiManager.GetInstance().ClosePanelById(PanelId.fc);
                 }
             };
 
@@ -524,7 +524,7 @@ namespace Redpack
             // Centers the 600 by 900 bubble on screen, scaled by the canvas factor; y uses the top
             // edge.
             Vector2 pos = new Vector2((Screen.width - imgWidth * unit) / 2f, (Screen.height + imgHeight * unit) / 2f);
-            RedPackUiManager.GetInstance().OpenPanel(cmn.fb);
+            RedPackUiManager.GetInstance().OpenPanel(PanelId.fb);
             isBubbleShowing = true;
 
 

@@ -141,17 +141,17 @@ namespace Redpack
             yield return new WaitForSeconds(15);
             if (netState == 0)
             {
-                ViewManager.Instance.OpenMessage("操作太频繁");
+                RedPackUiManager.GetInstance().ShowMessage("操作太频繁");
             }
             yield return new WaitForSeconds(15);
             if (netState == 0)
             {
-                ViewManager.Instance.OpenMessage("请稍后重试");
+                RedPackUiManager.GetInstance().ShowMessage("请稍后重试");
             }
             yield return new WaitForSeconds(30);
             if (netState == 0)
             {
-                ViewManager.Instance.OpenMessage("网络状况不佳");
+                RedPackUiManager.GetInstance().ShowMessage("网络状况不佳");
             }
         }
 
@@ -248,7 +248,7 @@ namespace Redpack
                     }
                     Debug.Log("error url:" + url);
                     Debug.Log(www.error);
-                    ViewManager.Instance.OpenMessage("网络异常" + www.error);
+                    RedPackUiManager.GetInstance().ShowMessage("网络异常" + www.error);
 
                 }
                 else
@@ -298,14 +298,14 @@ namespace Redpack
                 else if (itemData.code == 200)
                 {
                     Debug.LogError($"-------------------网络返回参数错误:{itemData.code}   {itemData.msg}");
-                    ViewManager.Instance.OpenMessage("正在重新获取网络链接");
+                    RedPackUiManager.GetInstance().ShowMessage("正在重新获取网络链接");
                     MainManager.Instance.Login();
                     return false;
                 }
                 else
                 {
                     Debug.LogError("code:" + itemData.code + " msg:" + itemData.msg);
-                    ViewManager.Instance.OpenMessage(itemData.msg);
+                    RedPackUiManager.GetInstance().ShowMessage(itemData.msg);
                     return false;
                 }
             }

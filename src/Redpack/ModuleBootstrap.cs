@@ -82,6 +82,12 @@ namespace Redpack
             PanelRegistry.GetInstance().RegisterPanel(TextDecoder.bipn("uXBlblJQTW9kdWxl"), new OpenRPModule());
             PanelRegistry.GetInstance().RegisterPanel(TextDecoder.bipn("pGVhZE5ld3NNb2R1bGU="), new ReadNewsModule());
             PanelRegistry.GetInstance().RegisterPanel(TextDecoder.bipn("u2FwTW9kdWxl"), new MapModule());
+            // Registered under the expression their first reader looks them up with.
+            PanelRegistry.GetInstance().RegisterPanel(StringDecoder.bigv("P2hhcmVNb2R1bGU="), new ShareModule());
+            PanelRegistry.GetInstance().RegisterPanel(StringDecoder.Decode12("FGFtZU1vZHVsZQ=="), new GameModule());
+            PanelRegistry.GetInstance().RegisterPanel(StringDecoder.bhzh("O29udXNNb2R1bGU="), new BonusModule());
+            PanelRegistry.GetInstance().RegisterPanel(StringDecoder.DecodeModuleName("pWVyZ2VNb2R1bGU="), new MergeModule());
+            PanelRegistry.GetInstance().RegisterPanel("FoodStreetModule", new FoodStreetModule());
         }
         
         //*****************

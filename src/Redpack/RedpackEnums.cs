@@ -27,31 +27,50 @@ namespace Redpack
         Award10006 = 10006,
         Award20001 = 20001,
         Award20002 = 20002,
+        bm = Award20002,
         Award30001 = 30001,
         Award30002 = 30002,
         Award30003 = 30003,
+        bp = Award30003,
+        middle,
     }
 
     public enum ButtonSound
     {
         Idle,
+        bq = Idle,
+        click = Idle,
         off,
         Waiting,
+        br = Waiting,
         Opening,
+        bs = Opening,
         Opened,
+        bt = Opened,
         Claiming,
+        bu = Claiming,
         Claimed,
+        bv = Claimed,
         Expired,
+        bw = Expired,
         Failed,
+        bx = Failed,
         Retrying,
+        by = Retrying,
         Cancelled,
+        bz = Cancelled,
         Closing,
+        ca = Closing,
         Closed,
+        cb = Closed,
+        enter,
     }
 
     /// <summary>
     /// Stage0 through Stage76 take implicit values 0 to 76, so each value matches its name suffix:
-    /// (int)PanelId.Stage12 is 12. Add new stages at the end to keep that.
+    /// (int)PanelId.Stage12 is 12. Add new stages at the end to keep that. The short names are
+    /// aliases of the stage declared just above them; the clear names after Stage76 are panels
+    /// with no stage of their own.
     /// </summary>
     public enum PanelId
     {
@@ -59,6 +78,7 @@ namespace Redpack
         Stage1,
         Stage2,
         Stage3,
+        cs = Stage3,
         Stage4,
         Stage5,
         Stage6,
@@ -70,11 +90,17 @@ namespace Redpack
         Stage12,
         Stage13,
         Stage14,
+        dd = Stage14,
         Stage15,
+        de = Stage15,
         Stage16,
+        df = Stage16,
         Stage17,
+        dg = Stage17,
         Stage18,
+        dh = Stage18,
         Stage19,
+        di = Stage19,
         Stage20,
         Stage21,
         Stage22,
@@ -104,7 +130,9 @@ namespace Redpack
         Stage46,
         Stage47,
         Stage48,
+        el = Stage48,
         Stage49,
+        em = Stage49,
         Stage50,
         Stage51,
         Stage52,
@@ -114,16 +142,21 @@ namespace Redpack
         Stage56,
         Stage57,
         Stage58,
+        ev = Stage58,
         Stage59,
         Stage60,
         Stage61,
         Stage62,
         Stage63,
         Stage64,
+        fb = Stage64,
         Stage65,
+        fc = Stage65,
         Stage66,
         Stage67,
+        fe = Stage67,
         Stage68,
+        ff = Stage68,
         Stage69,
         Stage70,
         Stage71,
@@ -132,5 +165,29 @@ namespace Redpack
         Stage74,
         Stage75,
         Stage76,
+        MainForm,
+        RuleForm,
+        ScratchForm,
+        KjForm,
+        KjFormTwo,
+        KjFormThree,
+        KjFormFour,
+        ShowForm,
+        SignFormThree,
+        UpdateForm,
+    }
+
+    /// <summary>
+    /// Ad kind handed to the native layer as (int)Kind: feed, splash, banner, interstitial,
+    /// reward video, full-screen video, numbered 0 to 5 in this order.
+    /// </summary>
+    public enum cmf
+    {
+        v,
+        ba,
+        bb,
+        bc,
+        bd,
+        be,
     }
 }

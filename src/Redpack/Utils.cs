@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using EvviRix.GameCores.Redpack;
 using UnityEngine;
 
 namespace Redpack

@@ -8,7 +8,7 @@ namespace Redpack
     /// Daily sign-in module. It fetches the award list, claims the daily award and the video bonus,
     /// and updates the cached user info.
     /// </summary>
-    public class SignModule : BaseModule
+    public class SignInModule : ModuleBase
     {
         public SignAward[] signAwards;
         System.Action<object> SignAwardBackFunc;
@@ -26,17 +26,17 @@ namespace Redpack
 
 
         /// <summary>
-        /// If a "sign/list" request is still pending, HttpManager drops this one. The stored func
-        /// is then what the pending response invokes.
+        /// If a list request is still pending, NetManager drops this one. The stored func is then
+        /// what the pending response invokes.
         /// </summary>
         public void GetSignAwardList(System.Action<object> func)
         {
-            HttpManager.Instance.Post("sign/list", new Dictionary<string, string>(), GetSignAwardsOnServer);
+            NetManager.GetInstance().Post(GameConfig.ListApiPath, new Dictionary<string, string>(), GetSignAwardsOnServer);
             SignAwardBackFunc = func;
         }
         /// <summary>
-        /// Reached only after HttpManager has checked the response code. A failed parse or a
-        /// non-zero code leaves signAwards unchanged and skips the callback.
+        /// NetManager hands on every reply. A failed parse or a non-zero code leaves signAwards
+        /// unchanged and skips the callback.
         /// </summary>
         private void GetSignAwardsOnServer(object obj)
         {
@@ -68,7 +68,7 @@ namespace Redpack
             }
             this.SignCallbackFunc = func;
             HttpData httpData = new HttpData();
-            HttpManager.Instance.Post("sign/receive", httpData, OnSign);
+            NetManager.GetInstance().Post(GameConfig.ReceiveApiPath, httpData, OnSign);
         }
         private void OnSign(object obj)
         {
@@ -84,30 +84,30 @@ namespace Redpack
                 SignData itemData = JsonConvert.DeserializeObject<SignData>(json);
                 // The streak wraps when it reaches 7, so values run 1 to 6, e.g. 6 becomes 7 and
                 // then 1.
-                RedpackSystem.UserInfo.continuity_sign++;
-                if (RedpackSystem.UserInfo.continuity_sign >= 7)
+                ModuleBootstrap.CurrentUser.continuity_sign++;
+                if (ModuleBootstrap.CurrentUser.continuity_sign >= 7)
                 {
-                    RedpackSystem.UserInfo.continuity_sign = 1;
+                    ModuleBootstrap.CurrentUser.continuity_sign = 1;
                 }
                 // Stored as Unix seconds from App.GetTimeSpan.
-                RedpackSystem.UserInfo.last_sign_in = App.GetTimeSpan();
+                ModuleBootstrap.CurrentUser.last_sign_in = App.GetTimeSpan();
                 if (itemData.result.gold > 0)
                 {
-                    RedpackSystem.UserInfo.GoldChange(itemData.result.gold);
+                    ModuleBootstrap.CurrentUser.GoldChange(itemData.result.gold);
                 }
 
                 SignCallbackFunc?.Invoke(itemData.result.gold);
                 SignCallbackFunc = null;
-                if (ViewManager.Instance.GetUIPage(UIType.UI_Sign) != null)
+                if (RedPackUiManager.GetInstance().GetOpenPanel(PanelId.Stage5) != null)
                 {
-                    (ViewManager.Instance.GetUIPage(UIType.UI_Sign) as UI_Sign).SignListRefresh(itemData.result.sign_num);
+                    (RedPackUiManager.GetInstance().GetOpenPanel(PanelId.Stage5) as UI_Sign).SignListRefresh(itemData.result.sign_num);
                 }
             }
             else if (netdata != null && netdata.code == 2001)
             {
                 // Code 2001 is treated as already signed. The time is recorded, the callback gets
                 // null and no gold is added.
-                RedpackSystem.UserInfo.last_sign_in = App.GetTimeSpan();
+                ModuleBootstrap.CurrentUser.last_sign_in = App.GetTimeSpan();
                 SignCallbackFunc?.Invoke(null);
                 SignCallbackFunc = null;
             }
@@ -125,7 +125,7 @@ namespace Redpack
             }
             this.SignCallbackFunc = func;
             HttpData httpData = new HttpData();
-            HttpManager.Instance.Post("sign/videoGold", httpData, OnSignVideoGold);
+            NetManager.GetInstance().Post(GameConfig.VideoGoldApiPath, httpData, OnSignVideoGold);
         }
         private void OnSignVideoGold(object obj)
         {
@@ -137,10 +137,10 @@ namespace Redpack
             if (netdata != null && netdata.code == 0)
             {
                 SignVideoData itemData = JsonConvert.DeserializeObject<SignVideoData>(json);
-                RedpackSystem.UserInfo.today_gold_double_count++;
+                ModuleBootstrap.CurrentUser.today_gold_double_count++;
                 if (itemData.result.gold > 0)
                 {
-                    RedpackSystem.UserInfo.GoldChange(itemData.result.gold);
+                    ModuleBootstrap.CurrentUser.GoldChange(itemData.result.gold);
                 }
                 SignCallbackFunc?.Invoke(itemData.result.gold);
                 SignCallbackFunc = null;
@@ -151,7 +151,7 @@ namespace Redpack
                 // used up.
                 SignCallbackFunc?.Invoke(0);
                 SignCallbackFunc = null;
-                ViewManager.Instance.OpenMessage("今日视频领取金币已使用。");
+                RedPackUiManager.GetInstance().ShowMessage("今日视频领取金币已使用。");
             }
         }
 

@@ -1,0 +1,36 @@
+using System;
+
+/// <summary>
+/// Coin balance in the save. Every change writes the file and raises ChangeEvent.
+/// </summary>
+class CoinDao
+{
+    private static CoinDao instance;
+    public static CoinDao Instance
+    {
+        get { if (instance == null) instance = new CoinDao(); return instance; }
+    }
+    public event Action ChangeEvent = delegate { };
+
+    public void Add(double number)
+    {
+        double res = GetAll();
+        res += number;
+        Update(res);
+    }
+
+    public double GetAll()
+    {
+        TLocalStorage t = MainManager.DataMgr.GetLocalStorage();
+        return t.coin;
+    }
+
+    public void Update(double res)
+    {
+        TLocalStorage t = MainManager.DataMgr.GetLocalStorage();
+        t.coin = res;
+        MainManager.DataMgr.SetLocalStorage(t);
+
+        ChangeEvent.Invoke();
+    }
+}

@@ -1,0 +1,11 @@
+namespace Redpack
+{
+    /// <summary>
+    /// 每日提现模块. Registered at start-up; nothing in this program calls a member of it, so all
+    /// behaviour comes from ModuleBase.
+    /// </summary>
+    public class DailyCashModule : ModuleBase
+    {
+
+    }
+}

@@ -1,0 +1,44 @@
+using Newtonsoft.Json;
+using UnityEngine;
+
+namespace Redpack
+{
+    /// <summary>
+    /// 登录模块: binds the WeChat account to the logged-in user.
+    /// </summary>
+    public class LoginModule : ModuleBase
+    {
+        /// <summary>
+        /// Sends the auth code that native WeChat login returned (PlatformBridge.OnWxAuthCode) to
+        /// the bind endpoint. The reply's user replaces ModuleBootstrap.CurrentUser.
+        /// </summary>
+        public void WxLogin(string code)
+        {
+            HttpData httpData = new HttpData();
+            httpData.Add("code", code);
+            NetManager.GetInstance().Post(GameConfig.WxLogin, httpData, OnWxLogin);
+        }
+
+        /// <summary>
+        /// A failed request (null) or a non-zero code leaves the current user as it was;
+        /// HandleResponse shows the server's message.
+        /// </summary>
+        private void OnWxLogin(object obj)
+        {
+            if (obj == null)
+            {
+                return;
+            }
+            string json = obj.ToString();
+            Debug.Log("json:" + json);
+            if (NetManager.GetInstance().HandleResponse(json))
+            {
+                UserInfoData data = JsonConvert.DeserializeObject<UserInfoData>(json);
+                if (data.result != null)
+                {
+                    ModuleBootstrap.CurrentUser = data.result;
+                }
+            }
+        }
+    }
+}

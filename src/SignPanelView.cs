@@ -1,0 +1,6 @@
+/// <summary>
+/// Panel closed by its single close button (closeButton -> Close2); base of the banner-ad panel.
+/// </summary>
+public class SignPanelView : ClosablePanel
+{
+}

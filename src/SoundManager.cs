@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Plays the game's sound effects (ESoundEffectType) on one AudioSource of the scene object. Each
+/// clip is the resource "Sound/" + the effect's name, loaded once.
+/// </summary>
+public class SoundManager : BaseManager
+{
+    private AudioSource effectSource;
+    private Dictionary<ESoundEffectType, AudioClip> clips = new Dictionary<ESoundEffectType, AudioClip>();
+
+    public SoundManager(MainManager mgr) : base(mgr)
+    {
+    }
+
+    public override void OnInit()
+    {
+        effectSource = gameRoot.gameObject.AddComponent<AudioSource>();
+        effectSource.playOnAwake = false;
+        effectSource.loop = false;
+    }
+
+    /// <summary>
+    /// Plays the effect once at the given volume (0 to 1); effects may overlap.
+    /// </summary>
+    public void PlaySoundSource_2D(ESoundEffectType type, float volume)
+    {
+        AudioClip clip;
+        if (!clips.TryGetValue(type, out clip))
+        {
+            clip = Resources.Load("Sound/" + type.ToString(), typeof(AudioClip)) as AudioClip;
+            clips.Add(type, clip);
+        }
+        if (clip == null)
+        {
+            return;
+        }
+        effectSource.volume = volume;
+        effectSource.PlayOneShot(clip);
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A row of the world rank list; SharePanel only declares a field of this type.
+/// </summary>
+public class WorldRankItem
+{
+}

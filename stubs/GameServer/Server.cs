@@ -1,0 +1,350 @@
+// Stands in for the game's server API: one user in memory, each path the client posts (its literal as sent), no signature check.
+using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer;
+
+public class ServerState
+{
+    readonly string baseUrl;
+    readonly JObject s;   // the whole state: user, config, version, draw, fuka, sign, share, kebab, stats, day
+    readonly Dictionary<string, Func<Dictionary<string, string>, JObject>> routes = new();
+    readonly object gate = new();
+
+    // Draw prizes in turn: prizeType (1 resolves through gold_type), gold_type, gold, game_gold, money.
+    static readonly int[][] DrawPrizes = { new[] { 0, 0, 100, 0 }, new[] { 1, 1, 0, 300 }, new[] { 2, 0, 0, 0 }, new[] { 1, 0, 150, 0 }, new[] { 3, 0, 50, 0 } };
+    // Scratch-card prizes in turn: type (2 = red packet), gold_type (0 cash/gold, else copper), gold, game_gold.
+    static readonly int[][] CardPrizes = { new[] { 0, 0, 200, 0 }, new[] { 1, 1, 0, 500 }, new[] { 2, 0, 0, 0 } };
+
+    public string Version => (string)s["version"]["param1"];
+
+    public ServerState(string baseUrl, string version)
+    {
+        this.baseUrl = baseUrl;
+        s = JObject.FromObject(new
+        {
+            user = new
+            {
+                id = 10001, nickname = "Player10001", avatar = baseUrl + "img/avatar.png", gold = 0, money = 0.0,
+                continuity_sign = 0, last_sign_in = 0, today_gold_double_count = 0, today_coin_double_count = 0,
+                currtime = 0, last_receive_bouns = 0, receive_new_user_gold = 0, remaining_challenge_times = 3,
+                remaining_look_times = 3, wx_bound = 0, online_time = 0, offline_at = 0,
+                user_game = new { layout = new { }, coin_order = new { }, currency = 0.0, level = 1 },
+            },
+            config = new
+            {
+                ad_List = new[] { 0, 1, 2, 3, 4, 5 }.Select(t => new { sign = "ad" + t, refresh_time = 0, type = t }),
+                limit = new { gold_video_count = 5, coin_video_count = 5 },
+                chaihongbao = new { cooling_time = 600 },
+                lianlian = new { game_time = 60, delay_time = 10, delay_props = 2, prompt_props = 2, look_times = 3,
+                    max_reward_1 = 100, max_reward_2 = 200, max_reward_3 = 300, max_reward_4 = 400, max_reward_5 = 500, max_reward_6 = 600 },
+                new_user_gold = 500,
+            },
+            version = new { param1 = version ?? "1.0.0", param3 = 0, param4 = 0, param6 = new[] { "New food", "Fixes" }, downinfo = baseUrl + "apk/game.apk" },
+            draw = new { be_left = 30, daily = 30, prize_draw_box = new[] { 5, 10, 20, 30 }.Select(c => new { count = c, is_receive = 0, gold = c * 20 }) },
+            fuka = new { cards = new object[0], next_id = 1, prize = 0, refresh_interval = 4, total_conut = 6, slot = "" },
+            sign = new { list = Enumerable.Range(1, 7).Select(d => new { day = d, type = d == 7 ? 1 : 0, gold = d == 7 ? 0 : d * 100, money = d == 7 ? 0.3 : 0.0 }) },
+            share = new { code = "K7Q2M9", texts = new[] { "Open the food street with me, code K7Q2M9" }, inviter = "" },
+            kebab = new { upper = 10, claimed = 0 },
+            notices = new[] { "Player20002 got a dividend crab", "Player30003 cashed out 0.3" },
+            stats = new { video_views = new { }, food_saves = 0 },
+            day = "",
+        });
+        Routes();
+    }
+
+    // Sets fields of the state (JSON merged into it, arrays replaced); answers the whole state.
+    public string TestState(string json)
+    {
+        lock (gate)
+        {
+            if (!string.IsNullOrWhiteSpace(json))
+                s.Merge(JObject.Parse(json), new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
+            return s.ToString(Formatting.None);
+        }
+    }
+
+    // The reply body for a posted path, or null when the path is unknown.
+    public string Answer(string path, Dictionary<string, string> form)
+    {
+        if (!routes.TryGetValue(path, out var handler)) return null;
+        lock (gate)
+        {
+            NewDay();
+            return handler(form).ToString(Formatting.None);
+        }
+    }
+
+    JObject User => (JObject)s["user"];
+    static int Now => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+    static JObject Ok(object result) => new JObject { ["code"] = 0, ["msg"] = "ok", ["result"] = result == null ? JValue.CreateNull() : JToken.FromObject(result) };
+    static JObject Fail(int code, string msg) => new JObject { ["code"] = code, ["msg"] = msg, ["result"] = JValue.CreateNull() };
+    static int Num(Dictionary<string, string> form, params string[] names) =>
+        names.Select(n => form.TryGetValue(n, out var v) && int.TryParse(v, out var i) ? (int?)i : null).FirstOrDefault(i => i != null) ?? 0;
+    void Add(JToken o, string key, double delta) => o[key] = (double)o[key] + delta;
+    void AddInt(JToken o, string key, int delta) => o[key] = (int)o[key] + delta;
+
+    void On(Func<Dictionary<string, string>, JObject> handler, params string[] paths)
+    {
+        foreach (var p in paths) routes[p] = handler;
+    }
+
+    // Daily counters start again on a new day.
+    void NewDay()
+    {
+        string today = DateTime.Now.ToString("yyyy-MM-dd");
+        if ((string)s["day"] == today) return;
+        s["day"] = today;
+        User["today_gold_double_count"] = 0;
+        User["today_coin_double_count"] = 0;
+        User["remaining_challenge_times"] = 3;
+        User["remaining_look_times"] = (int)s["config"]["lianlian"]["look_times"];
+        s["draw"]["be_left"] = s["draw"]["daily"];
+        foreach (var box in s["draw"]["prize_draw_box"]) box["is_receive"] = 0;
+        s["kebab"]["claimed"] = 0;
+    }
+
+    JObject UserInfo()
+    {
+        User["currtime"] = Now;
+        return (JObject)User.DeepClone();
+    }
+
+    void Routes()
+    {
+        // version and login
+        On(f => Ok(s["version"]), "gnBlbi9nZXRWZXJzaW9u", "open/getVersion");
+        On(f => Ok(new { token = "token" + User["id"], user_info = UserInfo(), config = s["config"], version = s["version"] }), "jm9tbW9uL2xvZ2lu", "common/login");
+        On(f =>
+        {
+            User["wx_bound"] = 1;
+            User["nickname"] = "WxPlayer" + User["id"];
+            return Ok(UserInfo());
+        }, "jm9tbW9uL2JpbmR3ZWl4aW4=", "common/bindweixin");
+        On(f => Ok(UserInfo()), "jm9tbW9uL3VzZXJJbmZv", "common/userInfo");
+
+        // reports: online seconds; a watched video (the type field under each literal the client sends)
+        On(f =>
+        {
+            AddInt(User, "online_time", Num(f, "qW5fbGluZQ=="));
+            return Ok(new { online_time = User["online_time"] });
+        }, "iWZ0ZW4vc2V0T25MaW5l", "Often/setOnLine");
+        On(f =>
+        {
+            string type = new[] { "VXlwZQ==", "cnlwZQ==", "3XlwZQ==", "rXlwZQ==", "type" }.Select(k => f.GetValueOrDefault(k)).FirstOrDefault(v => v != null) ?? "";
+            var views = s["stats"]["video_views"];
+            views[type] = ((int?)views[type] ?? 0) + 1;
+            if (type == "102") AddInt(User, "today_coin_double_count", 1);   // the hourly-coin video (CoinDialog)
+            return Ok(new { type, count = views[type] });
+        }, "mHNlci92aWV3VmlkZW8=", "user/viewVideo");
+
+        // new-user red packet: once
+        On(f =>
+        {
+            if ((int)User["receive_new_user_gold"] == 1) return Fail(3010, "new-user red packet already received");
+            User["receive_new_user_gold"] = 1;
+            User["last_receive_bouns"] = Now;
+            int gold = (int)s["config"]["new_user_gold"];
+            AddInt(User, "gold", gold);
+            return Ok(new { gold });
+        }, "mHNlci9uZXdVc2VyUmVjZWl2ZQ==", "user/newUserReceive");
+
+        // kebab claim: type 0 plain, 1 double, 2 triple; a daily upper bound
+        On(f =>
+        {
+            var k = s["kebab"];
+            if ((int)k["claimed"] >= (int)k["upper"]) return Fail(4022, "no more kebab rewards today");
+            int type = Num(f, "type"), gold = Num(f, "gold"), got = gold * (type + 1);
+            AddInt(k, "claimed", 1);
+            AddInt(User, "gold", got);
+            return Ok(new { user_upper = (int)k["upper"] - (int)k["claimed"], gold, is_video = type > 0 ? 1 : 0, receive_gold = got, user_gold = User["gold"] });
+        }, "Often/setKebab");
+
+        // lucky wheel
+        On(f => Ok(DrawData()), "vXJpemVkcmF3L2dldERhdGE=", "Prizedraw/getData");
+        On(f => Ok(DrawData()), "vXJpemVkcmF3L2dldFByaXpl", "Prizedraw/getPrize");
+        On(f =>
+        {
+            var d = s["draw"];
+            if ((int)d["be_left"] <= 0) return Fail(3010, "no draws left today");
+            int[] p = DrawPrizes[Used() % DrawPrizes.Length];
+            int mul = Num(f, "mode") == 1 ? 2 : 1, gold = p[2] * mul, game_gold = p[3] * mul;
+            AddInt(d, "be_left", -1);
+            AddInt(User, "gold", gold);
+            Add(User["user_game"], "currency", game_gold);
+            if (p[0] == 2) Add(User, "money", 0.3);
+            if (mul == 2) AddInt(User, "today_gold_double_count", 1);
+            return Ok(new { gold, game_gold });
+        }, "vXJpemVkcmF3L3JlY2VpdmU=", "Prizedraw/receive");
+        On(f =>
+        {
+            int count = Num(f, "count");
+            var box = s["draw"]["prize_draw_box"].FirstOrDefault(b => (int)b["count"] == count);
+            if (box == null) return Fail(3100, "no such box");
+            if (Used() < count) return Fail(3200, "box not unlocked yet");
+            if ((int)box["is_receive"] == 1) return Fail(3200, "box already opened");
+            box["is_receive"] = 1;
+            AddInt(User, "gold", (int)box["gold"]);
+            return Ok((int)box["gold"]);
+        }, "vXJpemVkcmF3L29wZW5Cb3g=", "Prizedraw/openBox");
+
+        // scratch cards
+        On(f => Ok(CardData()), "i3VrYS9nZXREYXRh", "fuka/getData");
+        On(f =>
+        {
+            var fk = s["fuka"];
+            int id = Num(f, "id");
+            var card = fk["cards"].FirstOrDefault(c => (int)c["id"] == id);
+            if (card == null) return Fail(3100, "no such card");
+            card.Remove();
+            int[] p = CardPrizes[(int)fk["prize"] % CardPrizes.Length];
+            int mul = Num(f, "mode") == 1 ? 2 : 1, gold = 0, game_gold = 0;
+            if (p[0] == 2) Add(User, "money", (double)card["money"]);
+            else if (p[1] == 0) gold = p[2] * mul;
+            else game_gold = p[3] * mul;
+            AddInt(User, "gold", gold);
+            Add(User["user_game"], "currency", game_gold);
+            if (mul == 2 && p[1] == 0) AddInt(User, "today_gold_double_count", 1);
+            AddInt(fk, "prize", 1);
+            return Ok(new { gold, game_gold });
+        }, "i3VrYS9yZWNlaXZl", "fuka/receive");
+
+        // sharing: texts, images (read through JObject under the literal keys), invitation binding
+        On(f => Ok(s["share"]["texts"]), "dWhhcmUvc2hhcmU=", "share/share");
+        On(f =>
+        {
+            var result = new JObject
+            {
+                ["i25jcnlwdF9jb2Rl"] = s["share"]["code"],
+                ["nWhhcmVfaW1nX2xpc3Q="] = new JArray(Enumerable.Range(1, 3).Select(i => new JObject
+                {
+                    ["h21n"] = baseUrl + "img/share" + i + ".png",
+                    ["jW9udGVudA=="] = "Share picture " + i,
+                    ["m3BkYXRlX3RpbWU="] = DateTime.Today.ToString("yyyy-MM-dd"),
+                })),
+            };
+            return new JObject { ["code"] = 0, ["msg"] = "ok", ["jW9kZQ=="] = 0, ["nGVzdWx0"] = result };
+        }, "0GhhcmUvaW5kZXg=");
+        On(f =>
+        {
+            string code = f.GetValueOrDefault("qmhhcmVfc3Ry") ?? "";
+            if (code == "" || code == (string)s["share"]["code"]) return Fail(4022, "invalid invitation code");
+            if ((string)s["share"]["inviter"] != "") return Fail(3200, "invitation already bound");
+            s["share"]["inviter"] = "Player" + code;
+            return Ok(s["share"]["inviter"]);
+        }, "n3JpZW5kL2ludml0YXRpb25Vc2Vy", "Friend/invitationUser");
+
+        // dividend data and notifications
+        On(f =>
+        {
+            double level = (int)User["user_game"]["level"];
+            return Ok(new
+            {
+                day_reward = 0.05 * level, y_reward = 0.04 * level, personal = Math.Min(1.0, level / 38.0),
+                bonus_crab = new[] { "Player20002", "Player30003" }.Select(n => new { nickname = n, day_reward = (0.05 * level).ToString("0.00"), avatar = baseUrl + "img/" + n + ".png" }),
+            });
+        }, "user/bonusCrab");
+        On(f => Ok(s["notices"].Select(n => new { name = (string)n })), "Open/notice");
+
+        // sign-in: list, daily claim (2001 when already signed today), video gold within the daily limit
+        On(f => Ok(new { list = s["sign"]["list"], continuity_sign = User["continuity_sign"], last_sign_in = User["last_sign_in"] }), "nmlnbi9saXN0", "sign/list");
+        On(f =>
+        {
+            if (DateTimeOffset.FromUnixTimeSeconds((int)User["last_sign_in"]).LocalDateTime.Date == DateTime.Today)
+                return Fail(2001, "already signed today");
+            int day = (int)User["continuity_sign"] % 7 + 1;
+            var award = s["sign"]["list"][day - 1];
+            User["continuity_sign"] = day;
+            User["last_sign_in"] = Now;
+            AddInt(User, "gold", (int)award["gold"]);
+            Add(User, "money", (double)award["money"]);
+            return Ok(new { gold = (int)award["gold"], sign_num = day });
+        }, "nmlnbi9yZWNlaXZl", "sign/receive");
+        On(f =>
+        {
+            if ((int)User["today_gold_double_count"] >= (int)s["config"]["limit"]["gold_video_count"]) return Fail(4033, "video gold used up today");
+            int gold = 100 * Math.Max(1, (int)User["continuity_sign"]);
+            AddInt(User, "today_gold_double_count", 1);
+            AddInt(User, "gold", gold);
+            return Ok(new { gold });
+        }, "nmlnbi92aWRlb0dvbGQ=", "sign/videoGold");
+
+        // merge board kept on the server (read back at login) and the leave time
+        On(f =>
+        {
+            User["user_game"]["layout"] = JToken.Parse(f.GetValueOrDefault("layout") ?? "{}");
+            if (double.TryParse(f.GetValueOrDefault("currency"), System.Globalization.CultureInfo.InvariantCulture, out var coin)) User["user_game"]["currency"] = coin;
+            return Ok(null);
+        }, "Often/layout");
+        On(f =>
+        {
+            User["offline_at"] = Now;
+            return Ok(null);
+        }, "Often/setOffLine");
+
+        // food street
+        On(f => Ok(new { level = User["user_game"]["level"], currency = User["user_game"]["currency"], online_time = User["online_time"], inviter = s["share"]["inviter"] }),
+            "k3JpZW5kL2RlbGljaW91c1N0cmVldA==", "Friend/deliciousStreet");
+
+        // card-pair game: reward from the base64 game data, more attempts by video
+        On(f =>
+        {
+            if ((int)User["remaining_challenge_times"] <= 0) return Fail(4022, "no attempts left");
+            var games = JArray.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(f.GetValueOrDefault("1mFtZV9kYXRh") ?? "")));
+            int pairs = games.Sum(g => ((string)g["layout"] ?? "").Split("Tg==", StringSplitOptions.RemoveEmptyEntries)
+                .Sum(e => int.TryParse(e.Split("PA==").Last(), out var n) ? n : 0));
+            var lianlian = s["config"]["lianlian"];
+            float game_gold = Math.Min(pairs * 10, (int)lianlian["max_reward_" + Math.Clamp(games.Count, 1, 6)]);
+            AddInt(User, "remaining_challenge_times", -1);
+            Add(User["user_game"], "currency", game_gold);
+            return Ok(new { game_gold, remaining_times = User["remaining_challenge_times"] });
+        }, "3WlhbmxpYW4vZ2V0UmV3YXJk");
+        On(f =>
+        {
+            if ((int)User["remaining_look_times"] <= 0) return Fail(4022, "no more video attempts today");
+            AddInt(User, "remaining_look_times", -1);
+            AddInt(User, "remaining_challenge_times", 1);
+            return Ok(new { remaining_look_times = User["remaining_look_times"], remaining_challenge_times = User["remaining_challenge_times"] });
+        }, "+mlhbmxpYW4vbG9va1ZpZGVv");
+    }
+
+    int Used() => (int)s["draw"]["daily"] - (int)s["draw"]["be_left"];
+
+    // The wheel state: chances left, the prize the next draw gives, the four boxes.
+    JObject DrawData()
+    {
+        var d = s["draw"];
+        int[] p = DrawPrizes[Used() % DrawPrizes.Length];
+        return new JObject
+        {
+            ["be_left"] = d["be_left"], ["prizeType"] = p[0], ["gold_type"] = p[1], ["gold"] = p[2], ["game_gold"] = p[3],
+            ["prize_draw_box"] = new JArray(d["prize_draw_box"].Select(b => new JObject { ["count"] = b["count"], ["is_receive"] = b["is_receive"] })),
+        };
+    }
+
+    // The card list, refilled to total_conut at the start of each refresh_interval-hour slot.
+    JObject CardData()
+    {
+        var fk = s["fuka"];
+        int interval = Math.Max(1, (int)fk["refresh_interval"]);
+        string slot = DateTime.Today.ToString("yyyy-MM-dd") + "/" + DateTime.Now.Hour / interval;
+        if ((string)fk["slot"] != slot)
+        {
+            fk["slot"] = slot;
+            var cards = (JArray)fk["cards"];
+            while (cards.Count < (int)fk["total_conut"])
+            {
+                int id = (int)fk["next_id"];
+                fk["next_id"] = id + 1;
+                cards.Add(new JObject { ["id"] = id, ["money"] = Math.Round(0.1 * (id % 5 + 1), 2), ["url"] = baseUrl + "img/card" + id + ".png" });
+            }
+        }
+        int[] p = CardPrizes[(int)fk["prize"] % CardPrizes.Length];
+        return new JObject
+        {
+            ["fuka"] = fk["cards"].DeepClone(), ["type"] = p[0], ["gold_type"] = p[1], ["gold"] = p[2], ["game_gold"] = p[3],
+            ["refresh_interval"] = fk["refresh_interval"], ["total_conut"] = fk["total_conut"],
+        };
+    }
+}

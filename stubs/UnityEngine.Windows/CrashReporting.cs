@@ -1,0 +1,8 @@
+// Stands in for the UnityEngine.Windows namespace (LoginPanel imports it, uses nothing): one harmless type.
+namespace UnityEngine.Windows
+{
+    public static class CrashReporting
+    {
+        public static string crashReportFolder => System.IO.Path.Combine(System.IO.Path.GetTempPath(), "CrashReports");
+    }
+}
