@@ -48,7 +48,7 @@ public class ServerState
             share = new { code = "K7Q2M9", texts = new[] { "Open the food street with me, code K7Q2M9" }, inviter = "" },
             kebab = new { upper = 10, claimed = 0 },
             notices = new[] { "Player20002 got a dividend crab", "Player30003 cashed out 0.3" },
-            stats = new { video_views = new { }, food_saves = 0 },
+            stats = new { video_views = new { } },
             day = "",
         });
         Routes();
