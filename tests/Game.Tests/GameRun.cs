@@ -13,6 +13,8 @@ public sealed class GameRun : IDisposable
 {
     static readonly List<(FieldInfo field, object value, bool empty)> statics = Snapshot();
     static readonly HttpClient http = new HttpClient();
+    // The settings asset points the game at port 5080; GAME_TEST_PORT moves a run elsewhere.
+    public static readonly int Port = int.Parse(Environment.GetEnvironmentVariable("GAME_TEST_PORT") ?? "5080");
 
     public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     public WebApplication Server;
@@ -20,7 +22,7 @@ public sealed class GameRun : IDisposable
     // state: JSON merged into the server's state before the game starts (null: as it is).
     public GameRun(string state = null, bool start = true)
     {
-        Server = GameServer.GameServerApp.Start(5080);
+        Server = GameServer.GameServerApp.Start(Port);
         if (state != null) SetState(state);
         if (start) Start();
     }
@@ -44,6 +46,7 @@ public sealed class GameRun : IDisposable
         canvas.transform.SetParent(bridge.transform, false);
         canvas.AddComponent<Canvas>();
         bridge.SetActive(true);
+        Redpack.GameConfig.Server = "http://127.0.0.1:" + Port + "/";
         Engine.Advance(1);
     }
 
@@ -57,7 +60,7 @@ public sealed class GameRun : IDisposable
     public string SetState(string json)
     {
         var body = new StringContent(json ?? "{}", Encoding.UTF8, "application/json");
-        return http.PostAsync("http://127.0.0.1:5080/__test/state", body).Result.Content.ReadAsStringAsync().Result;
+        return http.PostAsync("http://127.0.0.1:" + Port + "/__test/state", body).Result.Content.ReadAsStringAsync().Result;
     }
 
     public static string Screen() => Engine.Dump();

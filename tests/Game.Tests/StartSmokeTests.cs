@@ -1,0 +1,9 @@
+public class StartSmokeTests
+{
+    [Fact]
+    public void StartShowsTheLoginPanel()
+    {
+        using var game = new GameRun();
+        Assert.Contains("LoginPanel", GameRun.Screen());
+    }
+}
