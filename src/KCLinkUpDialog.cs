@@ -820,7 +820,7 @@ public class KCLinkUpDialog : BasePanel
         currentOverTime += delay_time;
         Text_GameRestTime.text = ModuleBootstrap.FormatDuration(currentOverTime);
         currentDelay_props -= 1;
-        FX_KaoChuan_llk_plus5s.transform.GetComponentInChildren<Text>().text = StringDecoder.biei("sw==") + delay_time.ToString() + StringDecoder.biei("f6eS");
+        FX_KaoChuan_llk_plus5s.transform.GetComponentInChildren<Text>(true).text = StringDecoder.biei("sw==") + delay_time.ToString() + StringDecoder.biei("f6eS");
         // Deactivating and then reactivating the effect restarts it on each use.
         FX_KaoChuan_llk_plus5s.SetActive(false);
         FX_KaoChuan_llk_plus5s.SetActive(true);

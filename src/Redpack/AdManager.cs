@@ -200,9 +200,10 @@ namespace Redpack
                         {
                             int laterTimestamp = temAd[i].LastUseTime;
                             // A zero timestamp means this slot was never used in this session, so
-                            // the first banner load does not track or stamp.
+                            // the first banner load does not track; it stamps the slot.
                             if (laterTimestamp == 0)
                             {
+                                temAd[i].LastUseTime = Utils.GetCurrentTimestampS();
                                 break;
                             }
 

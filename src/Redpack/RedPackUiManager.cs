@@ -84,6 +84,10 @@ namespace Redpack
             UIPrefabDic.Add(PanelId.ShowForm, "UIPrefab/RedpackOpenPanel");
             UIPrefabDic.Add(PanelId.SignFormThree, "UIPrefab/GoldAwardPanel");
             UIPrefabDic.Add(PanelId.UpdateForm, "UIPrefab/UpdatePanel");
+            UIPrefabDic.Add(PanelId.KebabRewardForm, "UIPrefab/KebabRewardPanel");
+            UIPrefabDic.Add(PanelId.UnlockFoodForm, "UIPrefab/UnlockFoodRewardPanel");
+            UIPrefabDic.Add(PanelId.UserInfoForm, "UIPrefab/UserInfoPanel");
+            UIPrefabDic.Add(PanelId.WxLoginForm, "UIPrefab/WxLoginPanel");
         }
 
 

@@ -175,6 +175,10 @@ namespace Redpack
         ShowForm,
         SignFormThree,
         UpdateForm,
+        KebabRewardForm,
+        UnlockFoodForm,
+        UserInfoForm,
+        WxLoginForm,
     }
 
     /// <summary>

@@ -37,9 +37,17 @@ namespace UnityEngine
 
         // Calls with an effect outside the game (install, share, media scan, toast, web page), in order.
         public static readonly List<string> Log = new List<string>();
+        // Calls into the ad SDK (load, show, move, close, hide an ad view), in order; moves are not printed.
+        public static readonly List<string> Ads = new List<string>();
 
         internal static object Call(string method, object[] args)
         {
+            if (method is "LoadAd" or "ShowAd" or "SetViewPosition" or "CloseWebView" or "OpenWebView")
+            {
+                string call = method + "(" + string.Join(", ", args) + ")";
+                Ads.Add(call);
+                if (method != "SetViewPosition") Console.WriteLine("[device] " + call);
+            }
             switch (method)
             {
                 case "GetDeviceIdentifier": return "stub-device-0001";

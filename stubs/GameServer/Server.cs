@@ -29,12 +29,13 @@ public class ServerState
                 id = 10001, nickname = "Player10001", avatar = baseUrl + "img/avatar.png", gold = 0, money = 0.0,
                 continuity_sign = 0, last_sign_in = 0, today_gold_double_count = 0, today_coin_double_count = 0,
                 currtime = 0, last_receive_bouns = 0, receive_new_user_gold = 0, remaining_challenge_times = 3,
-                remaining_look_times = 3, wx_bound = 0, online_time = 0, offline_at = 0,
+                remaining_look_times = 3, wx_bound = 0, online_time = 0, offline_at = 0, status = 1,
                 user_game = new { layout = new { }, coin_order = new { }, currency = 0.0, level = 1 },
             },
             config = new
             {
-                ad_List = new[] { 0, 1, 2, 3, 4, 5 }.Select(t => new { sign = "ad" + t, refresh_time = 0, type = t }),
+                // one slot per ad type, two more feed slots (panels ask for the 2nd and 3rd feed ad)
+                ad_List = new[] { 0, 1, 2, 3, 4, 5, 0, 0 }.Select((t, i) => new { sign = "ad" + i, refresh_time = 0, type = t }),
                 limit = new { gold_video_count = 5, coin_video_count = 5 },
                 chaihongbao = new { cooling_time = 600 },
                 lianlian = new { game_time = 60, delay_time = 10, delay_props = 2, prompt_props = 2, look_times = 3,
@@ -50,6 +51,7 @@ public class ServerState
             notices = new[] { "Player20002 got a dividend crab", "Player30003 cashed out 0.3" },
             stats = new { video_views = new { } },
             day = "",
+            token = "token10001",
         });
         Routes();
     }
@@ -72,9 +74,15 @@ public class ServerState
         lock (gate)
         {
             NewDay();
+            // A request with a session token other than the one the last login issued: log in again (code 200).
+            if (form.TryGetValue("GW9rZW4=", out var token) && token != (string)s["token"] && !Open.Contains(path))
+                return Fail(200, "session expired").ToString(Formatting.None);
             return handler(form).ToString(Formatting.None);
         }
     }
+
+    // Paths answered without a session: the version check and the login.
+    static readonly HashSet<string> Open = new() { "gnBlbi9nZXRWZXJzaW9u", "open/getVersion", "jm9tbW9uL2xvZ2lu", "common/login" };
 
     JObject User => (JObject)s["user"];
     static int Now => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -115,7 +123,9 @@ public class ServerState
     {
         // version and login
         On(f => Ok(s["version"]), "gnBlbi9nZXRWZXJzaW9u", "open/getVersion");
-        On(f => Ok(new { token = "token" + User["id"], user_info = UserInfo(), config = s["config"], version = s["version"] }), "jm9tbW9uL2xvZ2lu", "common/login");
+        // a disabled account (user.status 0) is refused with the server's message
+        On(f => (int)User["status"] == 0 ? Fail(4001, "account disabled")
+            : Ok(new { token = s["token"], user_info = UserInfo(), config = s["config"], version = s["version"] }), "jm9tbW9uL2xvZ2lu", "common/login");
         On(f =>
         {
             User["wx_bound"] = 1;
@@ -174,7 +184,7 @@ public class ServerState
             AddInt(User, "gold", gold);
             Add(User["user_game"], "currency", game_gold);
             if (p[0] == 2) Add(User, "money", 0.3);
-            if (mul == 2) AddInt(User, "today_gold_double_count", 1);
+            if (mul == 2 && gold > 0) AddInt(User, "today_gold_double_count", 1);   // the client counts doubled gold only
             return Ok(new { gold, game_gold });
         }, "vXJpemVkcmF3L3JlY2VpdmU=", "Prizedraw/receive");
         On(f =>

@@ -41,6 +41,7 @@ namespace UnityEngine
                 data.delta = step;
                 data.position += step;
                 foreach (var h in drag) h.OnDrag(data);
+                Frame();   // as Unity's input module: one drag event per frame while the pointer moves
             }
             data.dragging = false;
             foreach (var h in On<IEndDragHandler>(owner)) h.OnEndDrag(data);

@@ -33,6 +33,7 @@ public static partial class Engine
         Time.Reset();
         Input.Clear();
         Resources.ClearCache();
+        SceneManagement.SceneManager.buildScenes.Clear();
         PlayerPrefs.Unload();
         QuitRequested = false;
     }

@@ -9,6 +9,7 @@ public sealed class GameObject : Object
     internal readonly List<Component> components = new List<Component>();
     internal bool active = true;
     internal bool sceneRoot;        // a parentless object in the scene (view templates are not)
+    internal bool kept;             // DontDestroyOnLoad: stays when another scene loads
     readonly Transform tr;
 
     public GameObject() : this("New Game Object") { }

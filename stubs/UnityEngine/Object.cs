@@ -118,7 +118,7 @@ public class Object
     }
 
     public static void Destroy(Object obj) => Engine.DestroyObject(obj);
-    public static void DontDestroyOnLoad(Object target) { }
+    public static void DontDestroyOnLoad(Object target) => (target as GameObject ?? (target as Component)?.gameObject).kept = true;
 
     public static T FindObjectOfType<T>() where T : Object
     {
