@@ -419,7 +419,8 @@ public class LuckDrawPanel : PanelBase
         }
         if (prizeType == 3)
         {
-            // Type 3 plays a reward ad and asks for the draw at once, without spinning the wheel.
+            // Type 3 shows the interstitial over its backdrop (fb) and asks for the draw at once,
+            // without spinning the wheel.
             AdManager.GetInstance().ShowRewardPanel();
             luckDrawModule.StartLuckDraw(0, OnAdDrawDone);
         }

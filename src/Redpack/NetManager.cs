@@ -116,6 +116,10 @@ namespace Redpack
                 pending.Add(url, entry);
                 this.StartHostCoroutine(FetchTexture(url));
             }
+            else{
+                // A URL already loading gets the callback too, so images shared by several items all arrive.
+                entry.callback += callback;
+            }
         }
         //**************************
         //用于请求数据 Post连接，待使用WWWForm

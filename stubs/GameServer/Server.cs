@@ -8,7 +8,7 @@ namespace GameServer;
 public class ServerState
 {
     readonly string baseUrl;
-    readonly JObject s;   // the whole state: user, config, version, draw, fuka, sign, share, kebab, stats, day
+    readonly JObject s;   // the whole state: user, config, version, draw, fuka, sign, share, kebab, stats, linkup, day
     readonly Dictionary<string, Func<Dictionary<string, string>, JObject>> routes = new();
     readonly object gate = new();
 
@@ -39,7 +39,7 @@ public class ServerState
                 limit = new { gold_video_count = 5, coin_video_count = 5 },
                 chaihongbao = new { cooling_time = 600 },
                 lianlian = new { game_time = 60, delay_time = 10, delay_props = 2, prompt_props = 2, look_times = 3,
-                    max_reward_1 = 100, max_reward_2 = 200, max_reward_3 = 300, max_reward_4 = 400, max_reward_5 = 500, max_reward_6 = 600 },
+                    max_reward_1 = 4, max_reward_2 = 6, max_reward_3 = 8, max_reward_4 = 10, max_reward_5 = 12, max_reward_6 = 14 },
                 new_user_gold = 500,
             },
             version = new { param1 = version ?? "1.0.0", param3 = 0, param4 = 0, param6 = new[] { "New food", "Fixes" }, downinfo = baseUrl + "apk/game.apk" },
@@ -50,6 +50,7 @@ public class ServerState
             kebab = new { upper = 10, claimed = 0 },
             notices = new[] { "Player20002 got a dividend crab", "Player30003 cashed out 0.3" },
             stats = new { video_views = new { } },
+            linkup = new object[0],   // the levels of the last card-pair game sent
             day = "",
             token = "token10001",
         });
@@ -304,8 +305,8 @@ public class ServerState
             var games = JArray.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(f.GetValueOrDefault("1mFtZV9kYXRh") ?? "")));
             int pairs = games.Sum(g => ((string)g["layout"] ?? "").Split("Tg==", StringSplitOptions.RemoveEmptyEntries)
                 .Sum(e => int.TryParse(e.Split("PA==").Last(), out var n) ? n : 0));
-            var lianlian = s["config"]["lianlian"];
-            float game_gold = Math.Min(pairs * 10, (int)lianlian["max_reward_" + Math.Clamp(games.Count, 1, 6)]);
+            float game_gold = pairs * 10;
+            s["linkup"] = games;
             AddInt(User, "remaining_challenge_times", -1);
             Add(User["user_game"], "currency", game_gold);
             return Ok(new { game_gold, remaining_times = User["remaining_challenge_times"] });
@@ -333,7 +334,7 @@ public class ServerState
         };
     }
 
-    // The card list, refilled to total_conut at the start of each refresh_interval-hour slot.
+    // The card list, refilled to total_conut at the start of each refresh_interval-hour slot; cards share three designs.
     JObject CardData()
     {
         var fk = s["fuka"];
@@ -347,7 +348,7 @@ public class ServerState
             {
                 int id = (int)fk["next_id"];
                 fk["next_id"] = id + 1;
-                cards.Add(new JObject { ["id"] = id, ["money"] = Math.Round(0.1 * (id % 5 + 1), 2), ["url"] = baseUrl + "img/card" + id + ".png" });
+                cards.Add(new JObject { ["id"] = id, ["money"] = Math.Round(0.1 * (id % 5 + 1), 2), ["url"] = baseUrl + "img/card" + id % 3 + ".png" });
             }
         }
         int[] p = CardPrizes[(int)fk["prize"] % CardPrizes.Length];

@@ -101,6 +101,40 @@ public class AdTests
     }
 
     [Fact]
+    public void APanelsFeedAdShowsOnlyWhileItsPanelIsOnTopFollowsItAndClosesOnRelease()
+    {
+        using var game = new GameRun();
+        var ui = RedPackUiManager.GetInstance();
+        Device.Clear();
+        ui.OpenPanel(PanelId.dd);
+        ui.OpenPanel(PanelId.el);   // covers the wheel before its feed ad has loaded: the late load is not shown
+        GameRun.Wait(0.2f);
+        Assert.Equal(new[] { "LoadAd(ad6, 0, 655000, 490000, 2)" }, Device);
+
+        Device.Clear();
+        ui.ClosePanelById(PanelId.el);   // the wheel is on top again and asks anew
+        var view = Open(PanelId.dd).GetComponentInChildren<FeedADView>();
+        view.transform.position = new Vector3(300, 800, 0);
+        GameRun.Wait(0.1f);
+        Assert.Equal(new[] { "CloseWebView(ad6)", "LoadAd(ad6, 0, 655000, 490000, 2)", "ShowAd(ad6, 0, 1, 300, 1120, 655000, 490000)" },
+            Device.Take(3));   // the slot's refresh time (0) has passed: the old view closes before the reload
+        view.transform.position = new Vector3(300, 900, 0);
+        GameRun.Wait(0.1f);
+        Assert.Equal("SetViewPosition(ad6, 1, 300, 1020)", Device.Last());
+
+        Device.Clear();
+        ui.OpenPanel(PanelId.el);   // covered: the ad view closes and stops following
+        GameRun.Wait(0.1f);
+        Assert.Equal(new[] { "CloseWebView(ad6)" }, Device);
+        ui.ClosePanelById(PanelId.el);
+        GameRun.Wait(0.1f);
+        Device.Clear();
+        Open(PanelId.dd).Close2();
+        GameRun.Wait(0.1f);
+        Assert.Equal(new[] { "CloseWebView(ad6)" }, Device);
+    }
+
+    [Fact]
     public void NativeCallbacksByNameReachTheirHandlersAndTheBackKeyToastsOnTheDevice()
     {
         using var game = new GameRun();

@@ -21,11 +21,11 @@ public class CoreRuleTests
         Assert.Contains("\"server busy\"", GameRun.Screen());
 
         // 200: the session is gone; a toast, then a new login that stores the token the server hands out now.
-        game.SetState("{\"user\":{\"id\":77}}");
+        game.SetState("{\"token\":\"fresh77\"}");
         Assert.False(net.HandleResponse("{\"code\":200,\"msg\":\"expired\"}"));
         Assert.Contains("G62j5Zyo6YeN5paw6I635Y+W572R57uc6ZO+5o6l", GameRun.Screen());
         GameRun.Wait(1);
-        Assert.Equal("token77", GameConfig.id);
+        Assert.Equal("fresh77", GameConfig.id);
     }
 
     [Fact]

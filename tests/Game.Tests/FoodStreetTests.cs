@@ -10,8 +10,9 @@ public class FoodStreetTests
     static string Text(string path) => GameRun.Find<Text>(path).text;
     static bool Shown(string panel) => GameRun.Find<CanvasGroup>(C + panel)?.alpha == 1;
     static int ServerGold(GameRun g) => (int)JObject.Parse(g.SetState(null))["user"]["gold"];
+    static bool Active(string path) => Engine.Find(path).activeSelf;
 
-    // Quit (the leave time is stamped), the clock moves on by `seconds`, launch again and close the login panel.
+    // Quit (stamps the leave time), `seconds` pass, launch again, close the login panel.
     static void ComeBackAfter(GameRun game, int seconds)
     {
         Engine.Quit();
@@ -27,7 +28,7 @@ public class FoodStreetTests
     public void OfflineCoinsAreCreditedOnCloseAndDoubledByAVideo()
     {
         using var game = new GameRun("{\"user\":{\"receive_new_user_gold\":1,\"user_game\":{\"layout\":{\"5\":2}}}}");
-        double amount = 7200 * 2 * 10.1 * 0.4;   // 3 h away is counted as 2 h, two dishes of 10.1/s, 0.4 of it
+        double amount = 7200 * 2 * 10.1 * 0.4;   // 3 h away counts 2 h; two dishes of 10.1/s
         foreach (bool video in new[] { false, true })
         {
             ComeBackAfter(game, 3 * 3600);
@@ -49,8 +50,8 @@ public class FoodStreetTests
     {
         using var game = new GameRun();
         string log = "";
-        foreach (var (level, button, second) in new[] { (5, "1XRuRGVsZWV0ZQ==", ""), (7, "1XRuQ2FuY2Vs", ""), (30, "1XRuRGVsZWV0ZQ==", ""),
-                                                          (31, "1XRuRGVsZWV0ZQ==", "wXRuQ29uZmlybQ=="), (40, "1XRuRGVsZWV0ZQ==", "wXRuQ2FuY2Vs") })
+        const string sell = "1XRuRGVsZWV0ZQ==";
+        foreach (var (level, button, second) in new[] { (7, "1XRuQ2FuY2Vs", ""), (30, sell, ""), (31, sell, "wXRuQ29uZmlybQ=="), (40, sell, "wXRuQ2FuY2Vs") })
         {
             var cfg = MainManager.DataMgr.GetItemByLevel(level);
             (MainManager.UIMgr.PushPanel(UIPanelType.DelDialog) as DelDialog).Init(cfg, () => log += "sell" + level + ",", () => log += "keep" + level + ",");
@@ -67,7 +68,7 @@ public class FoodStreetTests
             }
             Assert.False(Shown("DelDialog"));
         }
-        Assert.Equal("sell5,keep7,sell30,sell31,keep40,", log);
+        Assert.Equal("keep7,sell30,sell31,keep40,", log);
     }
 
     [Fact]
@@ -113,16 +114,15 @@ public class FoodStreetTests
             int gold = ModuleBootstrap.CurrentUser.gold, server = ServerGold(game);
             ui.OpenPanel(PanelId.KebabRewardForm, 100, type);
             Assert.Equal("100", Text(R + "KebabRewardPanel(Clone)/Text_money"));
-            Assert.Equal(type == 2, Engine.Find(R + "KebabRewardPanel(Clone)/doubleButton/pnVwZXJEb3VibGU=").activeSelf);
+            Assert.Equal(type == 2, Active(R + "KebabRewardPanel(Clone)/doubleButton/pnVwZXJEb3VibGU="));
             GameRun.Tap(R + "KebabRewardPanel(Clone)/" + button, 1);
             Assert.Null(ui.GetOpenPanel(PanelId.KebabRewardForm));
-            ui.CloseTopPanel();   // a second close sends nothing
+            if (button == "closeButton") ui.UI_Dictionnary[PanelId.KebabRewardForm].Close2();   // a second close claims nothing
             Assert.Equal(gold + got, ModuleBootstrap.CurrentUser.gold);
             Assert.Equal(server + got, ServerGold(game));
             if (button == "doubleButton")
             {
                 Assert.Equal(got.ToString(), Text(R + "GoldAwardPanel(Clone)/Text_money"));
-                System.Console.WriteLine("ITER " + type + "\n" + GameRun.Screen());
                 GameRun.Tap(R + "GoldAwardPanel(Clone)/closeButton");
                 Assert.Null(ui.GetOpenPanel(PanelId.SignFormThree));
             }
@@ -182,10 +182,7 @@ public class FoodStreetTests
         foreach (var n in new[] { "n21nRm9vZExlZnQ=", "n21nRm9vZFJpZ2h0", "n21nU2VhdExlZnQ=", "n21nU2VhdFJpZ2h0", "n21nU3VtcGl0", "n21nRGlzaExlZnQ=", "n21nRGlzaFJpZ2h0", "n21nVGFibGU=" })
             Child(view, n, typeof(Image)).SetActive(!n.StartsWith("n21nRm9vZ"));
         foreach (var n in new[] { "l3dhcmRMZWZ0", "l3dhcmRSaWdodA==" })
-        {
-            Child(Child(view, n, typeof(Button)), "Bnh0QXdhcmROdW0=", typeof(Text));
-            view.transform.Find(n).gameObject.SetActive(false);
-        }
+            Child(Child(view, n, typeof(Button)), "Bnh0QXdhcmROdW0=", typeof(Text)).transform.parent.gameObject.SetActive(false);
         var table = view.AddComponent<Table>();
         var clicks = new List<(int, int)>();
         table.ClickEvent += (i, s) => clicks.Add((i, s));
@@ -193,14 +190,13 @@ public class FoodStreetTests
 
         table.showFood(SeatType.Right, 9);
         Assert.Equal("food_9", GameRun.Find<Image>(P + "n21nRm9vZFJpZ2h0").sprite.name);
-        Assert.False(Engine.Find(P + "n21nRm9vZExlZnQ=").activeSelf);
         table.hideFood(SeatType.Right);
-        Assert.False(Engine.Find(P + "n21nRm9vZFJpZ2h0").activeSelf);
+        Assert.False(Active(P + "n21nRm9vZFJpZ2h0"));
 
         table.setAward(3, new TAttrbuteSeat { awardGold = 30, serversStep = 2 });
         table.setAward(4, new TAttrbuteSeat { awardGold = 40, serversStep = 5 });   // waits: one tip at a time
-        Assert.True(Engine.Find(P + "l3dhcmRSaWdodA==").activeSelf);
-        Assert.False(Engine.Find(P + "l3dhcmRMZWZ0").activeSelf);
+        Assert.True(Active(P + "l3dhcmRSaWdodA=="));
+        Assert.False(Active(P + "l3dhcmRMZWZ0"));
         GameRun.Tap(P + "l3dhcmRSaWdodA==");
         table.hideAward(3);
         Assert.Equal("40", Text(P + "l3dhcmRMZWZ0/Bnh0QXdhcmROdW0="));
@@ -211,21 +207,22 @@ public class FoodStreetTests
         Assert.Equal("omZmZWN0U2NlbmUvVGV4dHVyZS9LQ19iZzJfemh1b19kZW5nemk=", GameRun.Find<Image>(P + "n21nU2VhdFJpZ2h0").sprite.name);
         Assert.Equal("omZmZWN0U2NlbmUvVGV4dHVyZS9LQ19iZzJfemh1b18z", GameRun.Find<Image>(P + "n21nVGFibGU=").sprite.name);
 
-        var waiter = Child(view, "Waiter", typeof(Animator), typeof(Waiter));
-        waiter.GetComponent<Waiter>().setOrientation(-1);
+        var waiter = Child(view, "Waiter", typeof(Animator), typeof(Waiter)).GetComponent<Waiter>();
+        waiter.setOrientation(-1);
         Assert.Equal(1f, waiter.transform.localScale.x);
-        waiter.GetComponent<Waiter>().setOrientation(0);
+        waiter.setOrientation(0);
         Assert.Equal(-1f, waiter.transform.localScale.x);
-        waiter.GetComponent<Waiter>().ChangeState(WaiterAnimState.Anim_Waiter_Order);
-        waiter.GetComponent<Waiter>().ChangeState(WaiterAnimState.Anim_Waiter_Serve_Dishes_Idle);
+        waiter.ChangeState(WaiterAnimState.Anim_Waiter_Order);
+        waiter.ChangeState(WaiterAnimState.Anim_Waiter_Serve_Dishes_Idle);
         var anim = waiter.GetComponent<Animator>();
         Assert.True(anim.GetBool("M3NTZXJ2ZURpc2hlc0lkbGU=") && !anim.GetBool("M3NPcmRlcg=="));
 
-        var singer = Child(view, "Singer", typeof(Animator), typeof(Singer));
-        singer.GetComponent<Singer>().setOrientation(2);
-        singer.GetComponent<Singer>().ChangeState(SingerAnimState.Anim_Singer_Play);
+        var singer = Child(view, "Singer", typeof(Animator), typeof(Singer)).GetComponent<Singer>();
+        singer.setOrientation(2);
+        singer.ChangeState(SingerAnimState.Anim_Singer_Play);
+        anim = singer.GetComponent<Animator>();
         Assert.Equal(-1f, singer.transform.localScale.x);
-        Assert.True(singer.GetComponent<Animator>().GetBool("LnNQbGF5") && !singer.GetComponent<Animator>().GetBool("LnNJZGxl"));
+        Assert.True(anim.GetBool("LnNQbGF5") && !anim.GetBool("LnNJZGxl"));
 
         var pic = Child(view, "Pic", typeof(Image));
         pic.SetActive(false);

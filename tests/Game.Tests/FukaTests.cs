@@ -88,5 +88,135 @@ public class FukaTests
         Assert.DoesNotContain(State(game)["fuka"]["cards"], c => (int)c["id"] == id);
     }
 
+    // Cash with the day's videos used up, copper closed and doubled, a red packet; the claim mode each sends.
+    // The kind of prize comes with the list, so the server's next prize is set before the list reloads.
+    [Fact]
+    public void EachPrizeOpensItsPanelAndClaimsWithItsMode()
+    {
+        string today = DateTime.Now.ToString("yyyy-MM-dd");
+        using var game = new GameRun("{\"day\":\"" + today + "\",\"user\":{\"today_gold_double_count\":5}}");
+        double coin = MainManager.DataMgr.GetLocalStorage().coin;
+
+        OpenFirstCard();
+        Scratch();
+        Assert.False(Open("KjForm"));
+        Assert.Equal("200", Find<Text>("RedpackClaimPanel(Clone)/Money").text);   // mode 0
+        Assert.Equal(200, (int)State(game)["user"]["gold"]);
+        game.SetState("{\"fuka\":{\"prize\":1}}");
+        GameRun.Tap(Root + "RedpackClaimPanel(Clone)/Close", 1);
+
+        foreach (string button in new[] { "Close", "Double" })
+        {
+            GameRun.Tap(List + "/RedpackCardItem(Clone)/Open");
+            Scratch();
+            Assert.True(Open("KjFormThree"));
+            GameRun.Tap(Root + "KjFormThree(Clone)/" + button, 2);
+            Assert.True(Open("RedpackResultPanel"));
+            Assert.Equal(coin += button == "Double" ? 1000 : 500, MainManager.DataMgr.GetLocalStorage().coin);
+            game.SetState("{\"fuka\":{\"prize\":" + (button == "Close" ? 1 : 2) + "}}");
+            GameRun.Tap(Root + "RedpackResultPanel(Clone)/Open", 1);
+            Assert.False(Open("ScratchCardPanel"));
+        }
+
+        double money = (double)State(game)["user"]["money"];
+        float cardMoney = (float)State(game)["fuka"]["cards"][0]["money"];
+        GameRun.Tap(List + "/RedpackCardItem(Clone)/Open");
+        Scratch();
+        Assert.True(Open("RedpackOpenPanel"));
+        GameRun.Tap(Root + "RedpackOpenPanel(Clone)/Close", 1);
+        Assert.False(Open("RedpackOpenPanel"));
+        Assert.Equal(money + cardMoney, (double)State(game)["user"]["money"], 3);
+        Assert.Equal(2, Cards());
+        Assert.DoesNotContain(State(game)["fuka"]["cards"], c => (int)c["id"] <= 4);
+    }
+
+    // No reward video to offer: copper goes straight to the plain result; quitting with a card pending claims it.
+    [Fact]
+    public void WithoutVideoCopperIsPlainAndQuittingClaimsThePendingCard()
+    {
+        using var game = new GameRun("{\"config\":{\"ad_List\":[{\"sign\":\"ad0\",\"refresh_time\":0,\"type\":0}]},\"fuka\":{\"prize\":1}}");
+        double coin = MainManager.DataMgr.GetLocalStorage().coin;
+        OpenFirstCard();
+        Scratch();
+        Assert.True(Open("RedpackResultPanel"));
+        Assert.Equal(coin + 500, MainManager.DataMgr.GetLocalStorage().coin);
+        game.SetState("{\"fuka\":{\"prize\":3}}");
+        GameRun.Tap(Root + "RedpackResultPanel(Clone)/Close", 1);
+
+        GameRun.Tap(List + "/RedpackCardItem(Clone)/Open");
+        Engine.PressKey(KeyCode.Escape);
+        GameRun.Wait(0.5f);
+        Engine.PressKey(KeyCode.Escape);
+        GameRun.Wait(0.5f);
+        Assert.True(Engine.QuitRequested);
+        for (int i = 0; i < 50 && State(game)["fuka"]["cards"].Count() > 4; i++) Thread.Sleep(100);
+        Assert.Equal(4, State(game)["fuka"]["cards"].Count());   // the pending card was claimed
+        Assert.Equal(200, (int)State(game)["user"]["gold"]);     // with mode 0
+    }
+
+    [Fact]
+    public void RulesPageFromTheScratchPanelClosesByEitherButton()
+    {
+        using var game = new GameRun();
+        OpenFirstCard();
+        foreach (string button in new[] { "Close", "Back" })
+        {
+            GameRun.Tap(Card + "/Rule");
+            Assert.True(Open("RulesPanel"));
+            Assert.Equal(Resources.Load<TextAsset>("Text/FukaRule").text, Find<Text>("RulesPanel(Clone)/Scroll/Text").text);
+            GameRun.Tap(Root + "RulesPanel(Clone)/" + button);
+            Assert.False(Open("RulesPanel"));
+            Assert.True(Open("ScratchCardPanel"));
+        }
+    }
+
+    // Every cell holds exactly one item: the prize of the card's kind, one or two bonus items, filler in the rest.
+    [Fact]
+    public void CellsHoldOnePrizeOneOrTwoBonusesAndFiller()
+    {
+        using var game = new GameRun();
+        OpenFirstCard();
+        var panel = Find<ScratchCardPanel>("ScratchCardPanel(Clone)");
+        var bonuses = new HashSet<int>();
+        foreach (var (type, goldType, prize, value) in new[] { (0, 0, "Gold(Clone)", "200"), (1, 1, "Cash(Clone)", "500"), (2, 0, "Redpack(Clone)", null) })
+            for (int n = 0; n < 20; n++)
+            {
+                var info = new FuKaInformation { fuka = new List<FuKaItem> { new FuKaItem { id = 7, money = 0.3f } }, type = type, gold_type = goldType, gold = 200, game_gold = 500 };
+                RedPackUiManager.GetInstance().OpenPanel(PanelId.ScratchForm, info, 7);
+                GameRun.Wait(0.1f);
+                var items = panel.cellTransforms.Select(c => c.Cast<Transform>().Single()).ToList();
+                Assert.Equal(prize, items.Single(i => i.name.StartsWith("Gold") || i.name.StartsWith("Cash") || i.name.StartsWith("Redpack")).name);
+                if (value != null) Assert.Equal(value, items.Single(i => i.name == prize).GetComponentInChildren<Text>().text);
+                int bonus = items.Count(i => i.name == "Bonus(Clone)");
+                Assert.InRange(bonus, 1, 2);
+                bonuses.Add(bonus);
+                Assert.Equal(9 - 1 - bonus, items.Count(i => i.name.StartsWith("Empty")));
+            }
+        Assert.Equal(new HashSet<int> { 1, 2 }, bonuses);
+    }
+
+    // One slot per refresh_interval hours from midnight; in the last slot of the day the cursor wraps to the first.
+    [Fact]
+    public void TimetableSlotsAndWrapAtTheEndOfTheDay()
+    {
+        int hour = DateTime.Now.Hour;
+        foreach (int interval in new[] { 24, hour + 1, 5 })
+        {
+            if (interval > 24) continue;
+            using var game = new GameRun("{\"fuka\":{\"refresh_interval\":" + interval + ",\"total_conut\":3}}");
+            RedPackUiManager.GetInstance().OpenPanel(PanelId.MainForm);
+            GameRun.Wait(1);
+            GameRun.Tap(Root + "MainForm(Clone)/Time");
+            var rows = Engine.Find(Root + "MainForm(Clone)/Hourly/Scroll/List").transform.Cast<Transform>().Select(t => t.GetComponent<HourlyTimeItem>()).ToList();
+            int slots = 24 / interval, current = hour / interval, next = current + 1 >= slots ? 0 : current + 1;
+            Assert.Equal(slots, rows.Count);
+            for (int i = 0; i < slots; i++)
+            {
+                Assert.Equal(next != 0 && i <= current ? rows[i].highlightColor : rows[i].normalColor, rows[i].valueText.color);
+                Assert.Equal(i == next, rows[i].transform.Find("Cursor") != null);
+            }
+        }
+    }
+
     static T Find<T>(string path) where T : Component => GameRun.Find<T>(Root + path);
 }

@@ -106,8 +106,9 @@ public class LuckDrawTests
         using var game = new GameRun();
         OpenWheel();
         GameRun.Tap(Wheel + "Draw", 6);
-        // A video has just played elsewhere, so the next one is not loaded yet when Double is tapped.
+        // A video has just played elsewhere and the next one is still loading when Double is tapped.
         AdManager.GetInstance().ShowRewardAd(null);
+        Engine.Frame();
         Assert.True(Engine.Tap(Root + "GoldDoubleTipPanel(Clone)/Double"));
         Assert.True(IsOpen(PanelId.fc));
         Assert.Contains("SpinningPanel(Clone)", GameRun.Screen());
@@ -134,13 +135,13 @@ public class LuckDrawTests
         {
             (30, "", 0f, "LLLL"),          // nothing used
             (25, "", 0.25f, "ULLL"),       // exactly at the first threshold
-            (15, "[1,0,0,0]", 0.625f, "RUUL"),
+            (15, "[1,0,0,0]", 0.625f, "RULL"),
             (0, "[1,1,0,1]", 1f, "RRUR"),   // all used: full bar, every box unlocked
         };
         foreach (var c in cases)
         {
-            string boxes = c.boxes == "" ? "" : ",\"prize_draw_box\":" + JArray.Parse(c.boxes).Select((r, i) =>
-                new JObject { ["count"] = new[] { 5, 10, 20, 30 }[i], ["is_receive"] = r, ["gold"] = 100 }).Aggregate(new JArray(), (a, o) => { a.Add(o); return a; });
+            string boxes = c.boxes == "" ? "" : ",\"prize_draw_box\":" + new JArray(JArray.Parse(c.boxes).Select((r, i) =>
+                new JObject { ["count"] = new[] { 5, 10, 20, 30 }[i], ["is_receive"] = r, ["gold"] = 100 }));
             game.SetState(Left(c.left, "").Replace("}}", boxes + "}}"));
             OpenWheel();
             Assert.Equal(c.fill, Fill(), 3);

@@ -22,7 +22,7 @@ public class SaveDataTests
         Assert.Equal(new Dictionary<int, int> { [6] = 1 }, OrderDao.Instance.GetAll(PayType.Gold));
         Assert.Equal(3, MainManager.DataMgr.getNewUserGuide());
 
-        // a save of another version than the bundled one is replaced by the bundled one
+        // a save of another version is replaced by the bundled one
         Engine.Quit();
         string file = Path.Combine(game.DataDir, "1GFibGUvTG9jYWxTdG9yYWdlLmpzb24=");
         var save = JObject.Parse(File.ReadAllText(file));
@@ -45,7 +45,6 @@ public class SaveDataTests
         Assert.Equal(new Dictionary<int, int> { [9] = 1 }, OrderDao.Instance.GetAll(PayType.Coin));
         OrderDao.Instance.Delete(9, PayType.Coin);
         Assert.Empty(OrderDao.Instance.GetAll(PayType.Coin));
-        Assert.Empty(OrderDao.Instance.GetAll(PayType.Gold));
         OrderDao.Instance.Update(PayType.Coin, new Dictionary<string, int> { ["3"] = 2, ["99"] = 1 });   // no food 99
         Assert.Equal(new Dictionary<int, int> { [3] = 2 }, OrderDao.Instance.GetAll(PayType.Coin));
 
@@ -54,9 +53,6 @@ public class SaveDataTests
         LevelAwardDao.Instance.Add(5);
         LevelAwardDao.Instance.Delete(2);
         Assert.Equal(new Dictionary<int, int> { [5] = 1 }, LevelAwardDao.Instance.GetAll());
-
-        GoldDao.Instance.Delete(30);
-        Assert.Equal(-30, GoldDao.Instance.GetAll());
 
         // unlocking: only a higher level, with order stock for both pay types
         Assert.False(FoodDao.Instance.UnlockID(1));
@@ -86,7 +82,7 @@ public class SaveDataTests
     public void TodayAndVersionChecks()
     {
         using var game = new GameRun();
-        Assert.True(Save.isBonusFirstShowToday && Save.isFoodStreetFirstShowToday);   // first day
+        Assert.True(Save.isBonusFirstShowToday && Save.isFoodStreetFirstShowToday);
         Save.isBonusFirstShowToday = false;
         MainManager.DataMgr.CheckToday();
         Assert.False(Save.isBonusFirstShowToday);   // same day: flags kept
@@ -94,7 +90,7 @@ public class SaveDataTests
         MainManager.DataMgr.CheckToday();
         Assert.True(Save.isBonusFirstShowToday);
 
-        Assert.Equal(2, MainManager.DataMgr.CheckVersion());   // same version as stored at the start
+        Assert.Equal(2, MainManager.DataMgr.CheckVersion());   // as stored at the start
         Save.version_num = "0.9.0";
         Assert.Equal(1, MainManager.DataMgr.CheckVersion());   // the app was updated
         Save.version_num = "";

@@ -16,7 +16,7 @@ public class StartTests
     static void Settle() => SpinWait.SpinUntil(() => Volatile.Read(ref Engine.Pending) == 0, 5000);
 
     // A view nothing in the program opens, opened as RedPackUiManager.OpenPanel opens one.
-    static T OpenView<T>(string view, params object[] args) where T : PanelBase
+    static void OpenView<T>(string view, params object[] args) where T : PanelBase
     {
         var go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UIPrefab/" + view));
         go.transform.SetParent(RedPackUiManager.GetInstance().uiRoot);
@@ -25,7 +25,6 @@ public class StartTests
         panel.OnLoadData(args);
         RedPackUiManager.GetInstance().panelStack.Add(panel);
         GameRun.Wait(0.5f);
-        return panel;
     }
 
     [Fact]
@@ -37,9 +36,9 @@ public class StartTests
         Assert.Equal("token10001", GameConfig.id);
         Assert.Equal("Player10001", ModuleBootstrap.CurrentUser.nickname);
         Assert.Equal(500, ModuleBootstrap.Config.new_user_gold);
-        Assert.Contains(AndroidDevice.Ads, a => a.StartsWith("LoadAd("));                        // ads configured
+        Assert.Contains(AndroidDevice.Ads, a => a.StartsWith("LoadAd("));   // ads configured
         Assert.InRange(MainManager.DataMgr.ServerTime - ModuleBootstrap.CurrentUser.currtime, 0, 1);
-        Assert.True((bool)Save(game)["isBonusFirstShowToday"]);                                 // daily flags
+        Assert.True((bool)Save(game)["isBonusFirstShowToday"]);            // daily flags
         Assert.True(Shown(Login + "WeChatLogin") && Shown(Rp + "ShareRewardPanel(Clone)"));
     }
 
@@ -91,7 +90,7 @@ public class StartTests
     public void NewerVersionShowsNotesAndDownloadsTheApk()
     {
         using var game = new GameRun("{\"version\":{\"param1\":\"1.0.1\"}}");
-        Assert.Null(GameConfig.id);                                                              // no login yet
+        Assert.Null(GameConfig.id);   // no login yet
         Assert.Contains("Version \"1.0.1\"", GameRun.Screen());
         Assert.Contains("VersionNote(Clone) \"New food\"", GameRun.Screen());
         Assert.Contains("VersionNote(Clone) \"Fixes\"", GameRun.Screen());
@@ -120,7 +119,7 @@ public class StartTests
         Assert.True(Shown(Login + "Close"));
         Assert.Equal("token10001", GameConfig.id);
 
-        game.Restart();                                                  // same version, same day: straight to login
+        game.Restart();   // same version, same day: straight to login
         Assert.False(Shown(Rp + "UpdatePanel(Clone)"));
         Assert.True(Shown(Login + "Close"));
 
@@ -131,7 +130,7 @@ public class StartTests
             Assert.True(shown == Shown(Rp + "UpdatePanel(Clone)"), version);
         }
 
-        game.SetState("{\"version\":{\"param3\":1}}");                   // forced: no "later", shown on every start
+        game.SetState("{\"version\":{\"param3\":1}}");   // forced: no "later", shown on every start
         game.Restart();
         Assert.True(Shown(Update + "Update"));
         Assert.False(Shown(Update + "Later"));
@@ -141,7 +140,7 @@ public class StartTests
     [Fact]
     public void LoginFailuresLeaveTheLoginPanelClosed()
     {
-        using (var game = new GameRun("{\"user\":{\"status\":0}}"))     // other codes: the server's message
+        using (var game = new GameRun("{\"user\":{\"status\":0}}"))   // other codes: the server's message
         {
             Assert.Contains("Text \"account disabled\"", GameRun.Screen());
             Assert.False(Shown(Rp + "LoginPanel(Clone)"));
@@ -151,7 +150,7 @@ public class StartTests
         {
             game.Server.DisposeAsync().AsTask().Wait();
             GameRun.Tap(Update + "Later", 6);
-            Assert.False(Shown(Rp + "LoginPanel(Clone)"));
+            Assert.False(Shown(Rp + "LoginPanel(Clone)") || Shown(Rp + "UpdatePanel(Clone)"));
             Assert.Null(GameConfig.id);
             game.Server = GameServer.GameServerApp.Start(GameRun.Port);
         }
@@ -169,14 +168,14 @@ public class StartTests
             const string toast = "ShowToast(PIaN5oyJ5LiA5qyh6YCA5Ye656iL5bqP)";
             Engine.PressKey(KeyCode.Escape);
             GameRun.Wait(2.5f);
-            Engine.PressKey(KeyCode.Escape);                              // more than 2 s later: the toast again
+            Engine.PressKey(KeyCode.Escape);   // more than 2 s later: the toast again
             GameRun.Wait(0.5f);
             Assert.Equal(2, AndroidDevice.Log.Count(l => l == toast));
             Assert.True(Shown(Login + "Close") && !Engine.QuitRequested);
             Engine.PressKey(KeyCode.Escape);
             GameRun.Wait(0.5f);
             Assert.True(Engine.QuitRequested);
-            Assert.False(Shown(Rp + "LoginPanel(Clone)"));               // the top panel closed
+            Assert.False(Shown(Rp + "LoginPanel(Clone)"));   // the top panel closed
             Assert.Contains("[umeng] session saved", output.ToString());
         }
         finally { Console.SetOut(console); }
@@ -207,7 +206,7 @@ public class StartTests
         Assert.DoesNotContain("UI_Message", GameRun.Screen());
 
         GameRun.Tap(Login + "Close");
-        game.SetState("{\"token\":\"token-2\"}");                         // the session expires on the server
+        game.SetState("{\"token\":\"token-2\"}");   // the session expires on the server
         for (int i = 0; i < 260 && !Shown(Login + "Close"); i++) GameRun.Wait(0.5f);   // the online report answers code 200
         Assert.Contains("Text \"ta2j5Zyo6YeN5paw6I635Y+W572R57uc6ZO+5o6l\"", GameRun.Screen());
         Assert.Equal("token-2", GameConfig.id);
@@ -221,10 +220,10 @@ public class StartTests
         {
             using var game = new GameRun("{\"user\":{\"receive_new_user_gold\":1,\"user_game\":{\"layout\":{\"1\":5}}}}");
             GameRun.Tap(Login + "Close");
-            Assert.False(Shown(CoinOffline));                             // nothing stamped yet
+            Assert.False(Shown(CoinOffline));   // nothing stamped yet
             Engine.Quit();
             Settle();
-            var save = Save(game);                                        // away for three hours (counted up to two)
+            var save = Save(game);   // away for three hours (counted up to two)
             save["coin_out_time"] = (int)save["coin_out_time"] - 3 * 3600;
             File.WriteAllText(SavePath(game), save.ToString());
             game.Start();
