@@ -570,7 +570,7 @@ public class KCLinkUpDialog : BasePanel
             yield return new WaitForSeconds(1f);
             // While a reward ad is pending, isPause is set and the timer freezes. A tick is
             // skipped, not made up afterwards.
-            if (!isPause || true)
+            if (!isPause)
             {
                 currentOverTime -= 1;
                 // Above 10 seconds the warning animator and looping music are turned off. Added

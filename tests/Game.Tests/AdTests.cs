@@ -135,6 +135,26 @@ public class AdTests
     }
 
     [Fact]
+    public void BannerAdPanelShowsItsMiddleAdWhileOnTopAndClosesItOnRelease()
+    {
+        using var game = new GameRun();
+        // Nothing in the program opens it: opened as RedPackUiManager.OpenPanel opens a view.
+        var ui = RedPackUiManager.GetInstance();
+        var panel = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UIPrefab/BannerAdPanel")).GetComponent<BannerAdPanel>();
+        panel.transform.SetParent(ui.uiRoot);
+        Device.Clear();
+        panel.OnOpen();
+        panel.OnLoadData();
+        ui.panelStack.Add(panel);
+        panel.feedAd.transform.position = new Vector3(240, 1260, 0);
+        GameRun.Wait(0.1f);
+        Assert.Equal(new[] { "LoadAd(ad2, 3, 600000, 600000, 1)", "ShowAd(ad2, 3, 0, 240, 660, 600000, 600000)" }, Device.Take(2));
+        Device.Clear();
+        GameRun.Tap("pGVkUGFjaw==/Canvas_rp/root_0/BannerAdPanel(Clone)/Close");
+        Assert.Contains("CloseWebView(ad2)", Device);
+    }
+
+    [Fact]
     public void NativeCallbacksByNameReachTheirHandlersAndTheBackKeyToastsOnTheDevice()
     {
         using var game = new GameRun();

@@ -69,13 +69,15 @@ public class FukaTests
         Assert.Contains("Voiu5a6M6L+Z5byg5Y2h5Zib77yM546w6YeR5aWW5Yqx562J552A5L2g5Zyo5ZOmfg==", GameRun.Screen());
 
         var logs = new List<string>();
-        Application.logMessageReceived += (text, _, _) => logs.Add(text);
+        Action<string, string, LogType> log = (text, _, _) => logs.Add(text);
+        Application.logMessageReceived += log;
         Engine.Drag(Card + "/Cover", new Vector2(50, 0));
+        Application.logMessageReceived -= log;
         Assert.Contains(logs, l => l.EndsWith(nameof(ButtonSound.enter)));   // the scratch loop while the finger moves
         Assert.False(Open("ScratchCardPanel/Overlay"));
         Scratch();
         Assert.True(Open("KjForm"));
-        Assert.Contains("\"200\"", Engine.Dump());
+        Assert.Equal("200", Find<Text>("KjForm(Clone)/Money").text);
 
         GameRun.Tap(Root + "KjForm(Clone)/Double", 2);
         Assert.True(Open("RedpackClaimPanel"));
@@ -200,9 +202,8 @@ public class FukaTests
     public void TimetableSlotsAndWrapAtTheEndOfTheDay()
     {
         int hour = DateTime.Now.Hour;
-        foreach (int interval in new[] { 24, hour + 1, 5 })
+        foreach (int interval in new[] { 24, 1, 5 })
         {
-            if (interval > 24) continue;
             using var game = new GameRun("{\"fuka\":{\"refresh_interval\":" + interval + ",\"total_conut\":3}}");
             RedPackUiManager.GetInstance().OpenPanel(PanelId.MainForm);
             GameRun.Wait(1);

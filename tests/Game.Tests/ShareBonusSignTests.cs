@@ -30,7 +30,7 @@ public class ShareBonusSignTests
             Wait(1);
             var list = GameRun.Find<LoopListView2>(S + "List");
             Assert.Equal(3, list.ShownItemCount);
-            var item = list.GetShownItemByIndex(1);   // its name, text, share-code QR and avatar
+            var item = list.GetShownItemByIndex(1);   // name, text, code QR, avatar
             Assert.Equal("JGk=Player10001", Child<Text>(item, "EWF3SW1hZ2UvY2FwdHVyZS9uYW1l").text);
             Assert.Equal("Share picture 2", Child<Text>(item, "EWF3SW1hZ2UvY2FwdHVyZS9jb250ZW50").text);
             Assert.Equal(256, Child<RawImage>(item, "EWF3SW1hZ2UvY2FwdHVyZS91cmw=").texture.width);
@@ -39,7 +39,6 @@ public class ShareBonusSignTests
             Engine.Drag(S + "List", new Vector2(-120, 0));
             Wait(0.2f);
             Assert.Equal((false, true), (Selected(list, 0), Selected(list, 1)));
-
             AndroidDevice.Log.Clear();
             string jpg = game.DataDir + "blNoYXJlXw==1b2pwZw==";
             GameRun.Tap(S + "btnShare");
@@ -48,7 +47,6 @@ public class ShareBonusSignTests
             Assert.Equal(new[] { $"ShareWxPicture(0, {jpg})", $"ShareWxPicture(1, {jpg})", $"ScanFile({Dcim}, fZu+54mH5L+d5a2Y5oiQ5Yqf)" }, AndroidDevice.Log);
             Assert.Equal(new byte[] { 0xFF, 0xD8 }, File.ReadAllBytes(jpg)[..2]);
             Assert.True(File.Exists(Dcim + "tw==1tmpwZw=="));
-
             // Known update time, cached poster gone: the bundled picture stands in, never ready.
             File.Delete(game.DataDir + "bHNoYXJlL2ZlbnhpYW5nezB9LmpwZw==");
             game.Restart();
@@ -61,7 +59,7 @@ public class ShareBonusSignTests
             Assert.Contains("\"c7+Y5rKh5YeG5aSH5aW977yM6K+35YaN6K+V5LiA5qyh\"", GameRun.Screen());
             Assert.Contains("\"sL+Y5rKh5YeG5aSH5aW977yM6K+35YaN6K+V5LiA5qyh\"", GameRun.Screen());
         }
-        finally   // files written beside the data folder and in the working folder (the paths are literals)
+        finally   // the files the share code wrote (literal paths)
         {
             foreach (var f in Directory.GetFiles(Path.GetTempPath(), Path.GetFileName(game.DataDir) + "?*").Concat(Directory.GetFiles(".", Dcim + "?*"))) File.Delete(f);
             if (Directory.Exists(Dcim)) Directory.Delete(Dcim, true);
@@ -82,7 +80,6 @@ public class ShareBonusSignTests
         Assert.Equal(1, shares);
         Assert.Equal(0f, Alpha(C + "ShareTipsDialog"));
         Assert.True(GameRun.Find<CanvasGroup>(B).blocksRaycasts);
-
         float personal = GameRun.Find<Slider>(B + "6mNyb2xsIFZpZXcvVmlld3BvcnQvQ29udGVudC9pdGVtMy9TbGlkZXI=").value;
         Assert.Equal(1 / 38f, personal, 4);
         Assert.Equal("Nbey5a6M5oiQ" + personal * 100f + "9Q==", Text(B + "6mNyb2xsIFZpZXcvVmlld3BvcnQvQ29udGVudC9pdGVtMy9sYmxTdGF0dXM="));
@@ -92,7 +89,6 @@ public class ShareBonusSignTests
         Assert.True(news.localPosition.x < 0);
         Wait(18);
         Assert.Equal(-news.sizeDelta.x, news.localPosition.x, 1);
-
         GameRun.Tap(User);
         var rows = GameRun.Find<Transform>(Holders);
         Assert.Equal(new[] { "Player20002", "Player30003" }, rows.Cast<Transform>().Select(Nick));
@@ -172,14 +168,12 @@ public class ShareBonusSignTests
         Assert.True(ui.GetOpenPanel(PanelId.fe) && ui.GetOpenPanel(PanelId.ff));
         GameRun.Tap(R + "UserInfoPanel(Clone)/Close");
         Assert.Null(ui.GetOpenPanel(PanelId.UserInfoForm));
-
         ui.OpenPanel(PanelId.WxLoginForm);
         GameRun.Tap(R + "WxLoginPanel(Clone)/Login", 1);
         Assert.Equal((1, "WxPlayer10001"), ((int)Server(game)["user"]["wx_bound"], ModuleBootstrap.CurrentUser.nickname));
         Assert.NotNull(ui.GetOpenPanel(PanelId.WxLoginForm));
         GameRun.Tap(R + "WxLoginPanel(Clone)/Cancel");
         Assert.Null(ui.GetOpenPanel(PanelId.WxLoginForm));
-
         game.SetState("{\"user\":{\"avatar\":\"\"}}");
         game.Restart();
         RedPackUiManager.GetInstance().OpenPanel(PanelId.UserInfoForm);
@@ -210,7 +204,6 @@ public class ShareBonusSignTests
         Wait(0.1f);
         Assert.Equal(new[] { "xyz" }, news.GetComponentsInChildren<Text>().Select(t => t.text));
         Assert.Equal(3, news.childCount);
-
         BonusUser a = new() { nickname = "A", avatar = "" }, b = new() { nickname = "B", avatar = "" };
         UI.PushPanel(UIPanelType.BonusUserPanel, new List<BonusUser> { a, b, a });
         UI.PopPanel();
