@@ -80,6 +80,7 @@ public class MainManager : MonoBehaviour
             manager.OnInit();
         }
         DataMgr.CheckVersion();
+        AdManager.GetInstance().LoadSavedRequest();
         CheckVersion();
     }
 

@@ -26,12 +26,10 @@ public class AdTests
 
         // The next launch's config has no splash slot: the saved sign is still read back and shown when loaded.
         game.SetState("{\"config\":{\"ad_List\":[{\"sign\":\"ad1\",\"type\":1,\"refresh_time\":0}]}}");
+        Device.Clear();
         game.Restart();
         Assert.Null(Ads.GetRecord(AdTypeIds.Quinary));
-        Device.Clear();
-        Ads.LoadSavedRequest();
-        GameRun.Wait(0.1f);
-        Assert.Equal(new[] { "LoadAd(ad4, 1, 0, 0, 1)", "ShowAd(ad4, 1, 0, 0, 1920, 0, 0)" }, Device);
+        Assert.Equal(new[] { "LoadAd(ad4, 1, 0, 0, 1)", "ShowAd(ad4, 1, 0, 0, 1920, 0, 0)" }, Device.Where(c => c.Contains("ad4")));
     }
 
     [Fact]

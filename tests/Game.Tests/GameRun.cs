@@ -29,14 +29,14 @@ public sealed class GameRun : IDisposable
 
     public void Start()
     {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+        Engine.Reset();
         foreach (var (field, value, empty) in statics)
         {
             field.SetValue(null, value);
             if (empty && value is IList list) list.Clear();
             if (empty && value is IDictionary dict) dict.Clear();
         }
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
-        Engine.Reset();
         UnityEngine.AndroidDevice.Log.Clear();
         var bridge = new GameObject("PlatformBridge");
         bridge.SetActive(false);
