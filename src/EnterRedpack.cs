@@ -57,7 +57,7 @@ public class EnterRedpack : BasePanel
     /// <param name="obj"></param>
     public void callBack(object obj)
     {
-        if (obj == null) return;
+
         var dataStr = obj.ToString();
 
         if (NetManager.GetInstance().HandleResponse(dataStr))

@@ -708,7 +708,6 @@ public class KCLinkUpDialog : BasePanel
     }
     private void OnGetReward(object obj)
     {
-        if (obj == null) { Init(); return; }
         var jObj = obj.ToString();
         if (NetManager.GetInstance().HandleResponse(jObj))
         {
@@ -740,7 +739,6 @@ public class KCLinkUpDialog : BasePanel
     }
     private void OnGetGameChange(object obj)
     {
-        if (obj == null) return;
         var jObj = obj.ToString();
         if (NetManager.GetInstance().HandleResponse(jObj))
         {
