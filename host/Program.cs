@@ -3,11 +3,11 @@ using System;
 using System.Globalization;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
-    static void Main()
+    // As Unity loads the first scene: the objects and components first, then Awake when the root becomes active.
+    public static void LoadFirstScene()
     {
-        // As Unity loads a scene: the objects and components first, then Awake when the root becomes active.
         var bridge = new GameObject("PlatformBridge");
         bridge.SetActive(false);
         bridge.AddComponent<PlatformBridge>();
@@ -16,6 +16,11 @@ static class Program
         canvas.transform.SetParent(bridge.transform, false);
         canvas.AddComponent<Canvas>();
         bridge.SetActive(true);
+    }
+
+    static void Main()
+    {
+        LoadFirstScene();
         Engine.Frame();
 
         string line;

@@ -6,17 +6,12 @@ using UnityEngine;
 public static class AppExtMethod
 {
     /// <summary>
-    /// The component T on the child at path (a slash path, as Transform.Find). A name that is not
-    /// a path from here is searched for among all descendants, depth first. Null when there is no
-    /// such child or it has no T.
+    /// The component T on the child at path (a slash path, as Transform.Find). Null when there is
+    /// no such child or it has no T.
     /// </summary>
     public static T GetChild<T>(this Transform transform, string path) where T : Component
     {
         Transform child = transform.Find(path);
-        if (child == null)
-        {
-            child = FindDescendant(transform, path);
-        }
         if (child == null)
         {
             return null;
@@ -37,23 +32,5 @@ public static class AppExtMethod
             component = transform.gameObject.AddComponent<T>();
         }
         return component;
-    }
-
-    private static Transform FindDescendant(Transform parent, string name)
-    {
-        for (int i = 0; i < parent.childCount; i++)
-        {
-            Transform child = parent.GetChild(i);
-            if (child.name == name)
-            {
-                return child;
-            }
-            Transform found = FindDescendant(child, name);
-            if (found != null)
-            {
-                return found;
-            }
-        }
-        return null;
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,7 +11,6 @@ class ArmoryDao
     {
         get { if (instance == null) instance = new ArmoryDao(); return instance; }
     }
-    public event Action ChangeEvent = delegate { };
 
     public Dictionary<int, int> GetAll()
     {
@@ -47,6 +45,5 @@ class ArmoryDao
         TLocalStorage t = MainManager.DataMgr.GetLocalStorage();
         t.armory = armory;
         MainManager.DataMgr.SetLocalStorage(t);
-        ChangeEvent.Invoke();
     }
 }

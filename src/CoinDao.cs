@@ -1,7 +1,5 @@
-using System;
-
 /// <summary>
-/// Coin balance in the save. Every change writes the file and raises ChangeEvent.
+/// Coin balance in the save. Every change writes the file.
 /// </summary>
 class CoinDao
 {
@@ -10,7 +8,6 @@ class CoinDao
     {
         get { if (instance == null) instance = new CoinDao(); return instance; }
     }
-    public event Action ChangeEvent = delegate { };
 
     public void Add(double number)
     {
@@ -30,7 +27,5 @@ class CoinDao
         TLocalStorage t = MainManager.DataMgr.GetLocalStorage();
         t.coin = res;
         MainManager.DataMgr.SetLocalStorage(t);
-
-        ChangeEvent.Invoke();
     }
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using LitJson;
 using UnityEngine;
@@ -90,12 +89,11 @@ public class ResourcesManager : BaseManager
 }
 
 /// <summary>
-/// Sprites by name from one resource folder, each loaded once.
+/// Sprites by name from one resource folder.
 /// </summary>
 public class IconAtlas
 {
     private string folder;
-    private Dictionary<string, Sprite> sprites = new Dictionary<string, Sprite>();
 
     public IconAtlas(string folder)
     {
@@ -104,12 +102,6 @@ public class IconAtlas
 
     public Sprite GetSprite(string name)
     {
-        Sprite sprite;
-        if (!sprites.TryGetValue(name, out sprite))
-        {
-            sprite = Resources.Load<Sprite>(folder + name);
-            sprites.Add(name, sprite);
-        }
-        return sprite;
+        return Resources.Load<Sprite>(folder + name);
     }
 }

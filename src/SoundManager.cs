@@ -1,14 +1,12 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// Plays the game's sound effects (ESoundEffectType) on one AudioSource of the scene object. Each
-/// clip is the resource "Sound/" + the effect's name, loaded once.
+/// clip is the resource "Sound/" + the effect's name.
 /// </summary>
 public class SoundManager : BaseManager
 {
     private AudioSource effectSource;
-    private Dictionary<ESoundEffectType, AudioClip> clips = new Dictionary<ESoundEffectType, AudioClip>();
 
     public SoundManager(MainManager mgr) : base(mgr)
     {
@@ -26,12 +24,7 @@ public class SoundManager : BaseManager
     /// </summary>
     public void PlaySoundSource_2D(ESoundEffectType type, float volume)
     {
-        AudioClip clip;
-        if (!clips.TryGetValue(type, out clip))
-        {
-            clip = Resources.Load("Sound/" + type.ToString(), typeof(AudioClip)) as AudioClip;
-            clips.Add(type, clip);
-        }
+        AudioClip clip = Resources.Load("Sound/" + type.ToString(), typeof(AudioClip)) as AudioClip;
         if (clip == null)
         {
             return;

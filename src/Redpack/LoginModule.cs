@@ -33,11 +33,7 @@ namespace Redpack
             Debug.Log("json:" + json);
             if (NetManager.GetInstance().HandleResponse(json))
             {
-                UserInfoData data = JsonConvert.DeserializeObject<UserInfoData>(json);
-                if (data.result != null)
-                {
-                    ModuleBootstrap.CurrentUser = data.result;
-                }
+                ModuleBootstrap.CurrentUser = JsonConvert.DeserializeObject<UserInfoData>(json).result;
             }
         }
     }

@@ -38,14 +38,7 @@ public sealed class GameRun : IDisposable
             if (empty && value is IDictionary dict) dict.Clear();
         }
         UnityEngine.AndroidDevice.Log.Clear();
-        var bridge = new GameObject("PlatformBridge");
-        bridge.SetActive(false);
-        bridge.AddComponent<PlatformBridge>();
-        bridge.AddComponent<MainManager>();
-        var canvas = new GameObject("Canvas");
-        canvas.transform.SetParent(bridge.transform, false);
-        canvas.AddComponent<Canvas>();
-        bridge.SetActive(true);
+        Program.LoadFirstScene();
         Redpack.GameConfig.Server = "http://127.0.0.1:" + Port + "/";
         Engine.Advance(1);
     }

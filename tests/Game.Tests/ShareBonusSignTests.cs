@@ -83,7 +83,7 @@ public class ShareBonusSignTests
         float personal = GameRun.Find<Slider>(B + "6mNyb2xsIFZpZXcvVmlld3BvcnQvQ29udGVudC9pdGVtMy9TbGlkZXI=").value;
         Assert.Equal(1 / 38f, personal, 4);
         Assert.Equal("Nbey5a6M5oiQ" + personal * 100f + "9Q==", Text(B + "6mNyb2xsIFZpZXcvVmlld3BvcnQvQ29udGVudC9pdGVtMy9sYmxTdGF0dXM="));
-        Assert.Equal("NYWxPGNvbG9yPXJlZD4=27C9jb2xvcj7kuKo=", Text(User + "/6mNyb2xsIFZpZXcvVmlld3BvcnQvQ29udGVudC9pdGVtMS9idG5Vc2VyL1RleHQ="));
+        Assert.Equal("NYWxPGNvbG9yPXJlZD4=27C9jb2xvcj7kuKo=", Text(B + "6mNyb2xsIFZpZXcvVmlld3BvcnQvQ29udGVudC9pdGVtMS9idG5Vc2VyL1RleHQ="));
         var news = GameRun.Find<RectTransform>(B + "12V3cy9jb250ZW50");
         Assert.Equal(new[] { "Player20002 got a dividend crab", "Player30003 cashed out 0.3" }, news.GetComponentsInChildren<Text>().Select(t => t.text));
         Assert.True(news.localPosition.x < 0);
