@@ -85,10 +85,13 @@ public class MessageDispacher
         if (msgDict.TryGetValue(notifyId, out list))
         {
             // Handlers run in registration order. Count is read on every pass, so a handler added
-            // during a send also runs in that send.
+            // during a send also runs in that send; when the handler just called is no longer at its
+            // index (it removed itself), the loop steps back so the next one is not skipped.
             for (int index = 0; index < list.Count; index++)
             {
-                list[index](notify);
+                DelMessageHandle handle = list[index];
+                handle(notify);
+                if (index >= list.Count || list[index] != handle) index--;
             }
         }
     }

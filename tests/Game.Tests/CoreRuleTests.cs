@@ -109,5 +109,13 @@ public class CoreRuleTests
         Assert.False(hub.msgDict.ContainsKey(id));
         note.Send();
         Assert.Equal(3, seen.Count);
+
+        DelMessageHandle once = null;
+        once = n => { seen.Add("once"); hub.RemoveNotification(id, once); };
+        hub.AddNotification(id, once);
+        hub.AddNotification(id, late);
+        note.Send();
+        Assert.Equal(new[] { "once", "late" }, seen.Skip(3));
+        hub.RemoveNotification(id, late);
     }
 }
