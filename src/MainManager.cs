@@ -178,8 +178,8 @@ public class MainManager : MonoBehaviour
 
     /// <summary>
     /// Stores the token, user and settings, applies the ad settings, syncs the save with the
-    /// server, and opens the login panel. Offline earnings are looked at on the first login only;
-    /// from then on leave times are stamped (FoodDao.SetCheckOffline).
+    /// server. The first login of the run looks at the offline earnings (left with the offline flag
+    /// set) and opens the login panel; from then on leave times are stamped (FoodDao.SetCheckOffline).
     /// </summary>
     private void OnLoginBack(object obj)
     {
@@ -202,10 +202,9 @@ public class MainManager : MonoBehaviour
 
         if (!FoodDao.Instance.isCheckOffline)
         {
-            bShowOfflineTime = FoodDao.Instance.OfflineCoin() > 0;
+            bShowOfflineTime = DataMgr.GetLocalStorage().offline == 1 && FoodDao.Instance.OfflineCoin() > 0;
             FoodDao.Instance.SetCheckOffline();
+            RedPackUiManager.GetInstance().OpenPanel(PanelId.Stage1);
         }
-
-        RedPackUiManager.GetInstance().OpenPanel(PanelId.Stage1);
     }
 }

@@ -25,7 +25,6 @@ namespace Redpack
         /// </summary>
         public void SetOffLine()
         {
-            FoodDao.Instance.SetCheckOffline();
             FoodDao.Instance.SetOfflineTime();
             FoodDao.Instance.SetOffline(true);
             NetManager.GetInstance().Post(App.Often_setOffLine, new Dictionary<string, string>(), null, false);

@@ -10,7 +10,8 @@ namespace Redpack
     {
         /// <summary>
         /// Sends the auth code that native WeChat login returned (PlatformBridge.OnWxAuthCode) to
-        /// the bind endpoint. The reply's user replaces ModuleBootstrap.CurrentUser.
+        /// the bind endpoint. The reply's user replaces ModuleBootstrap.CurrentUser, and an open
+        /// login panel closes (its release leads to Home).
         /// </summary>
         public void WxLogin(string code)
         {
@@ -34,6 +35,11 @@ namespace Redpack
             if (NetManager.GetInstance().HandleResponse(json))
             {
                 ModuleBootstrap.CurrentUser = JsonConvert.DeserializeObject<UserInfoData>(json).result;
+                PanelBase loginPanel = RedPackUiManager.GetInstance().GetOpenPanel(PanelId.Stage1);
+                if (loginPanel != null)
+                {
+                    RedPackUiManager.GetInstance().ClosePanel(loginPanel);
+                }
             }
         }
     }

@@ -55,11 +55,6 @@ public class StartTests
         Assert.Equal(0, (int)Server(game)["user"]["wx_bound"]);
         Assert.True(Shown(Login + "Close"));
 
-        GameRun.Tap(Login + "AgreeToggle");
-        GameRun.Tap(Login + "WeChatLogin");
-        Assert.Equal("WxPlayer10001", ModuleBootstrap.CurrentUser.nickname);
-        Assert.Equal(1, (int)Server(game)["user"]["wx_bound"]);
-
         foreach (var (link, page) in new[] { (Login + "UserAgreement", "ClosePanel"), (Login + "PrivacyPolicy", "ReturnPanel"),
                                              (Rp + "ShareRewardPanel(Clone)/UserAgreementLink", "ClosePanel"), (Rp + "ShareRewardPanel(Clone)/PrivacyPolicy", "ReturnPanel") })
         {
@@ -71,7 +66,10 @@ public class StartTests
         GameRun.Tap(Rp + "ShareRewardPanel(Clone)/Agree");
         Assert.False(Shown(Rp + "ShareRewardPanel(Clone)"));
 
-        GameRun.Tap(Login + "Close");
+        GameRun.Tap(Login + "AgreeToggle");
+        GameRun.Tap(Login + "WeChatLogin");
+        Assert.Equal("WxPlayer10001", ModuleBootstrap.CurrentUser.nickname);
+        Assert.Equal(1, (int)Server(game)["user"]["wx_bound"]);
         Assert.False(Shown(Rp + "LoginPanel(Clone)"));
         Assert.True(Shown(Home));
     }
@@ -207,10 +205,13 @@ public class StartTests
 
         GameRun.Tap(Login + "Close");
         game.SetState("{\"token\":\"token-2\"}");   // the session expires on the server
-        for (int i = 0; i < 260 && !Shown(Login + "Close"); i++) GameRun.Wait(0.5f);   // the online report answers code 200
+        for (int i = 0; i < 260 && GameConfig.id != "token-2"; i++) GameRun.Wait(0.5f);   // the online report answers code 200
         Assert.Contains("Text \"ta2j5Zyo6YeN5paw6I635Y+W572R57uc6ZO+5o6l\"", GameRun.Screen());
         Assert.Equal("token-2", GameConfig.id);
-        Assert.True(Shown(Login + "Close"));
+        GameRun.Wait(1);
+        Assert.False(Shown(Rp + "LoginPanel(Clone)"));
+        var stack = (Stack<BasePanel>)typeof(UIManager).GetField("panelStack", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(MainManager.UIMgr);
+        Assert.Single(stack);
     }
 
     [Fact]
@@ -234,6 +235,12 @@ public class StartTests
             Assert.Equal(coins, (double)Save(game)["coin"]);
             Assert.False(Shown(CoinOffline));
             Assert.Equal(0, (int)Save(game)["offline"]);
+            if (video) continue;
+            Engine.Pause(true);   // claimed, then the app ends without quitting: not offered again
+            Settle();
+            game.Start();
+            GameRun.Tap(Login + "Close");
+            Assert.False(Shown(CoinOffline));
         }
     }
 
