@@ -83,7 +83,7 @@ public class ServerState
     }
 
     // Paths answered without a session: the version check and the login.
-    static readonly HashSet<string> Open = new() { "gnBlbi9nZXRWZXJzaW9u", "open/getVersion", "jm9tbW9uL2xvZ2lu", "common/login" };
+    static readonly HashSet<string> Open = new() { "gnBlbi9nZXRWZXJzaW9u", "jm9tbW9uL2xvZ2lu" };
 
     JObject User => (JObject)s["user"];
     static int Now => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -123,24 +123,23 @@ public class ServerState
     void Routes()
     {
         // version and login
-        On(f => Ok(s["version"]), "gnBlbi9nZXRWZXJzaW9u", "open/getVersion");
+        On(f => Ok(s["version"]), "gnBlbi9nZXRWZXJzaW9u");
         // a disabled account (user.status 0) is refused with the server's message
         On(f => (int)User["status"] == 0 ? Fail(4001, "account disabled")
-            : Ok(new { token = s["token"], user_info = UserInfo(), config = s["config"], version = s["version"] }), "jm9tbW9uL2xvZ2lu", "common/login");
+            : Ok(new { token = s["token"], user_info = UserInfo(), config = s["config"], version = s["version"] }), "jm9tbW9uL2xvZ2lu");
         On(f =>
         {
             User["wx_bound"] = 1;
             User["nickname"] = "WxPlayer" + User["id"];
             return Ok(UserInfo());
-        }, "jm9tbW9uL2JpbmR3ZWl4aW4=", "common/bindweixin");
-        On(f => Ok(UserInfo()), "jm9tbW9uL3VzZXJJbmZv", "common/userInfo");
+        }, "jm9tbW9uL2JpbmR3ZWl4aW4=");
 
         // reports: online seconds; a watched video (the type field under each literal the client sends)
         On(f =>
         {
             AddInt(User, "online_time", Num(f, "qW5fbGluZQ=="));
             return Ok(new { online_time = User["online_time"] });
-        }, "iWZ0ZW4vc2V0T25MaW5l", "Often/setOnLine");
+        }, "iWZ0ZW4vc2V0T25MaW5l");
         On(f =>
         {
             string type = new[] { "VXlwZQ==", "cnlwZQ==", "3XlwZQ==", "rXlwZQ==", "type" }.Select(k => f.GetValueOrDefault(k)).FirstOrDefault(v => v != null) ?? "";
@@ -148,7 +147,7 @@ public class ServerState
             views[type] = ((int?)views[type] ?? 0) + 1;
             if (type == "102") AddInt(User, "today_coin_double_count", 1);   // the hourly-coin video (CoinDialog)
             return Ok(new { type, count = views[type] });
-        }, "mHNlci92aWV3VmlkZW8=", "user/viewVideo");
+        }, "mHNlci92aWV3VmlkZW8=");
 
         // new-user red packet: once
         On(f =>
@@ -159,7 +158,7 @@ public class ServerState
             int gold = (int)s["config"]["new_user_gold"];
             AddInt(User, "gold", gold);
             return Ok(new { gold });
-        }, "mHNlci9uZXdVc2VyUmVjZWl2ZQ==", "user/newUserReceive");
+        }, "mHNlci9uZXdVc2VyUmVjZWl2ZQ==");
 
         // kebab claim: type 0 plain, 1 double, 2 triple; a daily upper bound
         On(f =>
@@ -173,8 +172,8 @@ public class ServerState
         }, "Often/setKebab");
 
         // lucky wheel
-        On(f => Ok(DrawData()), "vXJpemVkcmF3L2dldERhdGE=", "Prizedraw/getData");
-        On(f => Ok(DrawData()), "vXJpemVkcmF3L2dldFByaXpl", "Prizedraw/getPrize");
+        On(f => Ok(DrawData()), "vXJpemVkcmF3L2dldERhdGE=");
+        On(f => Ok(DrawData()), "vXJpemVkcmF3L2dldFByaXpl");
         On(f =>
         {
             var d = s["draw"];
@@ -187,7 +186,7 @@ public class ServerState
             if (p[0] == 2) Add(User, "money", 0.3);
             if (mul == 2 && gold > 0) AddInt(User, "today_gold_double_count", 1);   // the client counts doubled gold only
             return Ok(new { gold, game_gold });
-        }, "vXJpemVkcmF3L3JlY2VpdmU=", "Prizedraw/receive");
+        }, "vXJpemVkcmF3L3JlY2VpdmU=");
         On(f =>
         {
             int count = Num(f, "count");
@@ -198,10 +197,10 @@ public class ServerState
             box["is_receive"] = 1;
             AddInt(User, "gold", (int)box["gold"]);
             return Ok((int)box["gold"]);
-        }, "vXJpemVkcmF3L29wZW5Cb3g=", "Prizedraw/openBox");
+        }, "vXJpemVkcmF3L29wZW5Cb3g=");
 
         // scratch cards
-        On(f => Ok(CardData()), "i3VrYS9nZXREYXRh", "fuka/getData");
+        On(f => Ok(CardData()), "i3VrYS9nZXREYXRh");
         On(f =>
         {
             var fk = s["fuka"];
@@ -219,10 +218,10 @@ public class ServerState
             if (mul == 2 && p[1] == 0) AddInt(User, "today_gold_double_count", 1);
             AddInt(fk, "prize", 1);
             return Ok(new { gold, game_gold });
-        }, "i3VrYS9yZWNlaXZl", "fuka/receive");
+        }, "i3VrYS9yZWNlaXZl");
 
         // sharing: texts, images (read through JObject under the literal keys), invitation binding
-        On(f => Ok(s["share"]["texts"]), "dWhhcmUvc2hhcmU=", "share/share");
+        On(f => Ok(s["share"]["texts"]), "dWhhcmUvc2hhcmU=");
         On(f =>
         {
             var result = new JObject
@@ -244,7 +243,7 @@ public class ServerState
             if ((string)s["share"]["inviter"] != "") return Fail(3200, "invitation already bound");
             s["share"]["inviter"] = "Player" + code;
             return Ok(s["share"]["inviter"]);
-        }, "n3JpZW5kL2ludml0YXRpb25Vc2Vy", "Friend/invitationUser");
+        }, "n3JpZW5kL2ludml0YXRpb25Vc2Vy");
 
         // dividend data and notifications
         On(f =>
@@ -259,7 +258,7 @@ public class ServerState
         On(f => Ok(s["notices"].Select(n => new { name = (string)n })), "Open/notice");
 
         // sign-in: list, daily claim (2001 when already signed today), video gold within the daily limit
-        On(f => Ok(new { list = s["sign"]["list"], continuity_sign = User["continuity_sign"], last_sign_in = User["last_sign_in"] }), "nmlnbi9saXN0", "sign/list");
+        On(f => Ok(new { list = s["sign"]["list"], continuity_sign = User["continuity_sign"], last_sign_in = User["last_sign_in"] }), "nmlnbi9saXN0");
         On(f =>
         {
             if (DateTimeOffset.FromUnixTimeSeconds((int)User["last_sign_in"]).LocalDateTime.Date == DateTime.Today)
@@ -271,7 +270,7 @@ public class ServerState
             AddInt(User, "gold", (int)award["gold"]);
             Add(User, "money", (double)award["money"]);
             return Ok(new { gold = (int)award["gold"], sign_num = day });
-        }, "nmlnbi9yZWNlaXZl", "sign/receive");
+        }, "nmlnbi9yZWNlaXZl");
         On(f =>
         {
             if ((int)User["today_gold_double_count"] >= (int)s["config"]["limit"]["gold_video_count"]) return Fail(4033, "video gold used up today");
@@ -279,7 +278,7 @@ public class ServerState
             AddInt(User, "today_gold_double_count", 1);
             AddInt(User, "gold", gold);
             return Ok(new { gold });
-        }, "nmlnbi92aWRlb0dvbGQ=", "sign/videoGold");
+        }, "nmlnbi92aWRlb0dvbGQ=");
 
         // merge board kept on the server (read back at login) and the leave time
         On(f =>
@@ -296,7 +295,7 @@ public class ServerState
 
         // food street
         On(f => Ok(new { level = User["user_game"]["level"], currency = User["user_game"]["currency"], online_time = User["online_time"], inviter = s["share"]["inviter"] }),
-            "k3JpZW5kL2RlbGljaW91c1N0cmVldA==", "Friend/deliciousStreet");
+            "k3JpZW5kL2RlbGljaW91c1N0cmVldA==");
 
         // card-pair game: reward from the base64 game data, more attempts by video
         On(f =>

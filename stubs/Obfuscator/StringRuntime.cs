@@ -1,27 +1,19 @@
 // Stands in for the obfuscator's string runtime: each call returns its argument unchanged (no decoding).
 public static class StringDecoder
 {
-    public static string Decode1(string s) => s;
     public static string Decode10(string s) => s;
     public static string Decode11(string s) => s;
     public static string Decode12(string s) => s;
     public static string Decode13(string s) => s;
     public static string Decode14(string s) => s;
-    public static string Decode15(string s) => s;
     public static string Decode16(string s) => s;
-    public static string Decode2(string s) => s;
-    public static string Decode3(string s) => s;
     public static string Decode4(string s) => s;
     public static string Decode5(string s) => s;
     public static string Decode6(string s) => s;
     public static string Decode7(string s) => s;
     public static string Decode8(string s) => s;
-    public static string Decode9(string s) => s;
     public static string DecodeDictionaryText(string s) => s;
     public static string DecodeFoodCfgKey(string s) => s;
-    public static string DecodeFoodListTable(string s) => s;
-    public static string DecodeFoodTable(string s) => s;
-    public static string DecodeItemTable(string s) => s;
     public static string DecodeLanguageCfgKey(string s) => s;
     public static string DecodeLevelAwardCfgKey(string s) => s;
     public static string DecodeMapCfgKey(string s) => s;
@@ -35,11 +27,9 @@ public static class StringDecoder
     public static string DecodeStoragePath(string s) => s;
     public static string DecodeStorageText(string s) => s;
     public static string DecodeTakeAwayOrderCfgKey(string s) => s;
-    public static string DecodeTakeAwayTable(string s) => s;
     public static string DecodeTodayLog(string s) => s;
     public static string DecodeVersionLog(string s) => s;
     public static string bhzh(string s) => s;
-    public static string bhzi(string s) => s;
     public static string bhzj(string s) => s;
     public static string bhzk(string s) => s;
     public static string bhzl(string s) => s;
@@ -116,14 +106,9 @@ public static class StringDecoder
     public static string bipe(string s) => s;
     public static string bisg(string s) => s;
     public static string bish(string s) => s;
-    public static string bisi(string s) => s;
     public static string bisj(string s) => s;
     public static string bisk(string s) => s;
-    public static string bisl(string s) => s;
-    public static string bism(string s) => s;
-    public static string bisn(string s) => s;
     public static string biso(string s) => s;
-    public static string bisp(string s) => s;
     public static string bisq(string s) => s;
     public static string bisr(string s) => s;
     public static string biss(string s) => s;
@@ -149,7 +134,6 @@ public static class StringDecoder
 public static class TextDecoder
 {
     public static string biko(string s) => s;
-    public static string bikp(string s) => s;
     public static string bikq(string s) => s;
     public static string bikr(string s) => s;
     public static string biks(string s) => s;

@@ -1,4 +1,5 @@
 // Stands in for the EventSystem's input module: the host's tap and drag on the object at a scene path.
+// As Unity's, an exception thrown by a handler is logged and the event goes on.
 using System.Linq;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -18,9 +19,9 @@ namespace UnityEngine
             if (down.Length + up.Length + click.Length == 0) return false;
             var data = new PointerEventData(EventSystem.current) { position = go.transform.position, pointerPress = go, clickCount = 1 };
             data.pressPosition = data.position;
-            foreach (var h in down) h.OnPointerDown(data);
-            foreach (var h in up) h.OnPointerUp(data);
-            foreach (var h in click) h.OnPointerClick(data);
+            foreach (var h in down) Guard(() => h.OnPointerDown(data));
+            foreach (var h in up) Guard(() => h.OnPointerUp(data));
+            foreach (var h in click) Guard(() => h.OnPointerClick(data));
             return true;
         }
 
@@ -33,18 +34,18 @@ namespace UnityEngine
             GameObject owner = ((Component)drag[0]).gameObject;
             var data = new PointerEventData(EventSystem.current) { position = go.transform.position, pointerDrag = owner };
             data.pressPosition = data.position;
-            foreach (var h in On<IBeginDragHandler>(owner)) h.OnBeginDrag(data);
+            foreach (var h in On<IBeginDragHandler>(owner)) Guard(() => h.OnBeginDrag(data));
             data.dragging = true;
             Vector2 step = delta / steps;
             for (int i = 0; i < steps; i++)
             {
                 data.delta = step;
                 data.position += step;
-                foreach (var h in drag) h.OnDrag(data);
+                foreach (var h in drag) Guard(() => h.OnDrag(data));
                 Frame();   // as Unity's input module: one drag event per frame while the pointer moves
             }
             data.dragging = false;
-            foreach (var h in On<IEndDragHandler>(owner)) h.OnEndDrag(data);
+            foreach (var h in On<IEndDragHandler>(owner)) Guard(() => h.OnEndDrag(data));
             return true;
         }
 
