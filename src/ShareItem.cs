@@ -161,7 +161,6 @@ public class ShareItem : MonoBehaviour
 		Vector2 captureSize = this.rect.sizeDelta * scaleFactory;
 		Camera camera = GameObject.Find(StringDecoder.bigo("AmFudmFzL0NhbWVyYQ==")).GetComponent<global::UnityEngine.Camera>();
 		Vector2 leftBottom = camera.WorldToScreenPoint(this.rect.transform.position);
-		Vector2 rightTop = leftBottom + captureSize;
 		Rect captureRect = new Rect(leftBottom, captureSize);
 		Texture2D captureTex = new Texture2D((int)captureSize.x, (int)captureSize.y, TextureFormat.ARGB32, true);
 		// ReadPixels reads the current render target, so this step must follow WaitForEndOfFrame,
@@ -207,7 +206,6 @@ public class ShareItem : MonoBehaviour
 		Vector2 captureSize = this.rect.sizeDelta * scaleFactory;
 		Camera camera = GameObject.Find(StringDecoder.bigo("AmFudmFzL0NhbWVyYQ==")).GetComponent<global::UnityEngine.Camera>();
 		Vector2 leftBottom = camera.WorldToScreenPoint(this.rect.transform.position);
-		Vector2 rightTop = leftBottom + captureSize;
 		Rect captureRect = new Rect(leftBottom, captureSize);
 		Texture2D captureTex = new Texture2D((int)captureSize.x, (int)captureSize.y, TextureFormat.ARGB32, true);
 		captureTex.ReadPixels(captureRect, 0, 0);

@@ -87,7 +87,6 @@ namespace Redpack
             PanelRegistry.GetInstance().RegisterPanel(StringDecoder.Decode12("FGFtZU1vZHVsZQ=="), new GameModule());
             PanelRegistry.GetInstance().RegisterPanel(StringDecoder.bhzh("O29udXNNb2R1bGU="), new BonusModule());
             PanelRegistry.GetInstance().RegisterPanel(StringDecoder.DecodeModuleName("pWVyZ2VNb2R1bGU="), new MergeModule());
-            PanelRegistry.GetInstance().RegisterPanel("FoodStreetModule", new FoodStreetModule());
         }
         
         //*****************

@@ -15,8 +15,8 @@ namespace Redpack
     public class NetManager
     {
         /// <summary>
-        /// One in-flight request per URL: its key in pending, its form and the single callback that
-        /// will receive the result.
+        /// One in-flight request per URL: its key in pending, its form and the callback that will
+        /// receive the result (for a texture, every callback given while the URL loads).
         /// </summary>
         private class RequestEntry
         {

@@ -136,7 +136,13 @@ public class FukaTests
     [Fact]
     public void WithoutVideoCopperIsPlainAndQuittingClaimsThePendingCard()
     {
-        using var game = new GameRun("{\"config\":{\"ad_List\":[{\"sign\":\"ad0\",\"refresh_time\":0,\"type\":0}]},\"fuka\":{\"prize\":1}}");
+        using var game = new GameRun("{\"fuka\":{\"prize\":1}}", start: false);
+        var ads = (JArray)State(game)["config"]["ad_List"];
+        ads[1]["refresh_time"] = 600;   // the video slot cools down ten minutes after a video
+        game.SetState(new JObject { ["config"] = new JObject { ["ad_List"] = ads } }.ToString());
+        game.Start();
+        Assert.True(Open("LoginPanel"));
+        PlayerPrefs.SetInt("fWV3YXJkQWRf" + "ad1", Utils.GetCurrentTimestampS());   // a video watched just before this launch
         double coin = MainManager.DataMgr.GetLocalStorage().coin;
         OpenFirstCard();
         Scratch();

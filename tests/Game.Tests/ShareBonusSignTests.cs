@@ -149,7 +149,7 @@ public class ShareBonusSignTests
         Assert.Contains("K7Q2M9", Assert.Single(Assert.IsType<List<string>>(Reply(share.RequestShare))));
         game.Restart();
         Assert.True(MainManager.DataMgr.GetLocalStorage().isBindingSuccessful);
-        var street = Assert.IsAssignableFrom<JToken>(Reply(Module<FoodStreetModule>("FoodStreetModule").RequestFoodStreet));
+        var street = Assert.IsAssignableFrom<JToken>(Reply(new FoodStreetModule().RequestFoodStreet));
         Assert.Equal(("Player20002", 1), ((string)street["inviter"], (int)street["level"]));
     }
 
