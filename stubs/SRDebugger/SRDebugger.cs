@@ -1,8 +1,6 @@
 // Stands in for SRDebugger: SRDebug.Init and the type names the vendored src/SRDebugger interfaces refer to.
 public static class SRDebug
 {
-    public static bool IsInitialized => SRDebugger.Internal.Service.IsInitialized;
-
     public static void Init()
     {
         if (SRDebugger.Internal.Service.IsInitialized) return;
@@ -13,7 +11,7 @@ public static class SRDebug
 
 namespace SRDebugger
 {
-    public enum PinAlignment { TopLeft, TopRight, BottomLeft, BottomRight, CenterLeft, CenterRight, TopCenter, BottomCenter }
+    public enum PinAlignment { }
     public class OptionDefinition { }
     public class InfoEntry { }
     public class CircularBuffer<T> { }

@@ -10,9 +10,6 @@ namespace SuperScrollView
     public class LoopListViewItem2 : MonoBehaviour
     {
         public bool IsInitHandlerCalled { get; set; }
-        public int ItemIndex { get; set; } = -1;
-        public string ItemPrefabName { get; set; }
-        public LoopListView2 ParentListView { get; set; }
     }
 
     public class LoopListView2 : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
@@ -21,7 +18,6 @@ namespace SuperScrollView
 
         private readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
         private readonly List<LoopListViewItem2> shown = new List<LoopListViewItem2>();
-        private Func<LoopListView2, int, LoopListViewItem2> onGetItemByIndex;
         private bool initialized;
         private int snapTarget;
         private Vector2 dragDistance;
@@ -43,12 +39,10 @@ namespace SuperScrollView
             initialized = true;
             CollectPrefabs(transform);
             ItemTotalCount = itemTotalCount;
-            this.onGetItemByIndex = onGetItemByIndex;
             for (int i = 0; i < itemTotalCount; i++)
             {
                 LoopListViewItem2 item = onGetItemByIndex(this, i);
                 if (item == null) break;
-                item.ItemIndex = i;
                 shown.Add(item);
             }
             snapTarget = 0;
@@ -76,8 +70,6 @@ namespace SuperScrollView
             GameObject go = Instantiate(prefab, content);
             go.SetActive(true);
             LoopListViewItem2 item = go.GetComponent<LoopListViewItem2>();
-            item.ItemPrefabName = itemPrefabName;
-            item.ParentListView = this;
             return item;
         }
 
@@ -109,11 +101,5 @@ namespace SuperScrollView
 
     public class FPSDisplay : MonoBehaviour
     {
-        public float fps { get; private set; }
-
-        void Update()
-        {
-            if (Time.deltaTime > 0f) fps = 1f / Time.deltaTime;
-        }
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public enum TextAlignmentOptions { TopLeft = 257, Top = 258, Left = 513, Center = 514, Right = 516, BottomLeft = 1025 }
+    public enum TextAlignmentOptions { TopLeft = 257, Center = 514 }
 
     public abstract class TMP_InputValidator : ScriptableObject
     {

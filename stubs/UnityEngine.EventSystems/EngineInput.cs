@@ -17,8 +17,7 @@ namespace UnityEngine
             var click = Handlers<IPointerClickHandler>(go);
             if (click.OfType<Button>().Any(b => !b.IsInteractable())) return false;
             if (down.Length + up.Length + click.Length == 0) return false;
-            var data = new PointerEventData(EventSystem.current) { position = go.transform.position, pointerPress = go, clickCount = 1 };
-            data.pressPosition = data.position;
+            var data = new PointerEventData(EventSystem.current) { position = go.transform.position };
             foreach (var h in down) Guard(() => h.OnPointerDown(data));
             foreach (var h in up) Guard(() => h.OnPointerUp(data));
             foreach (var h in click) Guard(() => h.OnPointerClick(data));
@@ -32,10 +31,8 @@ namespace UnityEngine
             var drag = Handlers<IDragHandler>(go);
             if (drag.Length == 0) return false;
             GameObject owner = ((Component)drag[0]).gameObject;
-            var data = new PointerEventData(EventSystem.current) { position = go.transform.position, pointerDrag = owner };
-            data.pressPosition = data.position;
+            var data = new PointerEventData(EventSystem.current) { position = go.transform.position };
             foreach (var h in On<IBeginDragHandler>(owner)) Guard(() => h.OnBeginDrag(data));
-            data.dragging = true;
             Vector2 step = delta / steps;
             for (int i = 0; i < steps; i++)
             {
@@ -44,7 +41,6 @@ namespace UnityEngine
                 foreach (var h in drag) Guard(() => h.OnDrag(data));
                 Frame();   // as Unity's input module: one drag event per frame while the pointer moves
             }
-            data.dragging = false;
             foreach (var h in On<IEndDragHandler>(owner)) Guard(() => h.OnEndDrag(data));
             return true;
         }

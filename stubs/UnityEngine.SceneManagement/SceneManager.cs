@@ -24,7 +24,6 @@ namespace UnityEngine.SceneManagement
                 build();
             });
         }
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex.ToString());
     }
 }
 

@@ -8,7 +8,6 @@ namespace UnityEngine
     public class TextGenerationSettings
     {
         public int fontSize;
-        public Vector2 generationExtents;
     }
 
     public class TextGenerator
@@ -24,7 +23,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public RectTransform rectTransform => transform as RectTransform;
     }
 
@@ -38,15 +36,12 @@ namespace UnityEngine.UI
         public TextGenerator cachedTextGeneratorForLayout => layoutGenerator ??= new TextGenerator();
         public float pixelsPerUnit => 1f;
         public TextGenerationSettings GetGenerationSettings(Vector2 extents)
-            => new TextGenerationSettings { fontSize = fontSize, generationExtents = extents };
+            => new TextGenerationSettings { fontSize = fontSize };
     }
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-
         public Sprite sprite;
-        public Type type;
         private float fill = 1f;
 
         public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }

@@ -3,6 +3,5 @@ namespace UnityEngine.Windows
 {
     public static class CrashReporting
     {
-        public static string crashReportFolder => System.IO.Path.Combine(System.IO.Path.GetTempPath(), "CrashReports");
     }
 }

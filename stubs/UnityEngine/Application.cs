@@ -10,7 +10,6 @@ namespace UnityEngine;
 public static class Time
 {
     internal static double exactTime;
-    public static float time => (float)exactTime;
     public static float deltaTime { get; private set; }
     public static float timeSinceLevelLoad => (float)exactTime;
     public static int frameCount { get; private set; }
@@ -19,7 +18,7 @@ public static class Time
     internal static void Reset() { frameCount = 0; deltaTime = 0; exactTime = 0; }
 }
 
-public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 
 public static class Application
 {
@@ -40,13 +39,12 @@ public static class Application
     internal static void RaiseLog(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
 }
 
-public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
+public enum KeyCode { Escape = 27 }
 
 public static class Input
 {
     static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
     public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-    public static bool GetKey(KeyCode key) => down.Contains(key);
 
     internal static void Press(KeyCode key) { lock (pressed) pressed.Add(key); }
     internal static void BeginFrame() { lock (pressed) { down.UnionWith(pressed); pressed.Clear(); } }
@@ -72,7 +70,7 @@ public static class Screen
     public static int height => 1920;
 }
 
-public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+public enum LogType { Error = 0, Log = 3, Exception = 4 }
 
 public interface ILogger
 {
@@ -96,7 +94,6 @@ public static class Debug
 {
     public static ILogger unityLogger { get; } = new Logger();
     public static void Log(object message) => unityLogger.Log(LogType.Log, message);
-    public static void LogWarning(object message) => unityLogger.Log(LogType.Warning, message);
     public static void LogError(object message) => unityLogger.Log(LogType.Error, message);
     public static void LogException(Exception exception) => unityLogger.Log(LogType.Exception, exception);
 }

@@ -35,7 +35,6 @@ public class Behaviour : Component
             else Engine.Disable(this);
         }
     }
-    public bool isActiveAndEnabled => isEnabled && go != null && go.activeInHierarchy;
 }
 
 public class MonoBehaviour : Behaviour
@@ -43,5 +42,4 @@ public class MonoBehaviour : Behaviour
     public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
     public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine);
     public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
-    public void StopAllCoroutines() => Engine.StopAll(this);
 }

@@ -33,7 +33,7 @@ public sealed class Canvas : Behaviour { }
 
 public sealed class AudioClip : Object { }
 
-// No sound device: the source keeps its settings and whether it was told to play.
+// No sound device: the source keeps its settings.
 public sealed class AudioSource : Behaviour
 {
     public AudioClip clip { get; set; }
@@ -41,9 +41,8 @@ public sealed class AudioSource : Behaviour
     public bool playOnAwake { get; set; } = true;
     public float volume { get; set; } = 1f;
     public bool mute { get; set; }
-    public bool isPlaying { get; private set; }
-    public void Play() => isPlaying = clip != null;
-    public void Stop() => isPlaying = false;
+    public void Play() { }
+    public void Stop() { }
     public void PlayOneShot(AudioClip clip) { }
 }
 
@@ -58,11 +57,8 @@ public sealed class Animator : Behaviour
 public class TextAsset : Object
 {
     readonly byte[] data;
-    public TextAsset(string text) : this(System.Text.Encoding.UTF8.GetBytes(text ?? "")) { }
     internal TextAsset(byte[] bytes) { data = bytes; }
     public string text => System.Text.Encoding.UTF8.GetString(data);
-    public byte[] bytes => data;
-    public override string ToString() => text;
 }
 
 public class Material : Object { }
@@ -72,7 +68,7 @@ public sealed class Font : Object
     public Material material { get; } = new Material();
 }
 
-public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter }
 
 public class Renderer : Component
 {

@@ -41,37 +41,7 @@ public sealed class WaitUntil : CustomYieldInstruction
     public override bool keepWaiting => !predicate();
 }
 
-public sealed class WaitWhile : CustomYieldInstruction
-{
-    readonly Func<bool> predicate;
-    public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-    public override bool keepWaiting => predicate();
-}
-
 public class AsyncOperation : YieldInstruction
 {
-    Action<AsyncOperation> handlers;
     public virtual bool isDone => false;
-    public float progress => isDone ? 1f : 0f;
-
-    // Unity calls a handler added after completion at once; otherwise the frame loop raises it when done.
-    public event Action<AsyncOperation> completed
-    {
-        add
-        {
-            if (isDone) { value(this); return; }
-            handlers += value;
-            Engine.watched.Add(this);
-        }
-        remove => handlers -= value;
-    }
-
-    internal bool RaiseIfDone()
-    {
-        if (!isDone) return false;
-        var h = handlers;
-        handlers = null;
-        h?.Invoke(this);
-        return true;
-    }
 }

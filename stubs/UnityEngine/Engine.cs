@@ -18,7 +18,6 @@ public static partial class Engine
     public static bool QuitRequested { get; private set; }
 
     internal static readonly List<GameObject> roots = new List<GameObject>();
-    internal static readonly List<AsyncOperation> watched = new List<AsyncOperation>();
     static readonly List<Coroutine> coroutines = new List<Coroutine>();
     static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
     static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
@@ -28,7 +27,6 @@ public static partial class Engine
         foreach (var go in roots.ToArray()) DestroyObject(go);
         roots.Clear();
         coroutines.Clear();
-        watched.Clear();
         while (posted.TryDequeue(out _)) { }
         Time.Reset();
         Input.Clear();
@@ -58,8 +56,6 @@ public static partial class Engine
             if (!b.started && Eligible(b)) { b.started = true; Send(b, "Start", null); }
         foreach (var b in Live())
             if (b.started && Eligible(b)) Send(b, "Update", null);
-        foreach (var op in watched.ToArray())
-            if (Guard(() => op.RaiseIfDone())) watched.Remove(op);
         StepCoroutines(false);
         foreach (var b in Live())
             if (b.started && Eligible(b)) Send(b, "LateUpdate", null);

@@ -89,7 +89,6 @@ public sealed class GameObject : Object
         return c;
     }
 
-    public void SendMessage(string methodName) => SendMessage(methodName, null);
     public void SendMessage(string methodName, object value)
     {
         bool received = false;

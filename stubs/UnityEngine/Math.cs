@@ -14,13 +14,8 @@ public struct Vector2
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
     public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
     public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-    public static bool operator ==(Vector2 a, Vector2 b) => a.x == b.x && a.y == b.y;
-    public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
     public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
     public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-    public override bool Equals(object o) => o is Vector2 v && this == v;
-    public override int GetHashCode() => HashCode.Combine(x, y);
-    public override string ToString() => $"({x:F2}, {y:F2})";
 }
 
 public struct Vector3
@@ -33,11 +28,6 @@ public struct Vector3
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public static bool operator ==(Vector3 a, Vector3 b) => a.x == b.x && a.y == b.y && a.z == b.z;
-    public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-    public override bool Equals(object o) => o is Vector3 v && this == v;
-    public override int GetHashCode() => HashCode.Combine(x, y, z);
-    public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
 }
 
 public struct Quaternion
@@ -48,7 +38,6 @@ public struct Quaternion
 
     // Unity turns about z, then x, then y (degrees).
     public static Quaternion Euler(Vector3 e) => Axis(e.y, 1) * Axis(e.x, 0) * Axis(e.z, 2);
-    public static Quaternion Euler(float x, float y, float z) => Euler(new Vector3(x, y, z));
     static Quaternion Axis(float deg, int axis)
     {
         float s = (float)Math.Sin(deg * Math.PI / 360), c = (float)Math.Cos(deg * Math.PI / 360);
@@ -84,8 +73,6 @@ public struct Rect
     public float x, y, width, height;
     public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
     public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
-    public Vector2 position => new Vector2(x, y);
-    public Vector2 size => new Vector2(width, height);
 }
 
 public struct Color

@@ -30,8 +30,6 @@ public class Object
     public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, parent, false, null);
     public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object =>
         Clone(original, parent, instantiateInWorldSpace, null);
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-        Clone(original, null, true, (position, rotation));
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
         Clone(original, parent, true, (position, rotation));
 
