@@ -94,10 +94,7 @@ public class ServerState
     void Add(JToken o, string key, double delta) => o[key] = (double)o[key] + delta;
     void AddInt(JToken o, string key, int delta) => o[key] = (int)o[key] + delta;
 
-    void On(Func<Dictionary<string, string>, JObject> handler, params string[] paths)
-    {
-        foreach (var p in paths) routes[p] = handler;
-    }
+    void On(Func<Dictionary<string, string>, JObject> handler, string path) => routes[path] = handler;
 
     // Daily counters start again on a new day.
     void NewDay()
