@@ -16,8 +16,7 @@ class OrderDao
     public event Action ChangeEvent = delegate { };
 
     /// <summary>
-    /// A new id starts at 0, and only later adds raise it. Example: three adds of the same id give
-    /// 2.
+    /// Each add counts one: three adds of the same id give 3, so each Delete takes one back.
     /// </summary>
     public void Add(int id, PayType payType)
     {
@@ -29,7 +28,7 @@ class OrderDao
         }
         else
         {
-            res.Add(id, 0);
+            res.Add(id, 1);
         }
 
         Update(payType, res);

@@ -105,8 +105,8 @@ public class PanelBase : MonoBehaviour
                 rt.SetParent(parent);
                 rt.SetAsLastSibling();
 
-                // Resets local transform after parenting; position is set to one, not zero.
-                rt.localPosition = Vector3.one;
+                // Resets local transform after parenting, so the item sits at the parent's origin.
+                rt.localPosition = Vector3.zero;
                 rt.localEulerAngles = Vector3.zero;
                 rt.localScale = Vector3.one;
                 template = go.GetComponent<ListItem>();
@@ -120,6 +120,11 @@ public class PanelBase : MonoBehaviour
                 Debug.LogError(StringDecoder.bile("nLKh5pyJ5oyH5a6a55qEV2lkZ2V05a+56LGh77ya") + path);
                 return null;
             }
+        }
+        else
+        {
+            // A pooled item goes under the parent asked for this time.
+            template.transform.SetParent(parent);
         }
 
         // Opening activates the item before its data is loaded.

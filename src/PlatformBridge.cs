@@ -96,9 +96,9 @@ public class PlatformBridge : MonoBehaviour
         // starts the window.
         if(Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape))
         {
-            float curTime = Time.timeSinceLevelLoad;
-            // Zero means no press recorded yet. Time.timeSinceLevelLoad restarts at each scene
-            // load, so a press stamp from before a load can make the difference negative.
+            float curTime = Time.realtimeSinceStartup;
+            // Zero means no press recorded yet. The clock runs from the app's start, so a scene
+            // load between two presses does not reset it.
             if (lastBackPressTime == 0 || (curTime - lastBackPressTime) >= 2)
             {
                 ShowToast(StringDecoder.bioq("PIaN5oyJ5LiA5qyh6YCA5Ye656iL5bqP"));
@@ -358,12 +358,12 @@ public class PlatformBridge : MonoBehaviour
         return "";
     }
 
-    /// <summary>
-    /// No platform check; on platforms without a bridge, Bridge is null here.
-    /// </summary>
     public void OpenNews(string url)
     {
-        Bridge.OpenNews(url);
+        if (RuntimePlatform.Android == Application.platform)
+        {
+            Bridge.OpenNews(url);
+        }
     }
 
     public bool IsWxInstalled()

@@ -101,12 +101,12 @@ public class TLocalStorage
     }
 
     /// <summary>
-    /// Builds a text form for ToString. A null dictionary throws here.
+    /// Builds a text form for ToString. A null dictionary, as a fresh storage has, prints empty.
     /// </summary>
     private string GetDictionaryStr(Dictionary<string, int> dic)
     {
         string str = StringDecoder.DecodeDictionaryText("wg==");
-        foreach (var item in dic)
+        foreach (var item in dic ?? new Dictionary<string, int>())
         {
             str += item.Key + StringDecoder.DecodeDictionaryText("gw==") + item.Value + StringDecoder.DecodeDictionaryText("lQ==");
         }

@@ -9,10 +9,11 @@ namespace TMPro
         //Custom text input validation function
         public override char Validate(ref string text, ref int pos, char ch)
         {
-            // Only ASCII digits pass, and each moves pos by one. Returning 0 rejects the
-            // character.
+            // Only ASCII digits pass: each is appended to the text and moves pos by one. Returning
+            // 0 rejects the character.
             if (ch >= '0' && ch <= '9')
             {
+                text += ch;
                 pos += 1;
                 return ch;
             }

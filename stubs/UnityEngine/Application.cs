@@ -11,7 +11,7 @@ public static class Time
 {
     internal static double exactTime;
     public static float deltaTime { get; private set; }
-    public static float timeSinceLevelLoad => (float)exactTime;
+    public static float realtimeSinceStartup => (float)exactTime;
     public static int frameCount { get; private set; }
 
     internal static void Step(float dt) { frameCount++; deltaTime = dt; exactTime += dt; }

@@ -19,7 +19,7 @@ public class SaveDataTests
         game.Restart();
         Assert.Equal(200, GoldDao.Instance.GetAll());
         Assert.Equal(new Dictionary<int, int> { [4] = 1 }, LevelAwardDao.Instance.GetAll());
-        Assert.Equal(new Dictionary<int, int> { [6] = 1 }, OrderDao.Instance.GetAll(PayType.Gold));
+        Assert.Equal(new Dictionary<int, int> { [6] = 2 }, OrderDao.Instance.GetAll(PayType.Gold));
         Assert.Equal(3, MainManager.DataMgr.getNewUserGuide());
 
         // a save of another version is replaced by the bundled one
@@ -32,13 +32,14 @@ public class SaveDataTests
         Assert.Equal(0, GoldDao.Instance.GetAll());
         Assert.Empty(LevelAwardDao.Instance.GetAll());
         Assert.Equal(1, Save.version);
+        Assert.Contains("B2NvaW5fb3JkZXLvvJo=wg==xA==", new TLocalStorage().ToString());   // a fresh storage has no order maps yet
     }
 
     [Fact]
     public void DaoCountsFollowTheirRules()
     {
         using var game = new GameRun();
-        for (int i = 0; i < 3; i++) OrderDao.Instance.Add(9, PayType.Coin);   // a new id starts at 0
+        for (int i = 0; i < 2; i++) OrderDao.Instance.Add(9, PayType.Coin);   // each add counts one
         Assert.Equal(2, OrderDao.Instance.GetAll(PayType.Coin)[9]);
         OrderDao.Instance.Delete(9, PayType.Coin);
         OrderDao.Instance.Delete(8, PayType.Coin);
@@ -58,7 +59,7 @@ public class SaveDataTests
         Assert.False(FoodDao.Instance.UnlockID(1));
         Assert.True(FoodDao.Instance.UnlockID(4));
         Assert.Equal(4, FoodDao.Instance.GetUnlockLevel());
-        Assert.Equal(0, OrderDao.Instance.GetAll(PayType.Gold)[4]);
+        Assert.Equal(1, OrderDao.Instance.GetAll(PayType.Gold)[4]);
     }
 
     [Fact]

@@ -79,10 +79,10 @@ public class VendoredTests
         string text = "12";
         int pos = 2;
         Assert.Equal('7', digits.Validate(ref text, ref pos, '7'));
-        Assert.Equal(3, pos);
+        Assert.Equal(("127", 3), (text, pos));
         Assert.Equal((char)0, digits.Validate(ref text, ref pos, 'a'));
         Assert.Equal((char)0, digits.Validate(ref text, ref pos, '-'));
-        Assert.Equal(3, pos);
+        Assert.Equal(("127", 3), (text, pos));
     }
 
     [Fact]
