@@ -118,6 +118,8 @@ namespace Redpack
 
         public void LoadAD(ADInfo ad)
         {
+            // No code is configured for this ad, so there is nothing to load.
+            if (ad.Id == null) return;
             //信息流时检查cd
             if (ad.ADType == EnumAd.Feed)
             {
@@ -131,9 +133,11 @@ namespace Redpack
                         if (list[i].codeId.Equals(ad.Id))
                         {
                             int lastTime = list[i].lastTime;
-                            // A zero lastTime skips the refresh check and loads directly.
+                            // A zero lastTime skips the refresh check and loads directly; the first
+                            // load stamps the code.
                             if (lastTime == 0)
                             {
+                                list[i].lastTime = Utils.GetCurrentTimestampS();
                                 break;
                             }
                             int now = Utils.GetCurrentTimestampS();
@@ -154,7 +158,7 @@ namespace Redpack
             }
 
             // The newest ADInfo replaces the old one, so load callbacks go to the latest
-            // requester. Id must be non-null, because Dictionary rejects null keys.
+            // requester.
             if (adDicts.ContainsKey(ad.Id)) adDicts[ad.Id] = ad;
             else adDicts.Add(ad.Id, ad);
             NativeHelp.I.LoadAD(ad);

@@ -186,6 +186,8 @@ namespace Redpack
         /// </summary>
         public void RegisterRequest(AdRequest message)
         {
+            // No slot is configured for this ad, so there is nothing to load.
+            if (message.Sign == null) return;
             //banner需要记录刷新时间
             if (message.Kind == cmf.v)
             {

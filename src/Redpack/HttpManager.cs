@@ -162,9 +162,9 @@ namespace Redpack
                 // Gives up after 5 seconds; texture downloads allow 10.
                 www.timeout = 5;
                 yield return www.SendWebRequest();
-                if (www.isNetworkError || www.isHttpError)
+                if (www.isNetworkError || www.isHttpError || www.responseCode != 200)
                 {
-                    requestDics.Remove(www.url);
+                    requestDics.Remove(url);
                     Debug.Log("error url:" + url);
                     Debug.Log(www.error);
                 }
@@ -178,9 +178,9 @@ namespace Redpack
                             monoBehaviour.StopCoroutine(crtt);
                         }
                         HttpRequest request = null;
-                        if (requestDics.TryGetValue(www.url, out request))
+                        if (requestDics.TryGetValue(url, out request))
                         {
-                            requestDics.Remove(www.url);
+                            requestDics.Remove(url);
                             if (request.sharpFunc != null)
                             {
                                 request.sharpFunc(www.downloadHandler.text);
@@ -200,9 +200,9 @@ namespace Redpack
                 www.downloadHandler = texDl;
                 yield return www.SendWebRequest();
 
-                if (www.isNetworkError || www.isHttpError)
+                if (www.isNetworkError || www.isHttpError || www.responseCode != 200)
                 {
-                    requestDics.Remove(www.url);
+                    requestDics.Remove(url);
                     Debug.Log(www.error);
                 }
                 else
@@ -214,12 +214,11 @@ namespace Redpack
                         {
                             monoBehaviour.StopCoroutine(crtt);
                         }
-                        Texture2D result = new Texture2D(128, 128);
-                        result = texDl.texture;
+                        Texture2D result = texDl.texture;
                         HttpRequest request = null;
-                        if (requestDics.TryGetValue(www.url, out request))
+                        if (requestDics.TryGetValue(url, out request))
                         {
-                            requestDics.Remove(www.url);
+                            requestDics.Remove(url);
                             if (request.sharpFunc != null)
                             {
                                 request.sharpFunc(result);
@@ -237,13 +236,14 @@ namespace Redpack
                 www.timeout = 5;
                 
                 yield return www.SendWebRequest();
-                // On failure the callback receives null, so callbacks must accept null.
-                if (www.isNetworkError || www.isHttpError)
+                // On failure, or a reply other than 200, the callback receives null, so callbacks
+                // must accept null.
+                if (www.isNetworkError || www.isHttpError || www.responseCode != 200)
                 {
                     HttpRequest request = null;
-                    if (requestDics.TryGetValue(www.url, out request))
+                    if (requestDics.TryGetValue(url, out request))
                     {
-                        requestDics.Remove(www.url);
+                        requestDics.Remove(url);
                         request.sharpFunc?.Invoke(null);//如果失败则发回null
                     }
                     Debug.Log("error url:" + url);
@@ -257,9 +257,9 @@ namespace Redpack
                     {
                         netState = 1;
                         HttpRequest request = null;
-                        if (requestDics.TryGetValue(www.url, out request))
+                        if (requestDics.TryGetValue(url, out request))
                         {
-                            requestDics.Remove(www.url);
+                            requestDics.Remove(url);
                             // The callback runs only when the body's code is 0. Other codes are
                             // handled in CheckErrorCode and the callback is skipped.
                             if (CheckErrorCode(www.downloadHandler.text))

@@ -15,8 +15,9 @@ namespace Redpack
     public class NetManager
     {
         /// <summary>
-        /// One in-flight request per URL: its key in pending, its form and the callback that will
-        /// receive the result (for a texture, every callback given while the URL loads).
+        /// One in-flight request per key (the URL, for a Post the URL and its data): its URL, its
+        /// form and the callback that will receive the result (for a texture, every callback given
+        /// while the URL loads).
         /// </summary>
         private class RequestEntry
         {
@@ -125,19 +126,20 @@ namespace Redpack
         //用于请求数据 Post连接，待使用WWWForm
         //**************************
         public void Post(string url, Dictionary<string, string> data, Action<object> callback = null, bool flag = false){
-            // The key in pending is the full URL, so two Posts to the same path share one slot
-            // even with different data.
+            // The key in pending is the full URL with the caller's data, so two Posts to the same
+            // path share one slot only when they carry the same data.
             url = GameConfig.Server + url;
             if (data == null){
                 // An empty HttpData still gets signed, so parameterless calls carry a signature
                 // too.
                 data = new HttpData();
             }
+            string key = url + JsonConvert.SerializeObject(data);
             WWWForm form = FormBuilder.BuildSignedForm(data, flag);
-            this.PostForm(url, form, callback);
+            this.PostForm(key, url, form, callback);
         }
         
-        private void PostForm(string url, WWWForm form, Action<object> callback = null){
+        private void PostForm(string key, string url, WWWForm form, Action<object> callback = null){
             // Only one watcher runs at a time; it is rearmed when any text, texture or post reply
             // with HTTP 200 arrives, or when HandleResponse sees code 0.
             if (allowWatch == 1){
@@ -145,12 +147,12 @@ namespace Redpack
                 watchCoroutine = this.StartHostCoroutine(WatchTimeout(url));
             }
             RequestEntry entry = null;
-            if (pending.TryGetValue(url, out entry) == false){
+            if (pending.TryGetValue(key, out entry) == false){
                 entry = new RequestEntry();
                 entry.url = url;
                 entry.callback = callback;
-                pending.Add(url, entry);
-                this.StartHostCoroutine(PostRequest(url, form));
+                pending.Add(key, entry);
+                this.StartHostCoroutine(PostRequest(key, url, form));
             }
         }
         //**************************
@@ -182,11 +184,14 @@ namespace Redpack
             try{
                 request.timeout = 5;
                 yield return request.SendWebRequest();
-                // On failure the text callback is not invoked, so callers get no signal.
-                if (request.isNetworkError || request.isHttpError){
-                    // request.url can differ from the key if the request normalises it, in which
-                    // case the entry stays in pending and blocks that URL.
-                    this.pending.Remove(request.url);
+                // On failure, or a reply other than 200, the text callback receives null. The entry
+                // is found by the key it was stored under, not by request.url.
+                if (request.isNetworkError || request.isHttpError || request.responseCode != 200){
+                    RequestEntry failed = null;
+                    if (this.pending.TryGetValue(url, out failed)){
+                        this.pending.Remove(url);
+                        failed.callback?.Invoke(null);
+                    }
                     Debug.Log(TextDecoder.bipg("ZnJyb3IgdXJsOg==") + url);
                     Debug.Log(request.error);
                 }
@@ -199,8 +204,8 @@ namespace Redpack
                             this.host.StopCoroutine(this.watchCoroutine);
                         }
                         RequestEntry entry = null;
-                        if (this.pending.TryGetValue(request.url, out entry)){
-                            this.pending.Remove(request.url);
+                        if (this.pending.TryGetValue(url, out entry)){
+                            this.pending.Remove(url);
                             entry.callback?.Invoke(request.downloadHandler.text);
                         }
                     }
@@ -224,8 +229,8 @@ namespace Redpack
                 request.timeout = 10;
                 request.downloadHandler = handler;
                 yield return request.SendWebRequest();
-                if (request.isNetworkError || request.isHttpError){
-                    this.pending.Remove(request.url);
+                if (request.isNetworkError || request.isHttpError || request.responseCode != 200){
+                    this.pending.Remove(url);
                     Debug.Log(request.error);
                 }
                 else{
@@ -234,11 +239,10 @@ namespace Redpack
                         if (this.host){
                             this.host.StopCoroutine(this.watchCoroutine);
                         }
-                        Texture2D texture = new Texture2D(128, 128);
-                        texture = handler.texture;
+                        Texture2D texture = handler.texture;
                         RequestEntry entry = null;
-                        if (this.pending.TryGetValue(request.url, out entry)){
-                            this.pending.Remove(request.url);
+                        if (this.pending.TryGetValue(url, out entry)){
+                            this.pending.Remove(url);
                             entry.callback?.Invoke(texture);
                         }
 
@@ -258,16 +262,17 @@ namespace Redpack
         //**************************
         //协程请求数据
         //**************************
-        private IEnumerator PostRequest(string url, WWWForm form){
+        private IEnumerator PostRequest(string key, string url, WWWForm form){
             UnityWebRequest request = UnityWebRequest.Post(url, form);
             try{
                 request.timeout = 5;
                 yield return request.SendWebRequest();
-                // Post callers, unlike text callers, receive null on failure and must handle it.
-                if (request.isNetworkError || request.isHttpError){
+                // Post callers receive null on failure, or on a reply other than 200, and must
+                // handle it.
+                if (request.isNetworkError || request.isHttpError || request.responseCode != 200){
                     RequestEntry failed = null;
-                    if (this.pending.TryGetValue(request.url, out failed)){
-                        this.pending.Remove(request.url);
+                    if (this.pending.TryGetValue(key, out failed)){
+                        this.pending.Remove(key);
                         failed.callback?.Invoke(null);
                     }
 
@@ -280,8 +285,8 @@ namespace Redpack
                         if (this.host){
                             this.host.StopCoroutine(this.watchCoroutine);
                         }
-                        if (this.pending.TryGetValue(request.url, out entry)){
-                            this.pending.Remove(request.url);
+                        if (this.pending.TryGetValue(key, out entry)){
+                            this.pending.Remove(key);
                             // The callback runs before the server code is checked, so it sees the
                             // reply even when a re-login follows.
                             entry.callback?.Invoke(request.downloadHandler.text);

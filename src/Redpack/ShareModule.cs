@@ -101,14 +101,15 @@ namespace Redpack
                     // reading the list fails.
                     ShareCode = ((object)result_jsond[TextDecoder.biwm("i25jcnlwdF9jb2Rl")]).ToString();
                     var infoJson = result_jsond[TextDecoder.biwm("nWhhcmVfaW1nX2xpc3Q=")] as JArray;
+                    ShareImages.Clear();
                     for (int i = 0; i < infoJson.Count; i++)
                     {
                         var httpData = new ShareImageInfo();
                         httpData.img = ((object)infoJson[i][TextDecoder.biwm("h21n")]).ToString();
                         httpData.content = ((object)infoJson[i][TextDecoder.biwm("jW9udGVudA==")]).ToString();
                         httpData.update_time = ((object)infoJson[i][TextDecoder.biwm("m3BkYXRlX3RpbWU=")]).ToString();
-                        // Entries are appended to the existing list, and the caller receives that
-                        // same list instance.
+                        // The list is filled anew on each reply, and the caller receives that same
+                        // list instance.
                         ShareImages.Add(httpData);
 
                     }

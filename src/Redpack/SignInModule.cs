@@ -58,7 +58,7 @@ namespace Redpack
         }
         /// <summary>
         /// SignCallbackFunc doubles as an in-flight guard: while it is set, repeat calls return
-        /// without sending. OnSign clears it only on code 0 or 2001.
+        /// without sending. OnSign clears it on every reply.
         /// </summary>
         public void ReceiveSignAward(System.Action<object> func)
         {
@@ -72,7 +72,8 @@ namespace Redpack
         }
         private void OnSign(object obj)
         {
-            string json = obj.ToString();
+            // A failed request hands on null, read as an empty reply.
+            string json = System.Convert.ToString(obj);
             Debug.Log("json:" + json);
             NetData netdata = JsonConvert.DeserializeObject<NetData>(json);
             string dataStr = JsonConvert.SerializeObject(netdata, Newtonsoft.Json.Formatting.Indented);
@@ -82,10 +83,9 @@ namespace Redpack
             if (netdata != null && netdata.code == 0)
             {
                 SignData itemData = JsonConvert.DeserializeObject<SignData>(json);
-                // The streak wraps when it reaches 7, so values run 1 to 6, e.g. 6 becomes 7 and
-                // then 1.
+                // The streak wraps after 7, so values run 1 to 7, e.g. 6 becomes 7 and then 1.
                 ModuleBootstrap.CurrentUser.continuity_sign++;
-                if (ModuleBootstrap.CurrentUser.continuity_sign >= 7)
+                if (ModuleBootstrap.CurrentUser.continuity_sign > 7)
                 {
                     ModuleBootstrap.CurrentUser.continuity_sign = 1;
                 }
@@ -111,6 +111,11 @@ namespace Redpack
                 SignCallbackFunc?.Invoke(null);
                 SignCallbackFunc = null;
             }
+            else
+            {
+                // Any other code, or no reply, frees the claim for another try.
+                SignCallbackFunc = null;
+            }
         }
 
         /// <summary>
@@ -129,7 +134,7 @@ namespace Redpack
         }
         private void OnSignVideoGold(object obj)
         {
-            string json = obj.ToString();
+            string json = System.Convert.ToString(obj);
             Debug.Log("json:" + json);
             NetData netdata = JsonConvert.DeserializeObject<NetData>(json);
             string dataStr = JsonConvert.SerializeObject(netdata, Newtonsoft.Json.Formatting.Indented);

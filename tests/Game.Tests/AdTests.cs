@@ -30,6 +30,12 @@ public class AdTests
         game.Restart();
         Assert.Null(Ads.GetRecord(AdTypeIds.Quinary));
         Assert.Equal(new[] { "LoadAd(ad4, 1, 0, 0, 1)", "ShowAd(ad4, 1, 0, 0, 1920, 0, 0)" }, Device.Where(c => c.Contains("ad4")));
+
+        // No video slot: nothing to preload, and the login goes on to its panel.
+        game.SetState("{\"config\":{\"ad_List\":[{\"sign\":\"ad0\",\"type\":0,\"refresh_time\":0}]}}");
+        game.Restart();
+        Assert.NotNull(Open(PanelId.Stage1));
+        Assert.False(Ads.IsRewardAvailable());
     }
 
     [Fact]
@@ -130,6 +136,11 @@ public class AdTests
         Open(PanelId.dd).Close2();
         GameRun.Wait(0.1f);
         Assert.Equal(new[] { "CloseWebView(ad6)" }, Device);
+
+        ui.OpenPanel(PanelId.el);
+        ui.OpenPanel(PanelId.el);   // opened again while open: listed once, so one close closes it
+        ui.ClosePanelById(PanelId.el);
+        Assert.Null(Open(PanelId.el));
     }
 
     [Fact]

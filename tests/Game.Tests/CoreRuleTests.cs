@@ -1,6 +1,7 @@
 // Rules the jobs rest on, in the first commit's core code: server reply codes, one request per URL, form signing, messages.
 using System.Text;
 using System.Web;
+using Newtonsoft.Json.Linq;
 using Redpack;
 
 public class CoreRuleTests
@@ -40,6 +41,13 @@ public class CoreRuleTests
         net.Post(GameConfig.VersionApiPath, null, o => got.Add("third:" + (o != null)));
         GameRun.Wait(1);
         Assert.Equal(new[] { "first:True", "third:True" }, got);
+
+        // The same path with other data is a request of its own, with its own reply.
+        foreach (var type in new[] { "7", "8" })
+            net.Post(GameConfig.VideoViewApiPath, new HttpData { { "type", type } }, o => got.Add((string)JObject.Parse((string)o)["result"]["type"]));
+        GameRun.Wait(1);
+        Assert.Equal(new[] { "7", "8" }, got.Skip(2));
+        got.RemoveRange(2, 2);
 
         // A failed request hands null to its caller and frees the URL.
         net.Post("no/such/path", null, o => got.Add("missing:" + (o == null)));

@@ -105,9 +105,13 @@ public class ShareBonusSignTests
     {
         using var game = new GameRun();
         var sign = Module<SignInModule>("hWlnbk1vZHVsZQ==");
-        var user = ModuleBootstrap.CurrentUser;
         Assert.Equal(7, Assert.IsType<SignAwardsInformation>(Reply(sign.GetSignAwardList)).list.Length);
         Assert.Equal(0.3f, sign.GetAllRewardMoney(), 4);
+        // The session expired: code 200, a new login, and the claim is free for another try.
+        game.SetState("{\"token\":\"token-2\"}");
+        Assert.Equal("none", Reply(sign.ReceiveSignAward));
+        Wait(1);
+        var user = ModuleBootstrap.CurrentUser;
         int gold = user.gold;
         Assert.Equal(100, Reply(sign.ReceiveSignAward));
         Assert.Equal((gold + 100, 1, gold + 100), (user.gold, user.continuity_sign, (int)Server(game)["user"]["gold"]));
@@ -125,9 +129,9 @@ public class ShareBonusSignTests
         var sign = Module<SignInModule>("hWlnbk1vZHVsZQ==");
         var user = ModuleBootstrap.CurrentUser;
         int gold = user.gold;
-        // Day 7 pays cash only: no gold, and the streak starts again.
+        // Day 7 pays cash only: no gold; the streak holds 7 until the next sign-in starts it again.
         Assert.Equal(0, Reply(sign.ReceiveSignAward));
-        Assert.Equal((gold, 1, 0.3), (user.gold, user.continuity_sign, (double)Server(game)["user"]["money"]));
+        Assert.Equal((gold, 7, 0.3), (user.gold, user.continuity_sign, (double)Server(game)["user"]["money"]));
         game.SetState("{\"user\":{\"today_gold_double_count\":5}}");
         Assert.Equal(0, Reply(sign.ReceiveSignVideoGold));
         Assert.Equal((gold, 0), (user.gold, user.today_gold_double_count));
@@ -147,6 +151,8 @@ public class ShareBonusSignTests
         Assert.False(MainManager.DataMgr.GetLocalStorage().isBindingSuccessful);
         Assert.Equal("Player20002", (string)JObject.Parse((string)Reply(cb => share.BindInvitation("20002", cb)))["result"]);
         Assert.Contains("K7Q2M9", Assert.Single(Assert.IsType<List<string>>(Reply(share.RequestShare))));
+        Reply(share.RequestShareImages);
+        Assert.Equal(3, Assert.IsType<List<ShareImageInfo>>(Reply(share.RequestShareImages)).Count);   // asked again: not doubled
         game.Restart();
         Assert.True(MainManager.DataMgr.GetLocalStorage().isBindingSuccessful);
         var street = Assert.IsAssignableFrom<JToken>(Reply(new FoodStreetModule().RequestFoodStreet));
