@@ -189,9 +189,9 @@ public class BonusPanel : BasePanel
 
 	private void OnUserClick(GameObject sender)
 	{
-		// bonusData is set only by the async Bonus callback; a click before it arrives has no data
-		// to pass.
-		MainManager.UIMgr.PushPanel(UIPanelType.BonusUserPanel, bonusData.bonus_crab);
+		// bonusData is set only by the async Bonus callback; a click before it arrives opens the
+		// list empty.
+		MainManager.UIMgr.PushPanel(UIPanelType.BonusUserPanel, bonusData?.bonus_crab);
 	}
 
 	private void DrawBonus(BonusDataResult data)

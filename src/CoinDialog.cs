@@ -65,9 +65,11 @@ public class CoinDialog : BasePanel
         // a rate of 5 gives 18000.
         this.coinValue = FoodDao.Instance.GetOutputCoin() * 3600;
         lblCoin.text = string.Format("立即获得{0}铜币", Utils.GetShowNum(coinValue, 3));
-        // The shown remainder is taken from a fixed 15; e.g. 4 used today shows 11.
-        int leftC = 15 - ModuleBootstrap.CurrentUser.today_coin_double_count;
-        leftCount.text = "每日限领15次剩余<color=#DF2A17>" + leftC + "</color>次";
+        // The shown limit and remainder come from the server config, as the check on a click does;
+        // e.g. a limit of 15 with 4 used today shows 11.
+        int limit = ModuleBootstrap.Config.limit.coin_video_count;
+        int leftC = limit - ModuleBootstrap.CurrentUser.today_coin_double_count;
+        leftCount.text = "每日限领" + limit + "次剩余<color=#DF2A17>" + leftC + "</color>次";
 
     }
 
@@ -89,7 +91,7 @@ public class CoinDialog : BasePanel
             Redpack.RedPackUiManager.GetInstance().ShowMessage("稍后再观看视频");
             return;
         }
-        // The daily limit here comes from the server config, not from the 15 on the label.
+        // The daily limit comes from the server config.
         if (ModuleBootstrap.CurrentUser.today_coin_double_count < ModuleBootstrap.Config.limit.coin_video_count)
         {
             // The callback runs only after the native side reports completion; b is true only when

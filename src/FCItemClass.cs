@@ -19,7 +19,7 @@ public class FCItemClass : MonoBehaviour
         // Stops a running flip so its onComplete cannot show or hide images after this reset.
         if (sequence != null)
         {
-            DOTween.Kill(sequence);
+            sequence.Kill();
         }
         // Expects child 0 to be the food face and child 1 to be the clickable back.
         kcImage = transform.GetChild(0).gameObject;
@@ -31,6 +31,8 @@ public class FCItemClass : MonoBehaviour
         bgImage.SetActive(true);
 
         isUp = false;
+        // Init runs again for each deal, so the earlier click listener is replaced, not stacked.
+        bgImage.GetComponent<Button>().onClick.RemoveAllListeners();
         bgImage.GetComponent<Button>().onClick.AddListener(() =>
         {
             linkUpDialog.OnPointFCItem(this);
@@ -118,8 +120,9 @@ public class FCItemClass : MonoBehaviour
     public void ClearUp(Action cb = null)
     {
         Action callBack = cb;
-        // The card is hidden only after this 0.5 s tween ends, and cb runs after hiding.
-        var tw = transform.DOScale(new Vector3(1, 1, 1), 0.5f);
+        // The card shrinks to nothing over 0.5 s, is hidden when the tween ends, and cb runs after
+        // hiding.
+        var tw = transform.DOScale(new Vector3(0, 0, 0), 0.5f);
         tw.onComplete = () =>
         {
             bgImage.SetActive(false);

@@ -443,8 +443,12 @@ public class KCLinkUpDialog : BasePanel
     }
     public void PointQuit_Confirm(GameObject obj)
     {
-        // Quitting mid-game still ends the game and uploads its results before the panel closes.
-        GameOver();
+        // Quitting mid-game still ends the game and uploads its results before the panel closes,
+        // unless the time ran out while the quit page was open and the game has ended already.
+        if (!isOver)
+        {
+            GameOver();
+        }
         MainManager.UIMgr.PopPanel();
     }
     public void PointQuit_GoOn(GameObject obj)
@@ -708,17 +712,18 @@ public class KCLinkUpDialog : BasePanel
     }
     private void OnGetReward(object obj)
     {
-        var jObj = obj.ToString();
+        // A failed request hands on null, read as an empty reply.
+        var jObj = Convert.ToString(obj);
         if (NetManager.GetInstance().HandleResponse(jObj))
         {
             var resultjson = Newtonsoft.Json.JsonConvert.DeserializeObject<DuiDuiPeng>(jObj);
             Debug.Log(StringDecoder.bien("XXVpRHVpUGVuZzo=") + Newtonsoft.Json.JsonConvert.SerializeObject(resultjson, Formatting.Indented));
             RedPackUiManager.GetInstance().OpenPanel(PanelId.ev, new object[] { resultjson.result.game_gold });
-            // The gold from the server is added to the local balance. Init then resets the panel
-            // for the next game.
+            // The gold from the server is added to the local balance.
             CoinDao.Instance.Add(resultjson.result.game_gold);
-            Init();
         }
+        // Init resets the panel for the next game, also when the reward is refused or fails.
+        Init();
     }
 
     [DoNotObfuscateClass]
@@ -869,9 +874,6 @@ public class KCLinkUpDialog : BasePanel
         PlatformBridge.GetInstance().TrackEvent(StringDecoder.biek("VjU="));
         isPause = false;
         currentPrompt_props -= 1;
-        // Card taps are blocked while the hint cards are shown. They are unblocked only from the
-        // flip callbacks below.
-        canPoint = false;
 
         // A random remaining card is chosen. The loop keeps the last other card with the same
         // foodId, which matters when an id sits on four or more cards.
@@ -887,14 +889,20 @@ public class KCLinkUpDialog : BasePanel
         }
         if (otherInd != -1)
         {
-            // Cards already face up, such as a pending first pick, are not flipped by the hint.
+            // The flip callbacks keep the cards, not their indexes: a matched pair can leave the
+            // list while the hint cards turn.
+            FCItemClass first = allKCItem[ranInt], other = allKCItem[otherInd];
+            // Cards already face up, such as a pending first pick or a matched pair waiting to
+            // clear, are not flipped by the hint. Card taps are blocked while a hint card turns
+            // and unblocked only from its flip callback.
             if (!allKCItem[ranInt].isUp)
             {
+                canPoint = false;
                 FX_KaoChuan_llk_tishi1.transform.position = allKCItem[ranInt].transform.position;
                 FX_KaoChuan_llk_tishi1.SetActive(true);
                 allKCItem[ranInt].TurnAround(true, delegate
                 {
-                    allKCItem[ranInt].TurnAround(false, delegate
+                    first.TurnAround(false, delegate
                     {
                         FX_KaoChuan_llk_tishi1.SetActive(false);
                     });
@@ -903,11 +911,12 @@ public class KCLinkUpDialog : BasePanel
             }
             if (!allKCItem[otherInd].isUp)
             {
+                canPoint = false;
                 FX_KaoChuan_llk_tishi2.transform.position = allKCItem[otherInd].transform.position;
                 FX_KaoChuan_llk_tishi2.SetActive(true);
                 allKCItem[otherInd].TurnAround(true, delegate
                 {
-                    allKCItem[otherInd].TurnAround(false, delegate
+                    other.TurnAround(false, delegate
                     {
                         FX_KaoChuan_llk_tishi2.SetActive(false);
                     });

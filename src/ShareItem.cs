@@ -106,7 +106,9 @@ public class ShareItem : MonoBehaviour
 	{
 		WWW www = new WWW(url);
 		yield return www;
-		if (www.isDone)
+		// A failed download is neither shown nor cached, so the card stays not ready and the next
+		// call downloads again.
+		if (www.isDone && string.IsNullOrEmpty(www.error))
 		{
 			Texture2D texture2D = new Texture2D(539, 953);
 			www.LoadImageIntoTexture(texture2D);

@@ -110,6 +110,7 @@ public class UpdatePanel : PanelBase
         {
             this.updateButton.gameObject.SetActive(false);
             this.laterButton.gameObject.SetActive(false);
+            this.confirmButton.gameObject.SetActive(false);
             this.progressRoot.SetActive(true);
             this.apkPath = UnityEngine.Application.persistentDataPath + StringDecoder.bivf("DHFtc2MuYXBr");
             StartCoroutine(this.DownloadRoutine());

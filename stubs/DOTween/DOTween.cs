@@ -106,12 +106,12 @@ namespace DG.Tweening
 
         public static Sequence Sequence() => Play(new Sequence());
 
-        // Kills the tweens whose target is the argument, or the argument itself when it is a tween.
+        // Kills the tweens whose target is the argument.
         public static int Kill(object targetOrId, bool complete = false)
         {
             int count = 0;
             foreach (var t in Running.ToArray())
-                if (!t.killed && (ReferenceEquals(t, targetOrId) || Equals(t.target, targetOrId)))
+                if (!t.killed && Equals(t.target, targetOrId))
                 {
                     t.Kill(complete);
                     count++;

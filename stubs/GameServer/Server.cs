@@ -46,7 +46,8 @@ public class ServerState
             draw = new { be_left = 30, daily = 30, prize_draw_box = new[] { 5, 10, 20, 30 }.Select(c => new { count = c, is_receive = 0, gold = c * 20 }) },
             fuka = new { cards = new object[0], next_id = 1, prize = 0, refresh_interval = 4, total_conut = 6, slot = "" },
             sign = new { list = Enumerable.Range(1, 7).Select(d => new { day = d, type = d == 7 ? 1 : 0, gold = d == 7 ? 0 : d * 100, money = d == 7 ? 0.3 : 0.0 }) },
-            share = new { code = "K7Q2M9", texts = new[] { "Open the food street with me, code K7Q2M9" }, inviter = "" },
+            share = new { code = "K7Q2M9", texts = new[] { "Open the food street with me, code K7Q2M9" }, inviter = "",
+                images = Enumerable.Range(1, 3).Select(i => new { img = baseUrl + "img/share" + i + ".png", content = "Share picture " + i, update_time = DateTime.Today.ToString("yyyy-MM-dd") }) },
             kebab = new { upper = 10, claimed = 0 },
             notices = new[] { "Player20002 got a dividend crab", "Player30003 cashed out 0.3" },
             stats = new { video_views = new { } },
@@ -224,11 +225,9 @@ public class ServerState
             var result = new JObject
             {
                 ["i25jcnlwdF9jb2Rl"] = s["share"]["code"],
-                ["nWhhcmVfaW1nX2xpc3Q="] = new JArray(Enumerable.Range(1, 3).Select(i => new JObject
+                ["nWhhcmVfaW1nX2xpc3Q="] = new JArray(s["share"]["images"].Select(i => new JObject
                 {
-                    ["h21n"] = baseUrl + "img/share" + i + ".png",
-                    ["jW9udGVudA=="] = "Share picture " + i,
-                    ["m3BkYXRlX3RpbWU="] = DateTime.Today.ToString("yyyy-MM-dd"),
+                    ["h21n"] = i["img"], ["jW9udGVudA=="] = i["content"], ["m3BkYXRlX3RpbWU="] = i["update_time"],
                 })),
             };
             return new JObject { ["code"] = 0, ["msg"] = "ok", ["jW9kZQ=="] = 0, ["nGVzdWx0"] = result };

@@ -160,6 +160,39 @@ public class LinkUpTests
     }
 
     [Fact]
+    public void AHintWhileEveryCardIsFaceUpLeavesTheNextLevelPlayable()
+    {
+        using var game = Open("{\"user\":{\"user_game\":{\"level\":12}}}");
+        GameRun.Tap(P + "Start");
+        var pairs = Cards().GroupBy(c => c.face).Select(g => g.ToList()).ToList();
+        GameRun.Tap(P + pairs[0][0].path + "Back", 0.05f);
+        GameRun.Tap(P + pairs[0][1].path + "Back", 0.34f);   // matched, face up until it clears 0.5 s later
+        GameRun.Tap(P + pairs[1][0].path + "Back", 0);
+        GameRun.Tap(P + pairs[1][1].path + "Back", 0.34f);
+        GameRun.Tap(P + "Tips", 1);                              // every card is up: the hint turns none
+        Assert.Equal(8, Cards().Count);
+        Match();
+        Assert.Equal(12, Cards().Count);
+    }
+
+    [Fact]
+    public void TimeRunningOutUnderTheQuitPageEndsTheGameOnceAndARefusedRewardStillResetsTheBoard()
+    {
+        using var game = Open("{\"config\":{\"lianlian\":{\"game_time\":2}}}");
+        GameRun.Tap(P + "Start");
+        GameRun.Tap(P + "btnClose", 0);
+        while (!GameRun.Screen().Contains("HS06LS0=")) Engine.Frame();   // the time runs out under the quit page
+        GameRun.Tap(P + "QuitPage/Confirm");
+        Assert.Equal(2, (int)Server(game)["user"]["remaining_challenge_times"]);   // one reward request
+
+        MainManager.UIMgr.PushPanel(UIPanelType.KCLinkUpDialog);
+        GameRun.Tap(P + "Start");
+        game.SetState("{\"user\":{\"remaining_challenge_times\":0}}");
+        GameRun.Wait(2);
+        Assert.True(Shown("Start"));
+    }
+
+    [Fact]
     public void EachLevelDealsItsLayoutFromAShuffledPoolOfPairsAndLevelSixRepeats()
     {
         using var game = Open("{\"user\":{\"user_game\":{\"level\":20}},\"config\":{\"lianlian\":{\"game_time\":300}}}");

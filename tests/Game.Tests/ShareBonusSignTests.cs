@@ -58,6 +58,14 @@ public class ShareBonusSignTests
             Assert.Empty(AndroidDevice.Log);
             Assert.Contains("\"c7+Y5rKh5YeG5aSH5aW977yM6K+35YaN6K+V5LiA5qyh\"", GameRun.Screen());
             Assert.Contains("\"sL+Y5rKh5YeG5aSH5aW977yM6K+35YaN6K+V5LiA5qyh\"", GameRun.Screen());
+            // A new poster whose download fails is neither kept nor ready.
+            game.SetState("{\"share\":{\"images\":[{\"img\":\"http://127.0.0.1:" + GameRun.Port + "/nosuch.png\",\"content\":\"\",\"update_time\":\"t2\"}]}}");
+            game.Restart();
+            UI.PushPanel(UIPanelType.SharePanel);
+            Wait(1);
+            GameRun.Tap(S + "btnShare");
+            Assert.Empty(AndroidDevice.Log);
+            Assert.NotEqual("t2", PlayerPrefs.GetString("72hhcmVfaWFtZ2V0aW1lXw==1"));
         }
         finally   // the files the share code wrote (literal paths)
         {
@@ -193,6 +201,9 @@ public class ShareBonusSignTests
     {
         using var game = new GameRun();
         UI.PushPanel(UIPanelType.BonusPanel);
+        UI.PopPanel();
+        GameRun.Tap(C + "BonusPanel/6mNyb2xsIFZpZXcvVmlld3BvcnQvQ29udGVudC9pdGVtMS9idG5Vc2Vy", 0);   // before the data comes: an empty list
+        Assert.Equal(1f, Alpha(C + "BonusUserPanel"));
         Wait(1);
         UI.PopPanel();
         UI.PopPanel();

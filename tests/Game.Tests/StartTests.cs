@@ -93,7 +93,7 @@ public class StartTests
         Assert.Contains("VersionNote(Clone) \"New food\"", GameRun.Screen());
         Assert.Contains("VersionNote(Clone) \"Fixes\"", GameRun.Screen());
         GameRun.Tap(Update + "Update", 2);
-        Assert.False(Shown(Update + "Update") || Shown(Update + "Later"));
+        Assert.False(Shown(Update + "Update") || Shown(Update + "Later") || Shown(Update + "Progress/Confirm"));
         Assert.Equal(1f, GameRun.Find<Slider>(Update + "Progress/Slider").value);
         string apk = game.DataDir + "DHFtc2MuYXBr";
         Assert.Contains("InstallApk(" + apk + ")", AndroidDevice.Log);
