@@ -39,6 +39,8 @@ public class ShareItem : MonoBehaviour
 		// Stored one-based, so it matches the PlayerPrefs keys, cached file names and resource
 		// names; saved file names subtract one again.
 		this.mIndex = idx + 1;
+		// A reused card is not ready until its own background has loaded.
+		this.isReady = false;
 		this.shareInfo = info;
 		this.mEncode = encode;
 		if (!string.IsNullOrEmpty(ModuleBootstrap.CurrentUser.nickname))
