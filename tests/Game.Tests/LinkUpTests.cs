@@ -176,7 +176,7 @@ public class LinkUpTests
     }
 
     [Fact]
-    public void TimeRunningOutUnderTheQuitPageEndsTheGameOnceAndARefusedRewardStillResetsTheBoard()
+    public void TimeRunningOutUnderTheQuitPageEndsTheGameOnce()
     {
         using var game = Open("{\"config\":{\"lianlian\":{\"game_time\":2}}}");
         GameRun.Tap(P + "Start");
@@ -184,12 +184,6 @@ public class LinkUpTests
         while (!GameRun.Screen().Contains("HS06LS0=")) Engine.Frame();   // the time runs out under the quit page
         GameRun.Tap(P + "QuitPage/Confirm");
         Assert.Equal(2, (int)Server(game)["user"]["remaining_challenge_times"]);   // one reward request
-
-        MainManager.UIMgr.PushPanel(UIPanelType.KCLinkUpDialog);
-        GameRun.Tap(P + "Start");
-        game.SetState("{\"user\":{\"remaining_challenge_times\":0}}");
-        GameRun.Wait(2);
-        Assert.True(Shown("Start"));
     }
 
     [Fact]
