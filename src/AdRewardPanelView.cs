@@ -23,7 +23,7 @@ public class AdRewardPanelView : PanelBase
     {
         base.OnOpen();
         closeButton.onClick.AddListener(Close2);
-        ModuleBootstrap.BindClick(closeButton, ButtonSound.bq);
+        ModuleBootstrap.BindClick(closeButton, ButtonSound.click);
     }
 
     /// <summary>
@@ -41,7 +41,7 @@ public class AdRewardPanelView : PanelBase
     public virtual void OnAdShow()
     {
         AdRequest param = new AdRequest(0, 2);
-        param.Placement = AdPosition.bm;
+        param.Placement = AdPosition.Award20002;
         param.Size = new Vector2(655, 490);
         param.count = 2;
         param.Callback = new Action<string>(OnFeedAdLoaded);

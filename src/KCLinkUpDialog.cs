@@ -165,7 +165,7 @@ public class KCLinkUpDialog : BasePanel
         // Lev6 (24) shows stage 5. The array needs at least six entries, and any new level value
         // must stay a multiple of 4.
         FX_KaoChuan_llk_stages[(int)currentLev / 4 - 1 ].SetActive(true);
-        AudioManager.Instance.PlayEffect(ButtonSound.ca);
+        AudioManager.Instance.PlayEffect(ButtonSound.levelStart);
         float time0;
         switch (type)
         {
@@ -289,7 +289,7 @@ public class KCLinkUpDialog : BasePanel
     {
         yield return new WaitForSeconds(time0);
         AudioManager.Instance.StopEffect();
-        AudioManager.Instance.PlayEffect(ButtonSound.cb);
+        AudioManager.Instance.PlayEffect(ButtonSound.prepareOver);
     }
 
     public void StartGame(GameObject obj)
@@ -513,7 +513,7 @@ public class KCLinkUpDialog : BasePanel
             {
                 layout.Add(firstItem.foodId,1);
             }
-            AudioManager.Instance.PlayEffect(ButtonSound.by);
+            AudioManager.Instance.PlayEffect(ButtonSound.pairMatched);
             ShowLineEffects(firstItem, secondItem);
             StartCoroutine(WaitToClearUp(firstItem, secondItem));
 
@@ -596,7 +596,7 @@ public class KCLinkUpDialog : BasePanel
                     // is not restarted each second.
                     if (!FX_KaoChuan_llk_timer.enabled)
                     {
-                        AudioManager.Instance.PlayMusic(ButtonSound.bz, true);
+                        AudioManager.Instance.PlayMusic(ButtonSound.timeWarning, true);
                     }
                     FX_KaoChuan_llk_timer.enabled = true;
                 }
@@ -718,7 +718,7 @@ public class KCLinkUpDialog : BasePanel
         {
             var resultjson = Newtonsoft.Json.JsonConvert.DeserializeObject<DuiDuiPeng>(jObj);
             Debug.Log(StringDecoder.bien("XXVpRHVpUGVuZzo=") + Newtonsoft.Json.JsonConvert.SerializeObject(resultjson, Formatting.Indented));
-            RedPackUiManager.GetInstance().OpenPanel(PanelId.ev, new object[] { resultjson.result.game_gold });
+            RedPackUiManager.GetInstance().OpenPanel(PanelId.SignAdMoneyForm, new object[] { resultjson.result.game_gold });
             // The gold from the server is added to the local balance.
             CoinDao.Instance.Add(resultjson.result.game_gold);
         }

@@ -41,7 +41,7 @@ public class KjFormThree : SignDoubleGoldView
 
     public override void PlayMusic()
     {
-        AudioManager.Instance.PlayMusic(ButtonSound.bs, false);
+        AudioManager.Instance.PlayMusic(ButtonSound.moneyAward, false);
     }
 
     public override void OnLoadData(params object[] args)

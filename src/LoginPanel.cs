@@ -53,7 +53,7 @@ public class LoginPanel : PanelBase
         else
         {
             // Only this branch opens the cs panel alongside the login panel.
-            RedPackUiManager.GetInstance().OpenPanel(PanelId.cs);
+            RedPackUiManager.GetInstance().OpenPanel(PanelId.ShareRewardForm);
             LoginOnlyButton.gameObject.SetActive(false);
             WeChatLoginButton.gameObject.SetActive(true);
             CloseButton.gameObject.SetActive(true);
@@ -133,11 +133,11 @@ public class LoginPanel : PanelBase
     }
     private void onBtnUser()
     {
-        RedPackUiManager.GetInstance().OpenPanel(PanelId.fe);
+        RedPackUiManager.GetInstance().OpenPanel(PanelId.AgreementForm);
     }
     private void onBtnPrivate()
     {
-        RedPackUiManager.GetInstance().OpenPanel(PanelId.ff);
+        RedPackUiManager.GetInstance().OpenPanel(PanelId.PrivacyForm);
     }
     private void onBtnGuan()
     {

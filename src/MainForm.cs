@@ -52,7 +52,7 @@ public class MainForm : PanelBase
             cards.Add(card);
         }
         timeButton.onClick.RemoveAllListeners();
-        ModuleBootstrap.BindClickAction(timeButton, ShowTimes, ButtonSound.bq);
+        ModuleBootstrap.BindClickAction(timeButton, ShowTimes, ButtonSound.click);
     }
 
     private void OpenCard(int index)

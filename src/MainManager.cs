@@ -204,7 +204,7 @@ public class MainManager : MonoBehaviour
         {
             bShowOfflineTime = DataMgr.GetLocalStorage().offline == 1 && FoodDao.Instance.OfflineCoin() > 0;
             FoodDao.Instance.SetCheckOffline();
-            RedPackUiManager.GetInstance().OpenPanel(PanelId.Stage1);
+            RedPackUiManager.GetInstance().OpenPanel(PanelId.LoginForm);
         }
     }
 }

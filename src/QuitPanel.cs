@@ -18,9 +18,9 @@ public class QuitPanel : PanelBase
         QuitButton.onClick.AddListener(onBtnQuit);
         // BindClick is called after AddListener and only adds the click sound; the panel's action
         // comes from the listener.
-        ModuleBootstrap.BindClick(QuitButton, ButtonSound.bq);
+        ModuleBootstrap.BindClick(QuitButton, ButtonSound.click);
         CloseButton.onClick.AddListener(onBtnContinue);
-        ModuleBootstrap.BindClick(CloseButton, ButtonSound.bq);
+        ModuleBootstrap.BindClick(CloseButton, ButtonSound.click);
     }
 
     /// <summary>
@@ -66,7 +66,7 @@ public class ClosePanel : PanelBase
     {
         base.OnOpen();
         CloseButton.onClick.AddListener(onBtnContinue);
-        ModuleBootstrap.BindClick(CloseButton, ButtonSound.bq);
+        ModuleBootstrap.BindClick(CloseButton, ButtonSound.click);
     }
 
     /// <summary>
@@ -102,7 +102,7 @@ public class ReturnPanel : PanelBase
     {
         base.OnOpen();
         CloseButton.onClick.AddListener(onBtnClose);
-        ModuleBootstrap.BindClick(CloseButton, ButtonSound.bq);
+        ModuleBootstrap.BindClick(CloseButton, ButtonSound.click);
     }
 
     /// <summary>
@@ -190,11 +190,11 @@ public class ShareRewardPanel : PanelBase
     }
     private void onBtnUser()
     {
-        RedPackUiManager.GetInstance().OpenPanel(PanelId.fe);
+        RedPackUiManager.GetInstance().OpenPanel(PanelId.AgreementForm);
     }
     private void onBtnPrivate()
     {
-        RedPackUiManager.GetInstance().OpenPanel(PanelId.ff);
+        RedPackUiManager.GetInstance().OpenPanel(PanelId.PrivacyForm);
     }
 }
 
@@ -271,7 +271,7 @@ public class LuckDrawPanel : PanelBase
         // The feed ad is requested on every refresh; its callback may arrive after the panel has
         // left the top of the stack.
         AdRequest param_ = new AdRequest(0, 2);
-        param_.Placement = AdPosition.bm;
+        param_.Placement = AdPosition.Award20002;
         param_.Size = new Vector2(655, 490);
         param_.count = 2;
         param_.Callback = OnFeedAdLoaded;
@@ -314,7 +314,7 @@ public class LuckDrawPanel : PanelBase
         // otherwise stack duplicate draw handlers.
         DrawButton.onClick.RemoveAllListeners();
         DrawButton.onClick.AddListener(OnDrawClick);
-        ModuleBootstrap.BindClick(DrawButton, ButtonSound.bq);
+        ModuleBootstrap.BindClick(DrawButton, ButtonSound.click);
         // Draws and box clicks stay blocked until the first data reply arrives.
         canDraw = true;
     }
@@ -401,7 +401,7 @@ public class LuckDrawPanel : PanelBase
         // guard, so it fires even during a spin.
         if (drawData.be_left <= 0)
         {
-            RedPackUiManager.GetInstance().OpenPanel(PanelId.de);
+            RedPackUiManager.GetInstance().OpenPanel(PanelId.DailyCountdownForm);
             return;
         }
         if (canDraw == false)
@@ -432,7 +432,7 @@ public class LuckDrawPanel : PanelBase
                 StopCoroutine(spinCoroutine);
             }
             spinCoroutine = StartCoroutine(SpinWheel(prizeAngles[prizeType]));
-            AudioManager.Instance.PlayMusic(ButtonSound.bu, true);
+            AudioManager.Instance.PlayMusic(ButtonSound.wheelSpin, true);
         }
     }
 
@@ -488,22 +488,22 @@ public class LuckDrawPanel : PanelBase
             // is ready.
             if (ModuleBootstrap.CurrentUser.today_gold_double_count >= ModuleBootstrap.Config.limit.gold_video_count || AdManager.GetInstance().IsRewardAvailable() == false)
             {
-                RedPackUiManager.GetInstance().OpenPanel(PanelId.dh, false);
+                RedPackUiManager.GetInstance().OpenPanel(PanelId.DoubleAwardForm, false);
             }
             else
             {
-                RedPackUiManager.GetInstance().OpenPanel(PanelId.df, drawData.gold);
+                RedPackUiManager.GetInstance().OpenPanel(PanelId.GoldDoubleTipForm, drawData.gold);
             }
         }
         else if (prizeType == 1)
         {
             if (AdManager.GetInstance().IsRewardAvailable())
             {
-                RedPackUiManager.GetInstance().OpenPanel(PanelId.dg, drawData.game_gold);
+                RedPackUiManager.GetInstance().OpenPanel(PanelId.MoneyRewardForm, drawData.game_gold);
             }
             else
             {
-                RedPackUiManager.GetInstance().OpenPanel(PanelId.di, false);
+                RedPackUiManager.GetInstance().OpenPanel(PanelId.SignDoubleForm, false);
             }
         }
         else if (prizeType == 2)
@@ -562,13 +562,13 @@ public class LuckDrawPanel : PanelBase
 
     private void OnRedPackDrawDone(object result)
     {
-        RedPackUiManager.GetInstance().OpenPanel(PanelId.el);
+        RedPackUiManager.GetInstance().OpenPanel(PanelId.RedpackWonForm);
         Refresh();
     }
 
     private void OnBoxOpened(object result)
     {
-        RedPackUiManager.GetInstance().OpenPanel(PanelId.em, (int)result);
+        RedPackUiManager.GetInstance().OpenPanel(PanelId.SignAdGoldForm, (int)result);
         // Only the progress is redrawn; drawData is not requested again here.
         RefreshProgress();
     }
@@ -597,14 +597,14 @@ public class GoldDoubleTipPanel : SignDoubleGoldView
         // When doubling is not allowed, the no-double result opens at once and this popup closes.
         if (ModuleBootstrap.CurrentUser.today_gold_double_count >= ModuleBootstrap.Config.limit.gold_video_count || AdManager.GetInstance().IsRewardAvailable() == false)
         {
-            RedPackUiManager.GetInstance().OpenPanel(PanelId.dh, false);
+            RedPackUiManager.GetInstance().OpenPanel(PanelId.DoubleAwardForm, false);
             base.Close2();
         }
     }
 
     public override void GrantDoubleGold()
     {
-        RedPackUiManager.GetInstance().OpenPanel(PanelId.dh, true);
+        RedPackUiManager.GetInstance().OpenPanel(PanelId.DoubleAwardForm, true);
         base.Close2();
     }
 
@@ -623,7 +623,7 @@ public class GoldDoubleTipPanel : SignDoubleGoldView
     {
         // Assumes the wheel panel is still open; unlike DoubleAwardPanel, null is not checked
         // here.
-        var luckDrawPanel = RedPackUiManager.GetInstance().GetOpenPanel(PanelId.dd) as LuckDrawPanel;
+        var luckDrawPanel = RedPackUiManager.GetInstance().GetOpenPanel(PanelId.LuckDrawForm) as LuckDrawPanel;
         luckDrawPanel.Refresh();
     }
 }
@@ -643,7 +643,7 @@ public class MoneyRewardPanel : SignDoubleGoldView
 
     public override void PlayMusic()
     {
-        AudioManager.Instance.PlayMusic(ButtonSound.bs, false);
+        AudioManager.Instance.PlayMusic(ButtonSound.moneyAward, false);
     }
 
     public override void OnLoadData(params object[] args)
@@ -657,7 +657,7 @@ public class MoneyRewardPanel : SignDoubleGoldView
     {
         // The video result panel opens with true, and the popup is closed directly instead of
         // through Close2.
-        RedPackUiManager.GetInstance().OpenPanel(PanelId.di, true);
+        RedPackUiManager.GetInstance().OpenPanel(PanelId.SignDoubleForm, true);
         RedPackUiManager.GetInstance().ClosePanel(this);
     }
 
@@ -673,7 +673,7 @@ public class MoneyRewardPanel : SignDoubleGoldView
 
     private void OnDrawDone(object result)
     {
-        var luckDrawPanel = (RedPackUiManager.GetInstance().GetOpenPanel(PanelId.dd) as LuckDrawPanel);
+        var luckDrawPanel = (RedPackUiManager.GetInstance().GetOpenPanel(PanelId.LuckDrawForm) as LuckDrawPanel);
         luckDrawPanel.Refresh();
     }
     /// <summary>
@@ -714,12 +714,12 @@ public class DoubleAwardPanel : SignAdView
                 base.OnLoadData(gold);
                 // The wheel panel may already be closed when the reply arrives; then only an error
                 // is logged.
-                if (RedPackUiManager.GetInstance().GetOpenPanel(PanelId.dd) as LuckDrawPanel == null)
+                if (RedPackUiManager.GetInstance().GetOpenPanel(PanelId.LuckDrawForm) as LuckDrawPanel == null)
                 {
                     Debug.LogError(StringDecoder.bisq("8ElfTHVja0RyYXdEb3VibGVBd2FyZCAgbnVsbA=="));
                     return;
                 }
-                var luckDrawPanel = (RedPackUiManager.GetInstance().GetOpenPanel(PanelId.dd) as LuckDrawPanel);
+                var luckDrawPanel = (RedPackUiManager.GetInstance().GetOpenPanel(PanelId.LuckDrawForm) as LuckDrawPanel);
                 luckDrawPanel.Refresh();
             });
         }
@@ -730,12 +730,12 @@ public class DoubleAwardPanel : SignAdView
                 NextLuckDrawResult data = (NextLuckDrawResult)resultData;
                 int gold = data.gold;
                 base.OnLoadData(gold);
-                if (RedPackUiManager.GetInstance().GetOpenPanel(PanelId.dd) as LuckDrawPanel == null)
+                if (RedPackUiManager.GetInstance().GetOpenPanel(PanelId.LuckDrawForm) as LuckDrawPanel == null)
                 {
                     Debug.LogError(StringDecoder.bisq("8ElfTHVja0RyYXdEb3VibGVBd2FyZCAgbnVsbA=="));
                     return;
                 }
-                var luckDrawPanel = (RedPackUiManager.GetInstance().GetOpenPanel(PanelId.dd) as LuckDrawPanel);
+                var luckDrawPanel = (RedPackUiManager.GetInstance().GetOpenPanel(PanelId.LuckDrawForm) as LuckDrawPanel);
                 luckDrawPanel.Refresh();
             });
         }
@@ -802,7 +802,7 @@ public class SignDoublePanel : SignAdView
         int gold = data.game_gold;
         Text_money.text = string.Format(StringDecoder.biss("BHswfemTnOmSsQ=="), Utils.GetShowNum(gold, 3));
 
-        var luckDrawPanel = (RedPackUiManager.GetInstance().GetOpenPanel(PanelId.dd) as LuckDrawPanel);
+        var luckDrawPanel = (RedPackUiManager.GetInstance().GetOpenPanel(PanelId.LuckDrawForm) as LuckDrawPanel);
         luckDrawPanel.Refresh();
     }
 

@@ -22,7 +22,7 @@ public class SignAdView : PanelBase
     {
         base.OnOpen();
         closeButton.onClick.AddListener(Close2);
-        ModuleBootstrap.BindClick(closeButton, ButtonSound.bq);
+        ModuleBootstrap.BindClick(closeButton, ButtonSound.click);
     }
 
     public override void OnLoadData(params object[] args)

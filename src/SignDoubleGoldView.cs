@@ -24,7 +24,7 @@ public class SignDoubleGoldView : PanelBase
     {
         base.OnOpen();
         doubleButton.onClick.AddListener(OnDoubleClick);
-        ModuleBootstrap.BindClick(doubleButton, ButtonSound.bq);
+        ModuleBootstrap.BindClick(doubleButton, ButtonSound.click);
         closeButton.onClick.AddListener(Close2);
         ModuleBootstrap.BindClick(closeButton, ButtonSound.off);
         PlayMusic();
@@ -65,7 +65,7 @@ public class SignDoubleGoldView : PanelBase
 
     public virtual void PlayMusic()
     {
-        AudioManager.Instance.PlayMusic(ButtonSound.br, false);
+        AudioManager.Instance.PlayMusic(ButtonSound.goldAward, false);
     }
 
     public override void OnRelease()

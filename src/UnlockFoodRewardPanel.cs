@@ -40,7 +40,7 @@ public class UnlockFoodRewardPanel : PanelBase
         MainManager.AudioMgr.PlaySoundSource_2D(ESoundEffectType.Unlock_Food, 1f);
 
         Redpack.AdRequest param = new Redpack.AdRequest(0, 3);
-        param.Placement = Redpack.AdPosition.bm;
+        param.Placement = Redpack.AdPosition.Award20002;
         param.Size = new UnityEngine.Vector2(560, 360);
         param.count = 2;
         param.Callback = OnAdLoaded;

@@ -70,8 +70,8 @@ public class UpdatePanel : PanelBase
             go.GetComponentInChildren<Text>().text = versionInfo.param6[i];
             items.Add(go);
         }
-        Redpack.ModuleBootstrap.BindClickAction(confirmButton, OnUpdateClicked, Redpack.ButtonSound.bq);
-        Redpack.ModuleBootstrap.BindClickAction(updateButton, OnUpdateClicked, Redpack.ButtonSound.bq);
+        Redpack.ModuleBootstrap.BindClickAction(confirmButton, OnUpdateClicked, Redpack.ButtonSound.click);
+        Redpack.ModuleBootstrap.BindClickAction(updateButton, OnUpdateClicked, Redpack.ButtonSound.click);
     }
 
     public override void OnRelease()

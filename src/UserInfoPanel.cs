@@ -18,11 +18,11 @@ public class UserInfoPanel : PanelBase
 
 
         closeButton.onClick.AddListener(Close2);
-        Redpack.ModuleBootstrap.BindClick(closeButton, Redpack.ButtonSound.bq);
+        Redpack.ModuleBootstrap.BindClick(closeButton, Redpack.ButtonSound.click);
         userButton.onClick.AddListener(onBtnUser);
-        Redpack.ModuleBootstrap.BindClick(userButton, Redpack.ButtonSound.bq);
+        Redpack.ModuleBootstrap.BindClick(userButton, Redpack.ButtonSound.click);
         privateButton.onClick.AddListener(onBtnPrivate);
-        Redpack.ModuleBootstrap.BindClick(privateButton, Redpack.ButtonSound.bq);
+        Redpack.ModuleBootstrap.BindClick(privateButton, Redpack.ButtonSound.click);
         RefreshView();
 
 
@@ -31,7 +31,7 @@ public class UserInfoPanel : PanelBase
     {
         base.OnRefresh();
         Redpack.AdRequest param = new Redpack.AdRequest(0, 2);
-        param.Placement = Redpack.AdPosition.bm;
+        param.Placement = Redpack.AdPosition.Award20002;
         param.Size = new UnityEngine.Vector2(655, 490);
         param.count = 2;
         param.Callback =(a=> { OnAdLoaded(a); });
@@ -82,11 +82,11 @@ public class UserInfoPanel : PanelBase
 
     void onBtnUser()
     {
-        Redpack.RedPackUiManager.GetInstance().OpenPanel(Redpack.PanelId.fe, new object[0]);
+        Redpack.RedPackUiManager.GetInstance().OpenPanel(Redpack.PanelId.AgreementForm, new object[0]);
     }
     void onBtnPrivate()
     {
-        Redpack.RedPackUiManager.GetInstance().OpenPanel(Redpack.PanelId.ff, new object[0]);
+        Redpack.RedPackUiManager.GetInstance().OpenPanel(Redpack.PanelId.PrivacyForm, new object[0]);
     }
 
     void OnAvatarLoaded(object a)

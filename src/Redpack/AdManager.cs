@@ -140,7 +140,7 @@ namespace Redpack
 
             AdRequest msg = new AdRequest(sig)
             {
-                Kind = cmf.ba,
+                Kind = AdKind.Splash,
                 Callback = sign =>
                 {
                     // Without a caller callback the ad is shown as soon as it loads, at zero
@@ -189,7 +189,7 @@ namespace Redpack
             // No slot is configured for this ad, so there is nothing to load.
             if (message.Sign == null) return;
             //banner需要记录刷新时间
-            if (message.Kind == cmf.v)
+            if (message.Kind == AdKind.Feed)
             {
                 // Indexing throws KeyNotFoundException if the config held no type 0 entry, so
                 // banner requests need one configured.
@@ -273,7 +273,7 @@ namespace Redpack
             if (requests.TryGetValue(sig, out var ad))
             {
                 //视频广告无缓存时间
-                if (ad.Kind == cmf.bd)
+                if (ad.Kind == AdKind.RewardVideo)
                 {
                     // Throws if no type 1 slot is configured.
                     List<AdRecord> videoAd = records[AdTypeIds.Secondary];
@@ -393,7 +393,7 @@ namespace Redpack
             // Uses the first configured video slot; the user id is passed with the request.
             AdRequest msg = new AdRequest(AdTypeIds.Secondary, 1)
             {
-                Kind = cmf.bd,
+                Kind = AdKind.RewardVideo,
                 value = ModuleBootstrap.CurrentUser.id.ToString(),
                 Callback = OnRewardAdLoaded,
             };
@@ -445,11 +445,11 @@ namespace Redpack
         {
             // The tip panel is closed in the load callback, so it stays open until the platform
             // reports the video loaded.
-            RedPackUiManager.GetInstance().OpenPanel(PanelId.fc);
+            RedPackUiManager.GetInstance().OpenPanel(PanelId.SpinningForm);
 
             AdRequest msg = new AdRequest(AdTypeIds.Secondary, 1)
             {
-                Kind = cmf.bd,
+                Kind = AdKind.RewardVideo,
                 value = ModuleBootstrap.CurrentUser.id.ToString(),
                 Callback = sign =>
                 {
@@ -459,7 +459,7 @@ namespace Redpack
                     }
 
 
-                    RedPackUiManager.GetInstance().ClosePanelById(PanelId.fc);
+                    RedPackUiManager.GetInstance().ClosePanelById(PanelId.SpinningForm);
                 }
             };
 
@@ -527,13 +527,13 @@ namespace Redpack
             // Centers the 600 by 900 bubble on screen, scaled by the canvas factor; y uses the top
             // edge.
             Vector2 pos = new Vector2((Screen.width - imgWidth * unit) / 2f, (Screen.height + imgHeight * unit) / 2f);
-            RedPackUiManager.GetInstance().OpenPanel(PanelId.fb);
+            RedPackUiManager.GetInstance().OpenPanel(PanelId.AutoCloseForm);
             isBubbleShowing = true;
 
 
             AdRequest msg = new AdRequest(AdTypeIds.Tertiary, 1)
             {
-                Placement = AdPosition.bp,
+                Placement = AdPosition.Award30003,
                 Size = new Vector2(imgWidth, imgHeight),
                 Callback = sign => { ShowAd(sign, pos); }
             };
@@ -561,7 +561,7 @@ namespace Redpack
             // automatically.
             AdRequest msg = new AdRequest(AdTypeIds.Tertiary, 1)
             {
-                Placement = AdPosition.bp,
+                Placement = AdPosition.Award30003,
                 Size = new Vector2(600, 900)
             };
 

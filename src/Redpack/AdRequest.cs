@@ -8,7 +8,7 @@ namespace Redpack
     public class AdRequest
     {
         public string Sign;
-        public cmf Kind;
+        public AdKind Kind;
         public AdPosition Placement;
         public Vector2 Size;
         public int count ;
@@ -41,25 +41,25 @@ namespace Redpack
             switch (type)
             {
                 case 0: 
-                    Kind = cmf.v;
+                    Kind = AdKind.Feed;
                     break;
                 case 1: 
-                    Kind = cmf.bd;
+                    Kind = AdKind.RewardVideo;
                     break;
                 case 2:
-                    Kind = cmf.bc;
+                    Kind = AdKind.Interstitial;
                     break;
                 case 3:
-                    Kind = cmf.be;
+                    Kind = AdKind.FullScreenVideo;
                     break;
                 case 4:
-                    Kind = cmf.ba;
+                    Kind = AdKind.Splash;
                     break;
                 case 5:
-                    Kind = cmf.bb;
+                    Kind = AdKind.Banner;
                     break;
                 default:
-                    Kind = cmf.v;
+                    Kind = AdKind.Feed;
                     break;
             }
         }

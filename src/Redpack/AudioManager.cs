@@ -44,20 +44,20 @@ namespace Redpack
         public void Start()
         {
             // Each key may be added only once, so a second Start on this component would throw.
-            clips.Add(ButtonSound.bq, Resources.Load(TextDecoder.bilb("UG91bmRzL2NsaWNr"), typeof(AudioClip)) as AudioClip);
+            clips.Add(ButtonSound.click, Resources.Load(TextDecoder.bilb("UG91bmRzL2NsaWNr"), typeof(AudioClip)) as AudioClip);
             clips.Add(ButtonSound.off, Resources.Load(TextDecoder.bilb("UG91bmRzL29mZg=="), typeof(AudioClip)) as AudioClip);
-            clips.Add(ButtonSound.br, Resources.Load(TextDecoder.bilb("UG91bmRzL2h1b2RlamluYmk="), typeof(AudioClip)) as AudioClip);
-            clips.Add(ButtonSound.bs, Resources.Load(TextDecoder.bilb("UG91bmRzL2h1b2RldG9uZ3FpYW4="), typeof(AudioClip)) as AudioClip);
-            clips.Add(ButtonSound.bt, Resources.Load(TextDecoder.bilb("UG91bmRzL2d1YWth"), typeof(AudioClip)) as AudioClip);
-            clips.Add(ButtonSound.bu, Resources.Load(TextDecoder.bilb("UG91bmRzL3podWFucGFu"), typeof(AudioClip)) as AudioClip);
-            clips.Add(ButtonSound.bv, Resources.Load(TextDecoder.bilb("UG91bmRzL2hvbmdiYW95dQ=="), typeof(AudioClip)) as AudioClip);
-            clips.Add(ButtonSound.bw, Resources.Load(TextDecoder.bilb("UG91bmRzL2Jhb3hpYW5n"), typeof(AudioClip)) as AudioClip);
+            clips.Add(ButtonSound.goldAward, Resources.Load(TextDecoder.bilb("UG91bmRzL2h1b2RlamluYmk="), typeof(AudioClip)) as AudioClip);
+            clips.Add(ButtonSound.moneyAward, Resources.Load(TextDecoder.bilb("UG91bmRzL2h1b2RldG9uZ3FpYW4="), typeof(AudioClip)) as AudioClip);
+            clips.Add(ButtonSound.Opened, Resources.Load(TextDecoder.bilb("UG91bmRzL2d1YWth"), typeof(AudioClip)) as AudioClip);
+            clips.Add(ButtonSound.wheelSpin, Resources.Load(TextDecoder.bilb("UG91bmRzL3podWFucGFu"), typeof(AudioClip)) as AudioClip);
+            clips.Add(ButtonSound.Claimed, Resources.Load(TextDecoder.bilb("UG91bmRzL2hvbmdiYW95dQ=="), typeof(AudioClip)) as AudioClip);
+            clips.Add(ButtonSound.Expired, Resources.Load(TextDecoder.bilb("UG91bmRzL2Jhb3hpYW5n"), typeof(AudioClip)) as AudioClip);
 
-            clips.Add(ButtonSound.bx, Resources.Load(TextDecoder.bilb("UG91bmRzL29wZW5ob25nYmFv"), typeof(AudioClip)) as AudioClip);
-            clips.Add(ButtonSound.bz, Resources.Load(TextDecoder.bilb("UG91bmRzL2Rhb3NodQ=="), typeof(AudioClip)) as AudioClip);
-            clips.Add(ButtonSound.ca, Resources.Load(TextDecoder.bilb("UG91bmRzL2RkcGppbmNoYW5nMQ=="), typeof(AudioClip)) as AudioClip);
-            clips.Add(ButtonSound.cb, Resources.Load(TextDecoder.bilb("UG91bmRzL2RkcGppbmNoYW5nMg=="), typeof(AudioClip)) as AudioClip);
-            clips.Add(ButtonSound.by, Resources.Load(TextDecoder.bilb("UG91bmRzL2xpYW54aWFuY2hlbmdnb25n"), typeof(AudioClip)) as AudioClip);
+            clips.Add(ButtonSound.Failed, Resources.Load(TextDecoder.bilb("UG91bmRzL29wZW5ob25nYmFv"), typeof(AudioClip)) as AudioClip);
+            clips.Add(ButtonSound.timeWarning, Resources.Load(TextDecoder.bilb("UG91bmRzL2Rhb3NodQ=="), typeof(AudioClip)) as AudioClip);
+            clips.Add(ButtonSound.levelStart, Resources.Load(TextDecoder.bilb("UG91bmRzL2RkcGppbmNoYW5nMQ=="), typeof(AudioClip)) as AudioClip);
+            clips.Add(ButtonSound.prepareOver, Resources.Load(TextDecoder.bilb("UG91bmRzL2RkcGppbmNoYW5nMg=="), typeof(AudioClip)) as AudioClip);
+            clips.Add(ButtonSound.pairMatched, Resources.Load(TextDecoder.bilb("UG91bmRzL2xpYW54aWFuY2hlbmdnb25n"), typeof(AudioClip)) as AudioClip);
             
 
 

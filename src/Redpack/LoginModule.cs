@@ -35,7 +35,7 @@ namespace Redpack
             if (NetManager.GetInstance().HandleResponse(json))
             {
                 ModuleBootstrap.CurrentUser = JsonConvert.DeserializeObject<UserInfoData>(json).result;
-                PanelBase loginPanel = RedPackUiManager.GetInstance().GetOpenPanel(PanelId.Stage1);
+                PanelBase loginPanel = RedPackUiManager.GetInstance().GetOpenPanel(PanelId.LoginForm);
                 if (loginPanel != null)
                 {
                     RedPackUiManager.GetInstance().ClosePanel(loginPanel);

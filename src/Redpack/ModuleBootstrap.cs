@@ -169,7 +169,7 @@ namespace Redpack
             });
         }
 
-        public static void BindClickAction(Button button, Action onClick, ButtonSound effect = ButtonSound.bq){
+        public static void BindClickAction(Button button, Action onClick, ButtonSound effect = ButtonSound.click){
             button.onClick.AddListener(delegate{
                 // The action runs before the sound, and if it throws the sound does not play.
                 onClick();

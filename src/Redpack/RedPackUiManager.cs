@@ -59,21 +59,21 @@ namespace Redpack
             uiMessagesRoot = GameObject.Find(TextDecoder.bipn("pGVkUGFjaw==") + "/Canvas_rp/root_1").transform;
             // Every id the program opens is listed with its own view, which carries the panel
             // component. Aliased ids share a value, so the enum name cannot serve as the path.
-            UIPrefabDic.Add(PanelId.Stage1, "UIPrefab/LoginPanel");
-            UIPrefabDic.Add(PanelId.cs, "UIPrefab/ShareRewardPanel");
-            UIPrefabDic.Add(PanelId.dd, "UIPrefab/LuckDrawPanel");
-            UIPrefabDic.Add(PanelId.de, "UIPrefab/DailyCountdownPanel");
-            UIPrefabDic.Add(PanelId.df, "UIPrefab/GoldDoubleTipPanel");
-            UIPrefabDic.Add(PanelId.dg, "UIPrefab/MoneyRewardPanel");
-            UIPrefabDic.Add(PanelId.dh, "UIPrefab/DoubleAwardPanel");
-            UIPrefabDic.Add(PanelId.di, "UIPrefab/SignDoublePanel");
-            UIPrefabDic.Add(PanelId.el, "UIPrefab/ClosablePanel");
-            UIPrefabDic.Add(PanelId.em, "UIPrefab/SignAdViewGold");
-            UIPrefabDic.Add(PanelId.ev, "UIPrefab/SignAdViewMoney");
-            UIPrefabDic.Add(PanelId.fb, "UIPrefab/AutoClosePanel");
-            UIPrefabDic.Add(PanelId.fc, "UIPrefab/SpinningPanel");
-            UIPrefabDic.Add(PanelId.fe, "UIPrefab/ClosePanel");
-            UIPrefabDic.Add(PanelId.ff, "UIPrefab/ReturnPanel");
+            UIPrefabDic.Add(PanelId.LoginForm, "UIPrefab/LoginPanel");
+            UIPrefabDic.Add(PanelId.ShareRewardForm, "UIPrefab/ShareRewardPanel");
+            UIPrefabDic.Add(PanelId.LuckDrawForm, "UIPrefab/LuckDrawPanel");
+            UIPrefabDic.Add(PanelId.DailyCountdownForm, "UIPrefab/DailyCountdownPanel");
+            UIPrefabDic.Add(PanelId.GoldDoubleTipForm, "UIPrefab/GoldDoubleTipPanel");
+            UIPrefabDic.Add(PanelId.MoneyRewardForm, "UIPrefab/MoneyRewardPanel");
+            UIPrefabDic.Add(PanelId.DoubleAwardForm, "UIPrefab/DoubleAwardPanel");
+            UIPrefabDic.Add(PanelId.SignDoubleForm, "UIPrefab/SignDoublePanel");
+            UIPrefabDic.Add(PanelId.RedpackWonForm, "UIPrefab/ClosablePanel");
+            UIPrefabDic.Add(PanelId.SignAdGoldForm, "UIPrefab/SignAdViewGold");
+            UIPrefabDic.Add(PanelId.SignAdMoneyForm, "UIPrefab/SignAdViewMoney");
+            UIPrefabDic.Add(PanelId.AutoCloseForm, "UIPrefab/AutoClosePanel");
+            UIPrefabDic.Add(PanelId.SpinningForm, "UIPrefab/SpinningPanel");
+            UIPrefabDic.Add(PanelId.AgreementForm, "UIPrefab/ClosePanel");
+            UIPrefabDic.Add(PanelId.PrivacyForm, "UIPrefab/ReturnPanel");
             UIPrefabDic.Add(PanelId.MainForm, "UIPrefab/MainForm");
             UIPrefabDic.Add(PanelId.RuleForm, "UIPrefab/RulesPanel");
             UIPrefabDic.Add(PanelId.ScratchForm, "UIPrefab/ScratchCardPanel");
@@ -255,11 +255,11 @@ namespace Redpack
 
         public void OpenLogin()
         {
-            GetInstance().OpenPanel(PanelId.Stage1);
+            GetInstance().OpenPanel(PanelId.LoginForm);
         }
         public void OpenLuckDraw()
         {
-            GetInstance().OpenPanel(PanelId.dd);
+            GetInstance().OpenPanel(PanelId.LuckDrawForm);
         }
         public void OpenFuka()
         {

@@ -27,60 +27,43 @@ namespace Redpack
         Award10006 = 10006,
         Award20001 = 20001,
         Award20002 = 20002,
-        bm = Award20002,
         Award30001 = 30001,
         Award30002 = 30002,
         Award30003 = 30003,
-        bp = Award30003,
         middle,
     }
 
     public enum ButtonSound
     {
-        Idle,
-        bq = Idle,
-        click = Idle,
+        click,
         off,
-        Waiting,
-        br = Waiting,
-        Opening,
-        bs = Opening,
+        goldAward,
+        moneyAward,
         Opened,
-        bt = Opened,
-        Claiming,
-        bu = Claiming,
+        wheelSpin,
         Claimed,
-        bv = Claimed,
         Expired,
-        bw = Expired,
         Failed,
-        bx = Failed,
-        Retrying,
-        by = Retrying,
-        Cancelled,
-        bz = Cancelled,
-        Closing,
-        ca = Closing,
-        Closed,
-        cb = Closed,
+        pairMatched,
+        timeWarning,
+        levelStart,
+        prepareOver,
         enter,
     }
 
     /// <summary>
-    /// Stage0 through Stage76 take implicit values 0 to 76, so each value matches its name suffix:
-    /// (int)PanelId.Stage12 is 12. Add new stages at the end to keep that. The short names are
-    /// aliases of the stage declared just above them; the clear names after Stage76 are panels
-    /// with no stage of their own.
+    /// The members up to Stage76 take implicit values 0 to 76, so each StageN keeps its number:
+    /// (int)PanelId.Stage12 is 12. Add new ids at the end to keep that. The ones the program opens
+    /// are named after their panel; those after Stage76 are panels with no stage of their own.
     /// </summary>
     public enum PanelId
     {
         Stage0,
-        Stage1,
+        LoginForm,
         Stage2,
-        Stage3,
-        cs = Stage3,
+        ShareRewardForm,
         Stage4,
-        Stage5,
+        SignForm,
         Stage6,
         Stage7,
         Stage8,
@@ -89,18 +72,12 @@ namespace Redpack
         Stage11,
         Stage12,
         Stage13,
-        Stage14,
-        dd = Stage14,
-        Stage15,
-        de = Stage15,
-        Stage16,
-        df = Stage16,
-        Stage17,
-        dg = Stage17,
-        Stage18,
-        dh = Stage18,
-        Stage19,
-        di = Stage19,
+        LuckDrawForm,
+        DailyCountdownForm,
+        GoldDoubleTipForm,
+        MoneyRewardForm,
+        DoubleAwardForm,
+        SignDoubleForm,
         Stage20,
         Stage21,
         Stage22,
@@ -129,10 +106,8 @@ namespace Redpack
         Stage45,
         Stage46,
         Stage47,
-        Stage48,
-        el = Stage48,
-        Stage49,
-        em = Stage49,
+        RedpackWonForm,
+        SignAdGoldForm,
         Stage50,
         Stage51,
         Stage52,
@@ -141,22 +116,17 @@ namespace Redpack
         Stage55,
         Stage56,
         Stage57,
-        Stage58,
-        ev = Stage58,
+        SignAdMoneyForm,
         Stage59,
         Stage60,
         Stage61,
         Stage62,
         Stage63,
-        Stage64,
-        fb = Stage64,
-        Stage65,
-        fc = Stage65,
+        AutoCloseForm,
+        SpinningForm,
         Stage66,
-        Stage67,
-        fe = Stage67,
-        Stage68,
-        ff = Stage68,
+        AgreementForm,
+        PrivacyForm,
         Stage69,
         Stage70,
         Stage71,
@@ -182,16 +152,15 @@ namespace Redpack
     }
 
     /// <summary>
-    /// Ad kind handed to the native layer as (int)Kind: feed, splash, banner, interstitial,
-    /// reward video, full-screen video, numbered 0 to 5 in this order.
+    /// Ad kind handed to the native layer as (int)Kind, numbered 0 to 5 in declaration order.
     /// </summary>
-    public enum cmf
+    public enum AdKind
     {
-        v,
-        ba,
-        bb,
-        bc,
-        bd,
-        be,
+        Feed,
+        Splash,
+        Banner,
+        Interstitial,
+        RewardVideo,
+        FullScreenVideo,
     }
 }

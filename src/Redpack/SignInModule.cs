@@ -98,9 +98,9 @@ namespace Redpack
 
                 SignCallbackFunc?.Invoke(itemData.result.gold);
                 SignCallbackFunc = null;
-                if (RedPackUiManager.GetInstance().GetOpenPanel(PanelId.Stage5) != null)
+                if (RedPackUiManager.GetInstance().GetOpenPanel(PanelId.SignForm) != null)
                 {
-                    (RedPackUiManager.GetInstance().GetOpenPanel(PanelId.Stage5) as UI_Sign).SignListRefresh(itemData.result.sign_num);
+                    (RedPackUiManager.GetInstance().GetOpenPanel(PanelId.SignForm) as UI_Sign).SignListRefresh(itemData.result.sign_num);
                 }
             }
             else if (netdata != null && netdata.code == 2001)

@@ -34,7 +34,7 @@ public class AdTests
         // No video slot: nothing to preload, and the login goes on to its panel.
         game.SetState("{\"config\":{\"ad_List\":[{\"sign\":\"ad0\",\"type\":0,\"refresh_time\":0}]}}");
         game.Restart();
-        Assert.NotNull(Open(PanelId.Stage1));
+        Assert.NotNull(Open(PanelId.LoginForm));
         Assert.False(Ads.IsRewardAvailable());
     }
 
@@ -60,7 +60,7 @@ public class AdTests
         Ads.ShowRewardAdWithTip(ok => results.Add(ok));   // the wait panel closes; the toast tells the wait
         GameRun.Wait(0.5f);
         Assert.Single(results);
-        Assert.Null(Open(PanelId.fc));
+        Assert.Null(Open(PanelId.SpinningForm));
         Assert.Contains("UI_Message", GameRun.Screen());
     }
 
@@ -71,11 +71,11 @@ public class AdTests
         var results = new List<bool>();
         Device.Clear();
         Ads.ShowRewardAdWithTip(ok => results.Add(ok));
-        Assert.NotNull(Open(PanelId.fc));
+        Assert.NotNull(Open(PanelId.SpinningForm));
         Assert.Contains("SpinningPanel", GameRun.Screen());
         Assert.Equal(new[] { "LoadAd(ad1, 4, 0, 0, 1)" }, Device);
         GameRun.Wait(0.5f);
-        Assert.Null(Open(PanelId.fc));
+        Assert.Null(Open(PanelId.SpinningForm));
         Assert.Equal(new[] { true }, results);
         Assert.Equal("ShowAd(ad1, 4, 0, 0, 1920, 0, 0)", Device[1]);
     }
@@ -88,20 +88,20 @@ public class AdTests
         MessageDispacher.Instance.AddNotification(10009, closed.Add);
         Device.Clear();
         Ads.ShowRewardPanel();
-        Assert.NotNull(Open(PanelId.fb));
+        Assert.NotNull(Open(PanelId.AutoCloseForm));
         Assert.True(Ads.IsVideoShowing());
         GameRun.Wait(0.2f);
         Assert.Equal(new[] { "LoadAd(ad2, 3, 600000, 900000, 1)", "ShowAd(ad2, 3, 0, 240, 510, 600000, 900000)",
             "LoadAd(ad2, 3, 600000, 900000, 1)" }, Device);
         Assert.Single(closed);
-        Assert.Null(Open(PanelId.fb));
+        Assert.Null(Open(PanelId.AutoCloseForm));
         Assert.False(Ads.IsVideoShowing());
 
         // The device reports a failed show: the backdrop closes the same way.
-        RedPackUiManager.GetInstance().OpenPanel(PanelId.fb);
+        RedPackUiManager.GetInstance().OpenPanel(PanelId.AutoCloseForm);
         Bridge.SendMessage("OnADShowFailed", "ad2");
         Assert.Equal(2, closed.Count);
-        Assert.Null(Open(PanelId.fb));
+        Assert.Null(Open(PanelId.AutoCloseForm));
     }
 
     [Fact]
@@ -110,14 +110,14 @@ public class AdTests
         using var game = new GameRun();
         var ui = RedPackUiManager.GetInstance();
         Device.Clear();
-        ui.OpenPanel(PanelId.dd);
-        ui.OpenPanel(PanelId.el);   // covers the wheel before its feed ad has loaded: the late load is not shown
+        ui.OpenPanel(PanelId.LuckDrawForm);
+        ui.OpenPanel(PanelId.RedpackWonForm);   // covers the wheel before its feed ad has loaded: the late load is not shown
         GameRun.Wait(0.2f);
         Assert.Equal(new[] { "LoadAd(ad6, 0, 655000, 490000, 2)" }, Device);
 
         Device.Clear();
-        ui.ClosePanelById(PanelId.el);   // the wheel is on top again and asks anew
-        var view = Open(PanelId.dd).GetComponentInChildren<FeedADView>();
+        ui.ClosePanelById(PanelId.RedpackWonForm);   // the wheel is on top again and asks anew
+        var view = Open(PanelId.LuckDrawForm).GetComponentInChildren<FeedADView>();
         view.transform.position = new Vector3(300, 800, 0);
         GameRun.Wait(0.1f);
         Assert.Equal(new[] { "CloseWebView(ad6)", "LoadAd(ad6, 0, 655000, 490000, 2)", "ShowAd(ad6, 0, 1, 300, 1120, 655000, 490000)" },
@@ -127,20 +127,20 @@ public class AdTests
         Assert.Equal("SetViewPosition(ad6, 1, 300, 1020)", Device.Last());
 
         Device.Clear();
-        ui.OpenPanel(PanelId.el);   // covered: the ad view closes and stops following
+        ui.OpenPanel(PanelId.RedpackWonForm);   // covered: the ad view closes and stops following
         GameRun.Wait(0.1f);
         Assert.Equal(new[] { "CloseWebView(ad6)" }, Device);
-        ui.ClosePanelById(PanelId.el);
+        ui.ClosePanelById(PanelId.RedpackWonForm);
         GameRun.Wait(0.1f);
         Device.Clear();
-        Open(PanelId.dd).Close2();
+        Open(PanelId.LuckDrawForm).Close2();
         GameRun.Wait(0.1f);
         Assert.Equal(new[] { "CloseWebView(ad6)" }, Device);
 
-        ui.OpenPanel(PanelId.el);
-        ui.OpenPanel(PanelId.el);   // opened again while open: listed once, so one close closes it
-        ui.ClosePanelById(PanelId.el);
-        Assert.Null(Open(PanelId.el));
+        ui.OpenPanel(PanelId.RedpackWonForm);
+        ui.OpenPanel(PanelId.RedpackWonForm);   // opened again while open: listed once, so one close closes it
+        ui.ClosePanelById(PanelId.RedpackWonForm);
+        Assert.Null(Open(PanelId.RedpackWonForm));
     }
 
     [Fact]

@@ -14,7 +14,7 @@ public class LuckDrawTests
 
     static void OpenWheel()
     {
-        RedPackUiManager.GetInstance().OpenPanel(PanelId.dd);
+        RedPackUiManager.GetInstance().OpenPanel(PanelId.LuckDrawForm);
         GameRun.Wait(0.5f);
     }
 
@@ -42,36 +42,36 @@ public class LuckDrawTests
         using var game = new GameRun(Left(5));
         OpenWheel();
         GameRun.Tap(Wheel + "Draw", 4);
-        Assert.False(IsOpen(PanelId.df));   // still spinning
+        Assert.False(IsOpen(PanelId.GoldDoubleTipForm));   // still spinning
         GameRun.Wait(2);
         Assert.Equal(90f, GameRun.Find<Transform>(Wheel + "Wheel").localEulerAngles.z, 1);
         Assert.Equal("100", Text("GoldDoubleTipPanel(Clone)/Money"));
         GameRun.Tap(Root + "GoldDoubleTipPanel(Clone)/Double");
-        Assert.False(IsOpen(PanelId.df));
+        Assert.False(IsOpen(PanelId.GoldDoubleTipForm));
         Assert.Equal("200", Text("DoubleAwardPanel(Clone)/Money"));
         GameRun.Tap(Root + "DoubleAwardPanel(Clone)/Close");
 
         GameRun.Tap(Wheel + "Draw", 6);   // copper: closing the offer claims it plainly
-        Assert.True(IsOpen(PanelId.dg));
+        Assert.True(IsOpen(PanelId.MoneyRewardForm));
         GameRun.Tap(Root + "MoneyRewardPanel(Clone)/Close");
-        Assert.False(IsOpen(PanelId.di));
+        Assert.False(IsOpen(PanelId.SignDoubleForm));
 
         GameRun.Tap(Wheel + "Draw", 6);   // red packet: claimed, then the notice
-        Assert.True(IsOpen(PanelId.el));
+        Assert.True(IsOpen(PanelId.RedpackWonForm));
         GameRun.Tap(Root + "ClosablePanel(Clone)/Close");
 
         GameRun.Tap(Wheel + "Draw", 6);   // gold, declined
         Assert.Equal("150", Text("GoldDoubleTipPanel(Clone)/Money"));
         GameRun.Tap(Root + "GoldDoubleTipPanel(Clone)/Close");
-        Assert.False(IsOpen(PanelId.dh));
+        Assert.False(IsOpen(PanelId.DoubleAwardForm));
 
         AndroidDevice.Ads.Clear();
         GameRun.Tap(Wheel + "Draw", 0.5f);   // type 3: no spin, the interstitial over its backdrop, a plain claim
         Assert.Contains(AndroidDevice.Ads, a => a.StartsWith("ShowAd(ad2, 3,"));
-        Assert.False(IsOpen(PanelId.fb));
+        Assert.False(IsOpen(PanelId.AutoCloseForm));
 
         GameRun.Tap(Wheel + "Draw");
-        Assert.True(IsOpen(PanelId.de));
+        Assert.True(IsOpen(PanelId.DailyCountdownForm));
         Assert.Contains("DailyCountdownPanel(Clone)", GameRun.Screen());
         var s = State(game);
         Assert.Equal(0, (int)s["draw"]["be_left"]);
@@ -94,7 +94,7 @@ public class LuckDrawTests
         Assert.False(Box(1).GetComponent<Animator>().GetBool("eGFuT3Blbg=="));
         GameRun.Tap(Root + "SignAdViewGold(Clone)/Close");
         GameRun.Tap(Wheel + "Boxes/Box1");   // received: no second request
-        Assert.False(IsOpen(PanelId.em));
+        Assert.False(IsOpen(PanelId.SignAdGoldForm));
         var s = State(game);
         Assert.Equal(1, (int)s["draw"]["prize_draw_box"][0]["is_receive"]);
         Assert.Equal(100, (int)s["user"]["gold"]);
@@ -110,21 +110,21 @@ public class LuckDrawTests
         AdManager.GetInstance().ShowRewardAd(null);
         Engine.Frame();
         Assert.True(Engine.Tap(Root + "GoldDoubleTipPanel(Clone)/Double"));
-        Assert.True(IsOpen(PanelId.fc));
+        Assert.True(IsOpen(PanelId.SpinningForm));
         Assert.Contains("SpinningPanel(Clone)", GameRun.Screen());
         GameRun.Wait(0.5f);
-        Assert.False(IsOpen(PanelId.fc));
+        Assert.False(IsOpen(PanelId.SpinningForm));
         Assert.Equal("200", Text("DoubleAwardPanel(Clone)/Money"));
 
         // The backdrop closes after 2 s when no interstitial reports back, or at once on its failure.
-        RedPackUiManager.GetInstance().OpenPanel(PanelId.fb);
+        RedPackUiManager.GetInstance().OpenPanel(PanelId.AutoCloseForm);
         GameRun.Wait(1.8f);
-        Assert.True(IsOpen(PanelId.fb));
+        Assert.True(IsOpen(PanelId.AutoCloseForm));
         GameRun.Wait(0.3f);
-        Assert.False(IsOpen(PanelId.fb));
-        RedPackUiManager.GetInstance().OpenPanel(PanelId.fb);
+        Assert.False(IsOpen(PanelId.AutoCloseForm));
+        RedPackUiManager.GetInstance().OpenPanel(PanelId.AutoCloseForm);
         GameObject.Find("PlatformBridge").SendMessage("OnADShowFailed", "ad2");
-        Assert.False(IsOpen(PanelId.fb));
+        Assert.False(IsOpen(PanelId.AutoCloseForm));
     }
 
     [Fact]
@@ -164,13 +164,13 @@ public class LuckDrawTests
         {
             OpenWheel();
             GameRun.Tap(Wheel + "Draw", 6);
-            Assert.False(IsOpen(PanelId.df));
+            Assert.False(IsOpen(PanelId.GoldDoubleTipForm));
             Assert.Equal("100", Text("DoubleAwardPanel(Clone)/Money"));
             GameRun.Tap(Root + "DoubleAwardPanel(Clone)/Close");
-            RedPackUiManager.GetInstance().OpenPanel(PanelId.df, 100);
+            RedPackUiManager.GetInstance().OpenPanel(PanelId.GoldDoubleTipForm, 100);
             GameRun.Wait(0.5f);
-            Assert.False(IsOpen(PanelId.df));
-            Assert.True(IsOpen(PanelId.dh));
+            Assert.False(IsOpen(PanelId.GoldDoubleTipForm));
+            Assert.True(IsOpen(PanelId.DoubleAwardForm));
             var s = State(game);
             Assert.Equal(100, (int)s["user"]["gold"]);
             Assert.Equal(5, (int)s["user"]["today_gold_double_count"]);
@@ -185,8 +185,8 @@ public class LuckDrawTests
             GameRun.Tap(Root + "GoldDoubleTipPanel(Clone)/Double");
             GameRun.Tap(Root + "DoubleAwardPanel(Clone)/Close");
             GameRun.Tap(Wheel + "Draw", 6);
-            Assert.False(IsOpen(PanelId.dg));
-            Assert.True(IsOpen(PanelId.di));
+            Assert.False(IsOpen(PanelId.MoneyRewardForm));
+            Assert.True(IsOpen(PanelId.SignDoubleForm));
             Assert.Equal(300.0, (double)State(game)["user"]["user_game"]["currency"]);
         }
         // Copper with a ready video: the doubled claim, which does not count against the gold-video limit.
@@ -195,7 +195,7 @@ public class LuckDrawTests
             OpenWheel();
             GameRun.Tap(Wheel + "Draw", 6);
             GameRun.Tap(Root + "MoneyRewardPanel(Clone)/Double");
-            Assert.True(IsOpen(PanelId.di));
+            Assert.True(IsOpen(PanelId.SignDoubleForm));
             var s = State(game);
             Assert.Equal(600.0, (double)s["user"]["user_game"]["currency"]);
             Assert.Equal(0, (int)s["user"]["today_gold_double_count"]);
@@ -218,10 +218,10 @@ public class LuckDrawTests
             GameRun.Wait(0.5f);
             Assert.Equal(before - 1, (int)State(game)["draw"]["be_left"]);
         }
-        CloseTwice(PanelId.df);   // gold
-        CloseTwice(PanelId.dg);   // copper
+        CloseTwice(PanelId.GoldDoubleTipForm);   // gold
+        CloseTwice(PanelId.MoneyRewardForm);   // copper
         GameRun.Tap(Wheel + "Draw", 6);   // red packet
         GameRun.Tap(Root + "ClosablePanel(Clone)/Close");
-        CloseTwice(PanelId.df);   // the gold offer again: a new open claims again
+        CloseTwice(PanelId.GoldDoubleTipForm);   // the gold offer again: a new open claims again
     }
 }

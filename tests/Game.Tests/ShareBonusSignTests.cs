@@ -179,7 +179,7 @@ public class ShareBonusSignTests
         Assert.NotNull(GameRun.Find<RawImage>(P + "Avatar").texture);
         GameRun.Tap(P + "UserAgreement");
         GameRun.Tap(P + "Privacy");
-        Assert.True(ui.GetOpenPanel(PanelId.fe) && ui.GetOpenPanel(PanelId.ff));
+        Assert.True(ui.GetOpenPanel(PanelId.AgreementForm) && ui.GetOpenPanel(PanelId.PrivacyForm));
         GameRun.Tap(R + "UserInfoPanel(Clone)/Close");
         Assert.Null(ui.GetOpenPanel(PanelId.UserInfoForm));
         ui.OpenPanel(PanelId.WxLoginForm);
