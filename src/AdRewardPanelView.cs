@@ -44,7 +44,7 @@ public class AdRewardPanelView : PanelBase
         param.Placement = AdPosition.Award20002;
         param.Size = new Vector2(655, 490);
         param.count = 2;
-        param.Callback = new Action<string>(OnFeedAdLoaded);
+        param.Callback = OnFeedAdLoaded;
         AdManager.GetInstance().RegisterRequest(param);
     }
 

@@ -20,10 +20,10 @@ public class AutoClosePanel : PanelBase
     public override void OnOpen()
     {
         base.OnOpen();
-        MessageDispacher.Instance.AddNotification(10009, Dispos);
-        StartCoroutine(Dispo());
+        MessageDispacher.Instance.AddNotification(10009, OnCloseNotification);
+        StartCoroutine(CloseAfterDelay());
     }
-    IEnumerator Dispo()
+    IEnumerator CloseAfterDelay()
     {
         yield return new WaitForSeconds(2);
         RedPackUiManager.GetInstance().ClosePanel(this);
@@ -32,13 +32,13 @@ public class AutoClosePanel : PanelBase
     public override void OnRelease()
     {
         base.OnRelease();
-        MessageDispacher.Instance.RemoveNotification(10009, Dispos);
+        MessageDispacher.Instance.RemoveNotification(10009, OnCloseNotification);
         // This call passes a new enumerator, not the one started in OnOpen, so the timer started
         // there keeps running.
-        StopCoroutine(Dispo());
+        StopCoroutine(CloseAfterDelay());
     }
 
-    private void Dispos(Notification a)
+    private void OnCloseNotification(Notification note)
     {
         RedPackUiManager.GetInstance().ClosePanel(this);
     }

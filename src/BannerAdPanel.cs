@@ -37,11 +37,11 @@ public class BannerAdPanel : SignPanelView
 
     private void SetBannerPos(string adId)
     {
-        int _formcount = RedPackUiManager.GetInstance().panelStack.Count;
-        if (_formcount > 0)
+        int panelCount = RedPackUiManager.GetInstance().panelStack.Count;
+        if (panelCount > 0)
         {
             // A late ad callback is ignored unless this panel is on top of the stack and active.
-            if (RedPackUiManager.GetInstance().panelStack[_formcount - 1] == this && gameObject.activeSelf)
+            if (RedPackUiManager.GetInstance().panelStack[panelCount - 1] == this && gameObject.activeSelf)
             {
                 feedAd.ShowAD(adId);
             }

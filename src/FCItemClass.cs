@@ -67,51 +67,51 @@ public class FCItemClass : MonoBehaviour
             bgImage.SetActive(true);
             // The back turns edge-on (90°) and is swapped for the face, which starts at -90° and
             // turns to 0°. Each half takes 0.15 s, so a full flip takes 0.3 s.
-            var tw = bgImage.transform.DORotate(new Vector3(0, 90, 0), 0.15f, RotateMode.Fast);
-            tw.onComplete = () =>
+            var turnOut = bgImage.transform.DORotate(new Vector3(0, 90, 0), 0.15f, RotateMode.Fast);
+            turnOut.onComplete = () =>
             {
                 bgImage.SetActive(false);
                 kcImage.transform.localEulerAngles = new Vector3(0, -90, 0);
                 kcImage.SetActive(true);
             };
-            // This tween is appended after tw, so the face only turns once the swap in tw's
-            // onComplete has run.
-            var tw2 = kcImage.transform.DORotate(new Vector3(0, 0, 0), 0.15f, RotateMode.Fast);
+            // This tween is appended after turnOut, so the face only turns once the swap in
+            // turnOut's onComplete has run.
+            var turnIn = kcImage.transform.DORotate(new Vector3(0, 0, 0), 0.15f, RotateMode.Fast);
             if (callBack != null)
             {
-                tw2.onComplete = () =>
+                turnIn.onComplete = () =>
                 {
                     callBack();
                 };
             }
             sequence = DOTween.Sequence();
-            sequence.Append(tw);
-            sequence.Append(tw2);
+            sequence.Append(turnOut);
+            sequence.Append(turnIn);
         }
         else if (!v && isUp)
         {
             isUp = false;
             // Starts the face flat so it always turns the full 90° to edge-on.
             kcImage.transform.localEulerAngles = new Vector3(0, 0, 0);
-            var tw = kcImage.transform.DORotate(new Vector3(0, -90, 0), 0.15f, RotateMode.Fast);
-            tw.onComplete = () =>
+            var turnOut = kcImage.transform.DORotate(new Vector3(0, -90, 0), 0.15f, RotateMode.Fast);
+            turnOut.onComplete = () =>
             {
                 bgImage.SetActive(true);
                 bgImage.transform.localEulerAngles = new Vector3(0, 90, 0);
                 kcImage.SetActive(false);
 
             };
-            var tw2 = bgImage.transform.DORotate(new Vector3(0, 0, 0), 0.15f, RotateMode.Fast);
+            var turnIn = bgImage.transform.DORotate(new Vector3(0, 0, 0), 0.15f, RotateMode.Fast);
             if (callBack != null)
             {
-                tw2.onComplete = () =>
+                turnIn.onComplete = () =>
                 {
                     callBack();
                 };
             }
             sequence = DOTween.Sequence();
-            sequence.Append(tw);
-            sequence.Append(tw2);
+            sequence.Append(turnOut);
+            sequence.Append(turnIn);
         }
     }
     /// <summary>

@@ -24,10 +24,10 @@ public class FeedAdPanel : ListItem
     /// </summary>
     private void SetBannerPos(string adId)
     {
-        int _formcount = RedPackUiManager.GetInstance().panelStack.Count;
-        if (_formcount > 0)
+        int panelCount = RedPackUiManager.GetInstance().panelStack.Count;
+        if (panelCount > 0)
         {
-            if (RedPackUiManager.GetInstance().panelStack[_formcount - 1] == this && gameObject.activeSelf)
+            if (RedPackUiManager.GetInstance().panelStack[panelCount - 1] == this && gameObject.activeSelf)
             {
                 feedAd.ShowAD(adId);
             }

@@ -135,7 +135,7 @@ class FoodDao
             if (offlineTime > 0)
             {
                 Debug.Log(StringDecoder.DecodeOfflineLog("Ma6h566X56a757q/5pe26Ze0IG9mZmxpbmVUaW1lIO+8mg==") + offlineTime);
-                offlineTime = (int)(offlineTime > 7200 ? 7200 : offlineTime);
+                offlineTime = offlineTime > 7200 ? 7200 : offlineTime;
                 Debug.Log(StringDecoder.DecodeOfflineLog("Ma6h566X56a757q/5pe26Ze0IOacgOe7iOemu+e6v+enkuaVsCBvZmZsaW5lVGltZSDvvJo=") + offlineTime);
                 offlineCoin = GetOutputCoin() * offlineTime;
             }

@@ -38,35 +38,35 @@ public class HourlyRewardListPanel : PanelBase
         base.OnLoadData(args);
         // Integer division: an interval of 4 gives 6 slots (00:00, 04:00 … 20:00). An interval of
         // 0 throws, and an interval over 24 gives no slots.
-        int secionn = 24 / information.refresh_interval;
-        hintText.text = string.Format((StringDecoder.Decode8("iIWN6LS55bm46L+Q5Y2h5q+P5aSpPGNvbG9yPSNGRTM2MzY+ezB95qyhPC9jb2xvcj7mtL7lj5E=")), secionn);
-        for (int i = 0; i < secionn; i++)
+        int slotCount = 24 / information.refresh_interval;
+        hintText.text = string.Format((StringDecoder.Decode8("iIWN6LS55bm46L+Q5Y2h5q+P5aSpPGNvbG9yPSNGRTM2MzY+ezB95qyhPC9jb2xvcj7mtL7lj5E=")), slotCount);
+        for (int i = 0; i < slotCount; i++)
         {
-            string ass = string.Format((StringDecoder.Decode8("FjB9OjAwOjAw")), (i * information.refresh_interval).ToString((StringDecoder.Decode8("XTA="))));
-            string fix = (StringDecoder.Decode8("OmlkZ2V0UHJlZmFiL1dpZGdldF9GdUthVGltZUl0ZW0x"));
+            string timeLabel = string.Format((StringDecoder.Decode8("FjB9OjAwOjAw")), (i * information.refresh_interval).ToString((StringDecoder.Decode8("XTA="))));
+            string prefabPath = (StringDecoder.Decode8("OmlkZ2V0UHJlZmFiL1dpZGdldF9GdUthVGltZUl0ZW0x"));
             // Odd rows use the second prefab, so the rows alternate.
             if (i % 2 == 1)
             {
-                fix = (StringDecoder.Decode8("OmlkZ2V0UHJlZmFiL1dpZGdldF9GdUthVGltZUl0ZW0y"));
+                prefabPath = (StringDecoder.Decode8("OmlkZ2V0UHJlZmFiL1dpZGdldF9GdUthVGltZUl0ZW0y"));
             }
-            HourlyTimeItem cInow = SpawnItem(fix, listContainer, new object[] { ass, information.total_conut })
+            HourlyTimeItem timeItem = SpawnItem(prefabPath, listContainer, new object[] { timeLabel, information.total_conut })
                 .GetComponent<HourlyTimeItem>();
-            items.Add(cInow);
+            items.Add(timeItem);
             // The last slot whose start hour has passed becomes currentIndex, and every slot up to
             // it is highlighted.
             if (DateTime.Now.Hour >= i * information.refresh_interval)
             {
                 currentIndex = i;
-                cInow.Highlight();
+                timeItem.Highlight();
             }
         }
 
         // When the current slot is the last one of the day, highlights are cleared and the cursor
         // wraps to the first slot.
-        if (currentIndex + 1 >= secionn)
+        if (currentIndex + 1 >= slotCount)
         {
             currentIndex = -1;
-            for (int i = 0; i < secionn; i++)
+            for (int i = 0; i < slotCount; i++)
             {
                 items[i].ResetColor();
             }
@@ -79,11 +79,11 @@ public class HourlyRewardListPanel : PanelBase
             cursor.transform.localPosition = Vector3.zero;
         }
         scrollRect.velocity = new Vector2(0, 0);
-        if (secionn > 1)
+        if (slotCount > 1)
         {
             // Scrolls so the next slot is in view. For example, with 6 slots and current index 1,
             // the position is 1 - 2/5 = 0.6.
-            scrollRect.normalizedPosition = Vector2.one * (1 - ((float)(currentIndex + 1) / (float)(secionn - 1)));
+            scrollRect.normalizedPosition = Vector2.one * (1 - ((float)(currentIndex + 1) / (float)(slotCount - 1)));
         }
         else
         {

@@ -166,54 +166,54 @@ public class KCLinkUpDialog : BasePanel
         // must stay a multiple of 4.
         FX_KaoChuan_llk_stages[(int)currentLev / 4 - 1 ].SetActive(true);
         AudioManager.Instance.PlayEffect(ButtonSound.levelStart);
-        float time0;
+        float introSeconds;
         switch (type)
         {
             case LevelType.Lev1://4
                 _lineNumber = 2;
                 _columnNumber = 2;
                 maxFoodLev = ModuleBootstrap.Config.lianlian.max_reward_1;
-                time0 = 3f;
+                introSeconds = 3f;
                 break;
             case LevelType.Lev2://8
                 _lineNumber = 2;
                 _columnNumber = 4;
                 maxFoodLev = ModuleBootstrap.Config.lianlian.max_reward_2;
-                time0 = 2.6f;
+                introSeconds = 2.6f;
                 break;
             case LevelType.Lev3://12
                 _lineNumber = 4;
                 _columnNumber = 2;
                 maxFoodLev = ModuleBootstrap.Config.lianlian.max_reward_3;
-                time0 = 2.38f;
+                introSeconds = 2.38f;
                 break;
             case LevelType.Lev4://16
                 _lineNumber = 4;
                 _columnNumber = 4;
                 maxFoodLev = ModuleBootstrap.Config.lianlian.max_reward_4;
-                time0 = 2.11f;
+                introSeconds = 2.11f;
                 break;
             case LevelType.Lev5://20
                 _lineNumber = 6;
                 _columnNumber = 2;
                 maxFoodLev = ModuleBootstrap.Config.lianlian.max_reward_5;
-                time0 = 1.85f;
+                introSeconds = 1.85f;
                 break;
             case LevelType.Lev6://24
                 _lineNumber = 6;
                 _columnNumber = 4;
                 maxFoodLev = ModuleBootstrap.Config.lianlian.max_reward_6;
-                time0 = 1.25f;
+                introSeconds = 1.25f;
                 break;
             default:
                 _lineNumber = 2;
                 _columnNumber = 2;
                 maxFoodLev = ModuleBootstrap.Config.lianlian.max_reward_1;
-                time0 = 1.25f;
+                introSeconds = 1.25f;
                 break;
         }
         // Plays a second sound once the intro sound has run for a level-specific time.
-        StartCoroutine(PlayPrepareOverAudio(time0));
+        StartCoroutine(PlayPrepareOverAudio(introSeconds));
         allKCItem = new List<FCItemClass>();
         for (int i = 0; i < contentTransform.childCount; i++)
         {
@@ -285,9 +285,9 @@ public class KCLinkUpDialog : BasePanel
         secondItem = null;
     }
 
-    IEnumerator PlayPrepareOverAudio(float time0)
+    IEnumerator PlayPrepareOverAudio(float introSeconds)
     {
-        yield return new WaitForSeconds(time0);
+        yield return new WaitForSeconds(introSeconds);
         AudioManager.Instance.StopEffect();
         AudioManager.Instance.PlayEffect(ButtonSound.prepareOver);
     }
@@ -536,15 +536,15 @@ public class KCLinkUpDialog : BasePanel
         }
     }
 
-    IEnumerator WaitToClearUp(FCItemClass linkUpDialog1, FCItemClass linkUpDialog2)
+    IEnumerator WaitToClearUp(FCItemClass firstCard, FCItemClass secondCard)
     {
         yield return new WaitForSeconds(0.5f);
         // Removal from allKCItem happens only here, so an empty list means every pair of this
         // level is cleared.
-        allKCItem.Remove(linkUpDialog1);
-        allKCItem.Remove(linkUpDialog2);
-        linkUpDialog1.ClearUpImmediately();
-        linkUpDialog2.ClearUpImmediately();
+        allKCItem.Remove(firstCard);
+        allKCItem.Remove(secondCard);
+        firstCard.ClearUpImmediately();
+        secondCard.ClearUpImmediately();
         HideAllEffects();
         CheckGamePass();
     }
@@ -661,15 +661,15 @@ public class KCLinkUpDialog : BasePanel
     #endregion
 
     #region 界面特效
-    private void ShowLineEffects(FCItemClass linkUpDialog1, FCItemClass linkUpDialog2)
+    private void ShowLineEffects(FCItemClass firstCard, FCItemClass secondCard)
     {
-        FX_KaoChuan_llk_Left.transform.position = linkUpDialog1.transform.position;
+        FX_KaoChuan_llk_Left.transform.position = firstCard.transform.position;
         FX_KaoChuan_llk_Left.gameObject.SetActive(true);
-        FX_KaoChuan_llk_Right.transform.position = linkUpDialog2.transform.position;
+        FX_KaoChuan_llk_Right.transform.position = secondCard.transform.position;
         FX_KaoChuan_llk_Right.gameObject.SetActive(true);
 
-        FX_KaoChuan_llk_line.transform.GetChild(0).transform.position = linkUpDialog1.transform.position;
-        FX_KaoChuan_llk_line.transform.GetChild(1).transform.position = linkUpDialog2.transform.position;
+        FX_KaoChuan_llk_line.transform.GetChild(0).transform.position = firstCard.transform.position;
+        FX_KaoChuan_llk_line.transform.GetChild(1).transform.position = secondCard.transform.position;
         FX_KaoChuan_llk_line.gameObject.SetActive(true);
     }
 

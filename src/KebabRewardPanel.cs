@@ -23,7 +23,7 @@ public class KebabRewardPanel : SignDoubleGoldView
     {
         base.OnOpen();
         // Cleared on every open so that a reused instance can send its close request again.
-        isBool = false;
+        closeRequested = false;
 
         gameModule = PanelRegistry.GetInstance().GetPanel(StringDecoder.Decode12("FGFtZU1vZHVsZQ==")) as GameModule;
     }
@@ -90,15 +90,15 @@ public class KebabRewardPanel : SignDoubleGoldView
     /// <summary>
     /// Guard flag, so a repeated close sends only one claim request.
     /// </summary>
-    bool isBool;//防止多次点击
+    bool closeRequested;//防止多次点击
 
     public override void Close2()
     {
-        if (isBool)
+        if (closeRequested)
         {
             return;
         }
-        isBool = true;
+        closeRequested = true;
         // Claims with mode 0, and the panel closes at once without waiting for the reply; the gold
         // is credited whenever the reply arrives.
         gameModule.KebabResultReq(gold, 0, delegate (object a)

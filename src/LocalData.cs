@@ -14,13 +14,13 @@ public class LocalData : BaseLocalData
     /// <summary>
     /// The argument is the row key. Callers pass food ids such as unlock_id and order keys.
     /// </summary>
-    public FoodCfg getFoodCfg(int level)
+    public FoodCfg getFoodCfg(int id)
     {
-        return GetData<FoodCfg>(StringDecoder.DecodeFoodCfgKey("jG9vZENmZw=="), level);
+        return GetData<FoodCfg>(StringDecoder.DecodeFoodCfgKey("jG9vZENmZw=="), id);
     }
-    public LanguageCfg getLanguageCfg(int level)
+    public LanguageCfg getLanguageCfg(int id)
     {
-        return GetData<LanguageCfg>(StringDecoder.DecodeLanguageCfgKey("12FuZ3VhZ2VDZmc="), level);
+        return GetData<LanguageCfg>(StringDecoder.DecodeLanguageCfgKey("12FuZ3VhZ2VDZmc="), id);
     }
     public LevelAwardCfg getLevelAwardCfg(int id)
     {

@@ -52,7 +52,7 @@ public class LoginPanel : PanelBase
         }
         else
         {
-            // Only this branch opens the cs panel alongside the login panel.
+            // Only this branch opens the share reward panel alongside the login panel.
             RedPackUiManager.GetInstance().OpenPanel(PanelId.ShareRewardForm);
             LoginOnlyButton.gameObject.SetActive(false);
             WeChatLoginButton.gameObject.SetActive(true);

@@ -171,7 +171,7 @@ public class MainManager : MonoBehaviour
         httpData.Add("device_id", bridge.GetDeviceId());
         httpData.Add("imei", bridge.GetIMEI());
         httpData.Add("android_id", bridge.GetAndroidId());
-        httpData.Add("oaid", bridge.GetChannelName());
+        httpData.Add("oaid", bridge.GetOaid());
         httpData.Add("channel", GameConfig.channel);
         NetManager.GetInstance().Post(GameConfig.LoginApiPath, httpData, OnLoginBack);
     }

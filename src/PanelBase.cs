@@ -79,9 +79,9 @@ public class PanelBase : MonoBehaviour
 
     public GameObject SpawnItem(string path, Transform parent, params object[] args)
     {
-        ListItem template = null;
+        ListItem listItem = null;
         //需要加载原始布局
-        GameObject item = Resources.Load<GameObject>(path);
+        GameObject prefab = Resources.Load<GameObject>(path);
         List<ListItem> widgetList = null;
         if (spawnedItems.TryGetValue(path, out widgetList))
         {
@@ -90,17 +90,17 @@ public class PanelBase : MonoBehaviour
             {
                 if (widgetList[i].gameObject.activeSelf == false)
                 {
-                    template = widgetList[i];
+                    listItem = widgetList[i];
                 }
             }
         }
 
-        if (template == null)
+        if (listItem == null)
         {
-            if (item != null)
+            if (prefab != null)
             {
                 GameObject go;
-                go = GameObject.Instantiate(item);
+                go = GameObject.Instantiate(prefab);
                 RectTransform rt = go.GetComponent<RectTransform>();
                 rt.SetParent(parent);
                 rt.SetAsLastSibling();
@@ -109,11 +109,11 @@ public class PanelBase : MonoBehaviour
                 rt.localPosition = Vector3.zero;
                 rt.localEulerAngles = Vector3.zero;
                 rt.localScale = Vector3.one;
-                template = go.GetComponent<ListItem>();
+                listItem = go.GetComponent<ListItem>();
 
                 if (spawnedItems.ContainsKey(path) == false) { spawnedItems.Add(path, new List<ListItem>()); }
 
-                spawnedItems[path].Add(template);
+                spawnedItems[path].Add(listItem);
             }
             else
             {
@@ -124,13 +124,13 @@ public class PanelBase : MonoBehaviour
         else
         {
             // A pooled item goes under the parent asked for this time.
-            template.transform.SetParent(parent);
+            listItem.transform.SetParent(parent);
         }
 
         // Opening activates the item before its data is loaded.
-        template.OnOpen();
-        template.OnLoadData(args);
+        listItem.OnOpen();
+        listItem.OnLoadData(args);
 
-        return template.gameObject;
+        return listItem.gameObject;
     }
 }

@@ -349,7 +349,7 @@ public class PlatformBridge : MonoBehaviour
         return "";
     }
 
-    public string GetChannelName()
+    public string GetOaid()
     {
         if (RuntimePlatform.Android == Application.platform)
         {
@@ -368,17 +368,17 @@ public class PlatformBridge : MonoBehaviour
 
     public bool IsWxInstalled()
     {
-        bool bl = false;
+        bool installed = false;
         if (RuntimePlatform.Android == Application.platform)
         {
-            bl = Bridge.IsWxInstalled();
+            installed = Bridge.IsWxInstalled();
         }
         else if (RuntimePlatform.IPhonePlayer == Application.platform)
         {
-            bl = IOSUtil.IsWechatInstalled();
+            installed = IOSUtil.IsWechatInstalled();
         }
 
-        return bl;
+        return installed;
     }
 
     /// <summary>
@@ -390,8 +390,8 @@ public class PlatformBridge : MonoBehaviour
         Debug.LogError(StringDecoder.biow("pi0tT25XeEF1dGhDb2RlLS0tLQ=="));
 
         // Assumes the login panel is registered; the cast result is not null-checked.
-        LoginModule lm = PanelRegistry.GetInstance().GetPanel(TextDecoder.bipn("um9naW5Nb2R1bGU=")) as LoginModule;
-        lm.WxLogin(data);
+        LoginModule loginModule = PanelRegistry.GetInstance().GetPanel(TextDecoder.bipn("um9naW5Nb2R1bGU=")) as LoginModule;
+        loginModule.WxLogin(data);
     }
     [DoNotRename]
     public void OnWxAuthFail(string data)

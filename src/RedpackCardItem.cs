@@ -48,11 +48,11 @@ public class RedpackCardItem : ListItem
         NetManager.GetInstance().RequestTexture(fuKaItem.url, LoadImage);
     }
 
-    void LoadImage(object text)
+    void LoadImage(object texture)
     {
         // The loaded object is cast straight to Texture2D, so the callback must always deliver a
         // texture.
-        Texture2D pic = (Texture2D)text;
+        Texture2D pic = (Texture2D)texture;
         cardImage.texture = pic;
     }
 

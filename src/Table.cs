@@ -69,15 +69,15 @@ public class Table : MonoBehaviour
     public void showFood(SeatType direction, int id)
     {
         // id is passed as a level, so the food card shows the item of that level.
-        var _target = MainManager.DataMgr.GetItemByLevel(id);
+        var foodCfg = MainManager.DataMgr.GetItemByLevel(id);
         switch (direction)
         {
             case SeatType.Left:
-                imgFoodLeft.sprite = MainManager.ResourcesMgr.IconAtlas.GetSprite(_target.sprite_name);
+                imgFoodLeft.sprite = MainManager.ResourcesMgr.IconAtlas.GetSprite(foodCfg.sprite_name);
                 imgFoodLeft.gameObject.SetActive(true);
                 break;
             case SeatType.Right:
-                imgFoodRight.sprite = MainManager.ResourcesMgr.IconAtlas.GetSprite(_target.sprite_name);
+                imgFoodRight.sprite = MainManager.ResourcesMgr.IconAtlas.GetSprite(foodCfg.sprite_name);
                 imgFoodRight.gameObject.SetActive(true);
                 break;
         }
@@ -110,15 +110,15 @@ public class Table : MonoBehaviour
                 leftSeatIndex = index;
                 leftSeatData = attribute;
                 isShowAwardLeft = true;
-                var _text = awardLeft.transform.GetChild<Text>(StringDecoder.biay("Bnh0QXdhcmROdW0="));
-                _text.text = leftSeatData.awardGold.ToString();
+                var leftAwardText = awardLeft.transform.GetChild<Text>(StringDecoder.biay("Bnh0QXdhcmROdW0="));
+                leftAwardText.text = leftSeatData.awardGold.ToString();
                 break;
             case SeatType.Right:
                 rightSeatIndex = index;
                 rightSeatData = attribute;
                 isShowAwardRight = true;
-                var _text2 = awardRight.transform.GetChild<Text>(StringDecoder.biay("Bnh0QXdhcmROdW0="));
-                _text2.text = rightSeatData.awardGold.ToString();
+                var rightAwardText = awardRight.transform.GetChild<Text>(StringDecoder.biay("Bnh0QXdhcmROdW0="));
+                rightAwardText.text = rightSeatData.awardGold.ToString();
                 break;
         }
         // The button does not become visible here directly; checkAward decides whether it may be
@@ -206,7 +206,7 @@ public class Table : MonoBehaviour
     public event Action<int, int> ClickEvent = (i, j) => { };
 
     // 更新显示
-    public void UpdateDisplay(int isGuide)
+    public void UpdateDisplay(int stage)
     {
         // Any other value keeps these paths empty, so the loads below return null and the images
         // lose their sprites.
@@ -214,7 +214,7 @@ public class Table : MonoBehaviour
         var _table = "";
 
         // 背景改变
-        switch (isGuide)
+        switch (stage)
         {
             case 1:
                 _seat = StringDecoder.biaz("omZmZWN0U2NlbmUvVGV4dHVyZS9LQ19iZzFfemh1b19kZW5nemk=");

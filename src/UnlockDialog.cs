@@ -90,9 +90,9 @@ public class UnlockDialog : BasePanel
 
     private void ShowInfo()
     {
-        int tiemOut = MainManager.DataMgr.GetUnlockID();
+        int unlockId = MainManager.DataMgr.GetUnlockID();
         // The config returned for the unlocked id is used without a null check.
-        FoodCfg foodCfg = LocalData.Shared.getFoodCfg(tiemOut);
+        FoodCfg foodCfg = LocalData.Shared.getFoodCfg(unlockId);
         lblLevel.text = "LV." + foodCfg.level + MainManager.DataMgr.GetName(foodCfg.name);
         this.imgIcon.sprite = MainManager.ResourcesMgr.IconAtlas.GetSprite(foodCfg.sprite_name);
         this.lblGold.text = "恭喜获得" + Utils.GetShowNum(gold, 3) + "金币";

@@ -37,25 +37,25 @@ public class UpdatePanel : PanelBase
         }else
         {
             this.laterButton.gameObject.SetActive(true);
-            string timel = UnityEngine.PlayerPrefs.GetString(StringDecoder.bivd("YmFzdFNob3dWZXJVcFRpbWU="), "");
-            var strs = timel.Split(StringDecoder.bivd("UQ=="));
-            bool isShow = false;
-            if (strs!=null && strs.Length==2 && versionInfo.param1== strs[0])
+            string lastShown = UnityEngine.PlayerPrefs.GetString(StringDecoder.bivd("YmFzdFNob3dWZXJVcFRpbWU="), "");
+            var parts = lastShown.Split(StringDecoder.bivd("UQ=="));
+            bool shownToday = false;
+            if (parts!=null && parts.Length==2 && versionInfo.param1== parts[0])
             {
-                if (Redpack.GameConfig.GetUnixTimestamp()/60/60/24 == int.Parse(strs[1]))
+                if (Redpack.GameConfig.GetUnixTimestamp()/60/60/24 == int.Parse(parts[1]))
                 {
-                    isShow = true;
+                    shownToday = true;
                 }
             }
-            if (isShow)
+            if (shownToday)
             {
                 CloseAndLogin();
                 return;
             }
             else
             {
-                timel = versionInfo.param1 +StringDecoder.bivd( "UQ==") + (Redpack.GameConfig.GetUnixTimestamp()/60/60/24).ToString();
-                UnityEngine.PlayerPrefs.SetString(StringDecoder.bivd("YmFzdFNob3dWZXJVcFRpbWU="), timel);
+                lastShown = versionInfo.param1 +StringDecoder.bivd( "UQ==") + (Redpack.GameConfig.GetUnixTimestamp()/60/60/24).ToString();
+                UnityEngine.PlayerPrefs.SetString(StringDecoder.bivd("YmFzdFNob3dWZXJVcFRpbWU="), lastShown);
             }
         }
         Redpack.ModuleBootstrap.BindClickAction(laterButton, CloseAndLogin, Redpack.ButtonSound.off);

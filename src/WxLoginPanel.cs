@@ -20,9 +20,9 @@ public class WxLoginPanel : PanelBase
     public override void OnOpen()
     {
         base.OnOpen();
-        loginButton.onClick.AddListener(exitHun);
+        loginButton.onClick.AddListener(OnLoginClick);
         ModuleBootstrap.BindClick(loginButton, ButtonSound.click);
-        cancelButton.onClick.AddListener(OnDispose);
+        cancelButton.onClick.AddListener(OnCancelClick);
         ModuleBootstrap.BindClick(cancelButton, ButtonSound.click);
     }
 
@@ -41,13 +41,13 @@ public class WxLoginPanel : PanelBase
     /// <summary>
     /// 通过登入按钮执行登入操作
     /// </summary>
-    void exitHun()
+    void OnLoginClick()
     {
         // The panel stays open after login starts; it closes only through the cancel button.
         PlatformBridge.GetInstance().WxLogin(StringDecoder.Decode16("q2FyYmVjdWU="));
     }
 
-    private void OnDispose()
+    private void OnCancelClick()
     {
         RedPackUiManager.GetInstance().ClosePanel(this);
     }

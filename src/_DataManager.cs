@@ -116,19 +116,19 @@ public class DataManager : BaseManager
 
         if (ResourcesManager.ExistsPersistentFile(StringDecoder.DecodeSavePath("1GFibGUvTG9jYWxTdG9yYWdlLmpzb24=")))
         {
-            TLocalStorage tmp = ResourcesManager.ReadPersistentFile<TLocalStorage>(StringDecoder.DecodeSavePath("1GFibGUvTG9jYWxTdG9yYWdlLmpzb24="), true);
-            if (tmp != null)
+            TLocalStorage savedStorage = ResourcesManager.ReadPersistentFile<TLocalStorage>(StringDecoder.DecodeSavePath("1GFibGUvTG9jYWxTdG9yYWdlLmpzb24="), true);
+            if (savedStorage != null)
             {
                 // Any version difference, higher or lower, replaces the player's save with the
                 // bundled default.
-                if (tmp.version != localTable.version)
+                if (savedStorage.version != localTable.version)
                 {
                     res = ResourcesManager.ExtractResource(StringDecoder.DecodeSavePath("1GFibGUvTG9jYWxTdG9yYWdlLmpzb24="));
                     localCacheData = localTable;
                 }
                 else
                 {
-                    localCacheData = tmp;
+                    localCacheData = savedStorage;
                 }
             }
             else
@@ -218,16 +218,16 @@ public class DataManager : BaseManager
     /// <summary>
     /// 获取食物配置。
     /// </summary>
-    /// <param name="LV"></param>
+    /// <param name="level"></param>
     /// <returns></returns>
-    public FoodCfg GetItemByLevel(int LV)
+    public FoodCfg GetItemByLevel(int level)
     {
         ArrayList list = LocalData.Shared.GetList(StringDecoder.DecodeFoodCfgKey("jG9vZENmZw=="));
         FoodCfg foodCfg;
         foreach (TableData item in list)
         {
             foodCfg = item as FoodCfg;
-            if(foodCfg.level == LV)
+            if(foodCfg.level == level)
             {
                 return foodCfg;
             }
@@ -249,10 +249,10 @@ public class DataManager : BaseManager
     /// <summary>
     /// Returns the cn text, or an empty string when there is no config row.
     /// </summary>
-    public String GetName(int LV)
+    public String GetName(int id)
     {
         LanguageCfg languageCfg;
-        languageCfg = LocalData.Shared.getLanguageCfg(LV);
+        languageCfg = LocalData.Shared.getLanguageCfg(id);
         if (languageCfg != null)
         {
             return languageCfg.cn;

@@ -82,7 +82,7 @@ namespace Redpack
                 if (ad_list[index] != null)
                 {
                     // 新建数据
-                    AdRecord bd = new AdRecord
+                    AdRecord adRecord = new AdRecord
                     {
                         Sign = ad_list[index].sign,
                         RefreshTime = ad_list[index].refresh_time,
@@ -91,14 +91,14 @@ namespace Redpack
 
                     // Several entries of the same type are appended in order, so index 0 is the
                     // first configured slot of that type.
-                    if (records.TryGetValue(ad_list[index].type, out var readyAdSig))
+                    if (records.TryGetValue(ad_list[index].type, out var typeRecords))
                     {
-                        readyAdSig.Add(bd);
+                        typeRecords.Add(adRecord);
                     }
                     else
                     {
-                        readyAdSig = new List<AdRecord> { bd };
-                        records.Add(ad_list[index].type, readyAdSig);
+                        typeRecords = new List<AdRecord> { adRecord };
+                        records.Add(ad_list[index].type, typeRecords);
                     }
 
                     // The sign of this type is persisted so LoadSavedRequest can preload it on a

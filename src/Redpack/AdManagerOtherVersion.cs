@@ -125,7 +125,7 @@ namespace Redpack
             {
                 // Needs a type 0 entry in the config; the indexer throws KeyNotFoundException
                 // otherwise.
-                List<ADTime> list = adConfigs[0];
+                List<ADTime> list = adConfigs[DefineADs.Feed];
                 if (list != null)
                 {
                     for (int i = 0; i < list.Count; i++)
@@ -183,7 +183,7 @@ namespace Redpack
                 if (ad.ADType == EnumAd.RewardedVideo)
                 {
                     // Needs a type 1 entry; the indexer throws otherwise.
-                    List<ADTime> list = adConfigs[1];
+                    List<ADTime> list = adConfigs[DefineADs.Reward];
                     if (list != null)
                     {
                         for (int i = 0; i < list.Count; i++)
@@ -236,7 +236,7 @@ namespace Redpack
         /// </summary>
         public bool ShowDouble()
         {
-            string codeId = this.GetADcode(1)?.codeId;
+            string codeId = this.GetADcode(DefineADs.Reward)?.codeId;
             if (string.IsNullOrEmpty(codeId))
             {
                 Debug.Log("---------广告为空--------");
@@ -260,7 +260,7 @@ namespace Redpack
         {
             // Callers first confirm through GetADcode(1) that type 1 exists, so this lookup does
             // not throw for them.
-            List<ADTime> list = adConfigs[1];
+            List<ADTime> list = adConfigs[DefineADs.Reward];
             if (list != null)
             {
                 for (int i = 0; i < list.Count; i++)
@@ -295,7 +295,7 @@ namespace Redpack
         public void PreLoadRewardAd()
         {
             // Uses the first type 1 code, since index 1 maps to list position 0.
-            ADInfo adInfo = new ADInfo(1);
+            ADInfo adInfo = new ADInfo(DefineADs.Reward);
             adInfo.ADType = EnumAd.RewardedVideo;
             adInfo.value = RedpackSystem.UserInfo.id.ToString();
             adInfo.Callback = (id) =>
@@ -316,7 +316,7 @@ namespace Redpack
         public void ShowRewardAd(Action<bool> RewardCallback)
         {
             string codeId =
-            this.GetADcode(1)?.codeId;
+            this.GetADcode(DefineADs.Reward)?.codeId;
 
             if (string.IsNullOrEmpty(codeId))
             {
@@ -356,7 +356,7 @@ namespace Redpack
         public void ShowRewardLoading(Action<bool> RewardCallback)
         {
             ViewManager.Instance.OpenUI(UIType.UI_RewardAdWait);
-            ADInfo adInfo = new ADInfo(1);
+            ADInfo adInfo = new ADInfo(DefineADs.Reward);
             adInfo.ADType = EnumAd.RewardedVideo;
             adInfo.value = RedpackSystem.UserInfo.id.ToString();
             adInfo.Callback = (id) =>
@@ -421,7 +421,7 @@ namespace Redpack
             ViewManager.Instance.OpenUI(UIType.UI_IntersAd);
             // Cleared again only by the failure or close callbacks.
             isShowIntersAD = true;
-            ADInfo adInfo = new ADInfo(2);
+            ADInfo adInfo = new ADInfo(DefineADs.Insert);
             adInfo.SizeType = EnumADSize.Interstitial600_900;
             adInfo.viewSize = new Vector2(width, height);
             adInfo.Callback = (code) =>
@@ -449,7 +449,7 @@ namespace Redpack
             notification.Send();
             // Reloads without a callback, so the new interstitial is only cached and replaces the
             // registered entry.
-            ADInfo adInfo = new ADInfo(2);
+            ADInfo adInfo = new ADInfo(DefineADs.Insert);
             adInfo.SizeType = EnumADSize.Interstitial600_900;
             adInfo.viewSize = new Vector2(600, 900);
             LoadAD(adInfo);

@@ -219,10 +219,9 @@ namespace Redpack
             // are, so a space, which encodes to "+", is kept as a space.
             StringBuilder builder = new StringBuilder();
             //将str中所有的char进行unicode编辑,泽编辑后中文将不会出现乱码
-            string s = str;
 
 
-            foreach (char c in s)
+            foreach (char c in str)
             {
                 if (HttpUtility.UrlEncode(c.ToString()).Length > 1)
                 {

@@ -9,23 +9,23 @@ namespace Redpack
     {
        
         public Action<object> onResult;
-        public void RequestFoodStreet(Action<object> a)
+        public void RequestFoodStreet(Action<object> callback)
         {
-            onResult = a;
+            onResult = callback;
 
             NetManager.GetInstance().Post(cqg.bivh("k3JpZW5kL2RlbGljaW91c1N0cmVldA=="), new Dictionary<string, string>() { }, OnResponse, false);
         }
 
-        void OnResponse(object a)
+        void OnResponse(object reply)
         {
-            string bvalue = a.ToString();
-            Debug.LogError(cqg.bivi("03Nvbjo=") + bvalue);
-            var bdatas = JsonConvert.DeserializeObject<FoodStreetData>(bvalue);
-            string jsonStr = JsonConvert.SerializeObject(bdatas, Formatting.Indented);
+            string json = reply.ToString();
+            Debug.LogError(cqg.bivi("03Nvbjo=") + json);
+            var data = JsonConvert.DeserializeObject<FoodStreetData>(json);
+            string jsonStr = JsonConvert.SerializeObject(data, Formatting.Indented);
             Debug.LogError(cqg.bivi("329vZFN0cmVldERhdGE6") + jsonStr);
-            if (bdatas != null&&bdatas.code==0)
+            if (data != null&&data.code==0)
             {
-                onResult?.Invoke(bdatas.result);
+                onResult?.Invoke(data.result);
             }
         }
     }

@@ -31,7 +31,7 @@ namespace Redpack
         /// Textures are kept for the life of the manager, keyed by URL.
         /// </summary>
         Dictionary<string, Texture2D> TextureDics = new Dictionary<string, Texture2D>();
-        Coroutine crtt;
+        Coroutine netStateCoroutine;
         //网络状态,没有网络为0，1已连接
         int netState = 1;
 
@@ -121,7 +121,7 @@ namespace Redpack
             if (netState == 1)
             {
                 netState = 0;
-                crtt = StartCoroutine(showNetState(url));
+                netStateCoroutine = StartCoroutine(showNetState(url));
             }
             HttpRequest request = null;
             if (!requestDics.TryGetValue(url, out request))
@@ -175,7 +175,7 @@ namespace Redpack
                         netState = 1;
                         if (monoBehaviour)
                         {
-                            monoBehaviour.StopCoroutine(crtt);
+                            monoBehaviour.StopCoroutine(netStateCoroutine);
                         }
                         HttpRequest request = null;
                         if (requestDics.TryGetValue(url, out request))
@@ -212,7 +212,7 @@ namespace Redpack
                         netState = 1;
                         if (monoBehaviour)
                         {
-                            monoBehaviour.StopCoroutine(crtt);
+                            monoBehaviour.StopCoroutine(netStateCoroutine);
                         }
                         Texture2D result = texDl.texture;
                         HttpRequest request = null;
@@ -291,7 +291,7 @@ namespace Redpack
                     netState = 1;
                     if (monoBehaviour)
                     {
-                        monoBehaviour.StopCoroutine(crtt);
+                        monoBehaviour.StopCoroutine(netStateCoroutine);
                     }
                     return true;
                 }

@@ -120,7 +120,7 @@ namespace Redpack
                 {
                     prefabPath = UIPrefabDic[type];
                 }
-                GameObject gameObj = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>(prefabPath));
+                GameObject gameObj = GameObject.Instantiate(Resources.Load<GameObject>(prefabPath));
                 RectTransform rt = gameObj.GetComponent<RectTransform>();
                 // Parented last under uiRoot so it draws above earlier siblings. Zero offsets make
                 // it fill the parent when its anchors stretch.
@@ -210,8 +210,8 @@ namespace Redpack
         {
             if (GetInstance().panelStack.Count > 0)
             {
-                int count = GetInstance().panelStack.Count - 1;
-                GetInstance().panelStack[count].Close2();
+                int topIndex = GetInstance().panelStack.Count - 1;
+                GetInstance().panelStack[topIndex].Close2();
             }
         }
 
@@ -237,7 +237,7 @@ namespace Redpack
             }
             if (uimsg == null)
             {
-                GameObject gameObj = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("UIPrefab/UI_Message"));
+                GameObject gameObj = GameObject.Instantiate(Resources.Load<GameObject>("UIPrefab/UI_Message"));
                 RectTransform rt = gameObj.GetComponent<RectTransform>();
                 rt.SetParent(uiMessagesRoot);
                 rt.SetAsLastSibling();

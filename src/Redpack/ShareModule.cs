@@ -33,9 +33,9 @@ namespace Redpack
         {
             string json = text.ToString(); //请求到的JSON数据
             Debug.LogError(TextDecoder.biwi("QHNvbjo=") + json);
-            ShareData data = (ShareData)JsonConvert.DeserializeObject<ShareData>(json); //JSON格式转换成ShareData类
-            var json2 = JsonConvert.SerializeObject(data, Formatting.Indented);
-            Debug.LogError(TextDecoder.biwi("WWhhcmVEYXRhOg==") + json2);
+            ShareData data = JsonConvert.DeserializeObject<ShareData>(json); //JSON格式转换成ShareData类
+            var dataJson = JsonConvert.SerializeObject(data, Formatting.Indented);
+            Debug.LogError(TextDecoder.biwi("WWhhcmVEYXRhOg==") + dataJson);
             if (data != null && data.code == 0)
             {
                 ResultCallback?.Invoke(data.result);
@@ -62,7 +62,7 @@ namespace Redpack
         {
             string json = text.ToString(); //请求到的JSON数据
             Debug.LogError(TextDecoder.biwk("wGhhcmVTQyBqc29uOg==") + json);
-            InvitationUserData data = (InvitationUserData)JsonConvert.DeserializeObject<InvitationUserData>(json); //JSON格式转换成InvitationUserData类
+            InvitationUserData data = JsonConvert.DeserializeObject<InvitationUserData>(json); //JSON格式转换成InvitationUserData类
             if (data != null && data.code == 0)
             {
                 MainManager.DataMgr.GetLocalStorage().isBindingSuccessful = true;//邀请码绑定成功
@@ -104,13 +104,13 @@ namespace Redpack
                     ShareImages.Clear();
                     for (int i = 0; i < infoJson.Count; i++)
                     {
-                        var httpData = new ShareImageInfo();
-                        httpData.img = ((object)infoJson[i][TextDecoder.biwm("h21n")]).ToString();
-                        httpData.content = ((object)infoJson[i][TextDecoder.biwm("jW9udGVudA==")]).ToString();
-                        httpData.update_time = ((object)infoJson[i][TextDecoder.biwm("m3BkYXRlX3RpbWU=")]).ToString();
+                        var imageInfo = new ShareImageInfo();
+                        imageInfo.img = ((object)infoJson[i][TextDecoder.biwm("h21n")]).ToString();
+                        imageInfo.content = ((object)infoJson[i][TextDecoder.biwm("jW9udGVudA==")]).ToString();
+                        imageInfo.update_time = ((object)infoJson[i][TextDecoder.biwm("m3BkYXRlX3RpbWU=")]).ToString();
                         // The list is filled anew on each reply, and the caller receives that same
                         // list instance.
-                        ShareImages.Add(httpData);
+                        ShareImages.Add(imageInfo);
 
                     }
                     if (ShareImages != null)

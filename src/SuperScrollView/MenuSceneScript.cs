@@ -14,10 +14,10 @@ namespace SuperScrollView
         /// Passed to SceneManager.LoadScene, so it must name a scene included in the build.
         /// </summary>
         public string mSceneName;
-        public SceneNameInfo(string a, string b)
+        public SceneNameInfo(string name, string sceneName)
         {
-            mName = a;
-            mSceneName = b;
+            mName = name;
+            mSceneName = sceneName;
         }
     }
 

@@ -87,16 +87,16 @@ public static class GameServerApp
 
     static void Chunk(Stream s, string type, byte[] data)
     {
-        byte[] td = [.. Encoding.ASCII.GetBytes(type), .. data];
+        byte[] typeAndData = [.. Encoding.ASCII.GetBytes(type), .. data];
         s.Write(BigEndian(data.Length));
-        s.Write(td);
-        uint c = 0xFFFFFFFF;
-        foreach (byte b in td)
+        s.Write(typeAndData);
+        uint crc = 0xFFFFFFFF;
+        foreach (byte b in typeAndData)
         {
-            c ^= b;
-            for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1;
+            crc ^= b;
+            for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
         }
-        s.Write(BigEndian((int)~c));
+        s.Write(BigEndian((int)~crc));
     }
 
     static byte[] BigEndian(int v) => [(byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v];

@@ -8,7 +8,7 @@ namespace GameServer;
 public class ServerState
 {
     readonly string baseUrl;
-    readonly JObject s;   // the whole state: user, config, version, draw, fuka, sign, share, kebab, stats, linkup, day
+    readonly JObject state;   // the whole state: user, config, version, draw, fuka, sign, share, kebab, stats, linkup, day
     readonly Dictionary<string, Func<Dictionary<string, string>, JObject>> routes = new();
     readonly object gate = new();
 
@@ -17,12 +17,12 @@ public class ServerState
     // Scratch-card prizes in turn: type (2 = red packet), gold_type (0 cash/gold, else copper), gold, game_gold.
     static readonly int[][] CardPrizes = { new[] { 0, 0, 200, 0 }, new[] { 1, 1, 0, 500 }, new[] { 2, 0, 0, 0 } };
 
-    public string Version => (string)s["version"]["param1"];
+    public string Version => (string)state["version"]["param1"];
 
     public ServerState(string baseUrl, string version)
     {
         this.baseUrl = baseUrl;
-        s = JObject.FromObject(new
+        state = JObject.FromObject(new
         {
             user = new
             {
@@ -64,8 +64,8 @@ public class ServerState
         lock (gate)
         {
             if (!string.IsNullOrWhiteSpace(json))
-                s.Merge(JObject.Parse(json), new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
-            return s.ToString(Formatting.None);
+                state.Merge(JObject.Parse(json), new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
+            return state.ToString(Formatting.None);
         }
     }
 
@@ -77,7 +77,7 @@ public class ServerState
         {
             NewDay();
             // A request with a session token other than the one the last login issued: log in again (code 200).
-            if (form.TryGetValue("GW9rZW4=", out var token) && token != (string)s["token"] && !Open.Contains(path))
+            if (form.TryGetValue("GW9rZW4=", out var token) && token != (string)state["token"] && !Open.Contains(path))
                 return Fail(200, "session expired").ToString(Formatting.None);
             return handler(form).ToString(Formatting.None);
         }
@@ -86,7 +86,7 @@ public class ServerState
     // Paths answered without a session: the version check and the login.
     static readonly HashSet<string> Open = new() { "gnBlbi9nZXRWZXJzaW9u", "jm9tbW9uL2xvZ2lu" };
 
-    JObject User => (JObject)s["user"];
+    JObject User => (JObject)state["user"];
     static int Now => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
     static JObject Ok(object result) => new JObject { ["code"] = 0, ["msg"] = "ok", ["result"] = result == null ? JValue.CreateNull() : JToken.FromObject(result) };
     static JObject Fail(int code, string msg) => new JObject { ["code"] = code, ["msg"] = msg, ["result"] = JValue.CreateNull() };
@@ -101,15 +101,15 @@ public class ServerState
     void NewDay()
     {
         string today = DateTime.Now.ToString("yyyy-MM-dd");
-        if ((string)s["day"] == today) return;
-        s["day"] = today;
+        if ((string)state["day"] == today) return;
+        state["day"] = today;
         User["today_gold_double_count"] = 0;
         User["today_coin_double_count"] = 0;
         User["remaining_challenge_times"] = 3;
-        User["remaining_look_times"] = (int)s["config"]["lianlian"]["look_times"];
-        s["draw"]["be_left"] = s["draw"]["daily"];
-        foreach (var box in s["draw"]["prize_draw_box"]) box["is_receive"] = 0;
-        s["kebab"]["claimed"] = 0;
+        User["remaining_look_times"] = (int)state["config"]["lianlian"]["look_times"];
+        state["draw"]["be_left"] = state["draw"]["daily"];
+        foreach (var box in state["draw"]["prize_draw_box"]) box["is_receive"] = 0;
+        state["kebab"]["claimed"] = 0;
     }
 
     JObject UserInfo()
@@ -121,10 +121,10 @@ public class ServerState
     void Routes()
     {
         // version and login
-        On(f => Ok(s["version"]), "gnBlbi9nZXRWZXJzaW9u");
+        On(f => Ok(state["version"]), "gnBlbi9nZXRWZXJzaW9u");
         // a disabled account (user.status 0) is refused with the server's message
         On(f => (int)User["status"] == 0 ? Fail(4001, "account disabled")
-            : Ok(new { token = s["token"], user_info = UserInfo(), config = s["config"], version = s["version"] }), "jm9tbW9uL2xvZ2lu");
+            : Ok(new { token = state["token"], user_info = UserInfo(), config = state["config"], version = state["version"] }), "jm9tbW9uL2xvZ2lu");
         On(f =>
         {
             User["wx_bound"] = 1;
@@ -141,7 +141,7 @@ public class ServerState
         On(f =>
         {
             string type = new[] { "VXlwZQ==", "cnlwZQ==", "3XlwZQ==", "rXlwZQ==", "type" }.Select(k => f.GetValueOrDefault(k)).FirstOrDefault(v => v != null) ?? "";
-            var views = s["stats"]["video_views"];
+            var views = state["stats"]["video_views"];
             views[type] = ((int?)views[type] ?? 0) + 1;
             if (type == "102") AddInt(User, "today_coin_double_count", 1);   // the hourly-coin video (CoinDialog)
             return Ok(new { type, count = views[type] });
@@ -153,7 +153,7 @@ public class ServerState
             if ((int)User["receive_new_user_gold"] == 1) return Fail(3010, "new-user red packet already received");
             User["receive_new_user_gold"] = 1;
             User["last_receive_bouns"] = Now;
-            int gold = (int)s["config"]["new_user_gold"];
+            int gold = (int)state["config"]["new_user_gold"];
             AddInt(User, "gold", gold);
             return Ok(new { gold });
         }, "mHNlci9uZXdVc2VyUmVjZWl2ZQ==");
@@ -161,7 +161,7 @@ public class ServerState
         // kebab claim: type 0 plain, 1 double, 2 triple; a daily upper bound
         On(f =>
         {
-            var k = s["kebab"];
+            var k = state["kebab"];
             if ((int)k["claimed"] >= (int)k["upper"]) return Fail(4022, "no more kebab rewards today");
             int type = Num(f, "type"), gold = Num(f, "gold"), got = gold * (type + 1);
             AddInt(k, "claimed", 1);
@@ -174,7 +174,7 @@ public class ServerState
         On(f => Ok(DrawData()), "vXJpemVkcmF3L2dldFByaXpl");
         On(f =>
         {
-            var d = s["draw"];
+            var d = state["draw"];
             if ((int)d["be_left"] <= 0) return Fail(3010, "no draws left today");
             int[] p = DrawPrizes[Used() % DrawPrizes.Length];
             int mul = Num(f, "mode") == 1 ? 2 : 1, gold = p[2] * mul, game_gold = p[3] * mul;
@@ -188,7 +188,7 @@ public class ServerState
         On(f =>
         {
             int count = Num(f, "count");
-            var box = s["draw"]["prize_draw_box"].FirstOrDefault(b => (int)b["count"] == count);
+            var box = state["draw"]["prize_draw_box"].FirstOrDefault(b => (int)b["count"] == count);
             if (box == null) return Fail(3100, "no such box");
             if (Used() < count) return Fail(3200, "box not unlocked yet");
             if ((int)box["is_receive"] == 1) return Fail(3200, "box already opened");
@@ -201,7 +201,7 @@ public class ServerState
         On(f => Ok(CardData()), "i3VrYS9nZXREYXRh");
         On(f =>
         {
-            var fk = s["fuka"];
+            var fk = state["fuka"];
             int id = Num(f, "id");
             var card = fk["cards"].FirstOrDefault(c => (int)c["id"] == id);
             if (card == null) return Fail(3100, "no such card");
@@ -219,13 +219,13 @@ public class ServerState
         }, "i3VrYS9yZWNlaXZl");
 
         // sharing: texts, images (read through JObject under the literal keys), invitation binding
-        On(f => Ok(s["share"]["texts"]), "dWhhcmUvc2hhcmU=");
+        On(f => Ok(state["share"]["texts"]), "dWhhcmUvc2hhcmU=");
         On(f =>
         {
             var result = new JObject
             {
-                ["i25jcnlwdF9jb2Rl"] = s["share"]["code"],
-                ["nWhhcmVfaW1nX2xpc3Q="] = new JArray(s["share"]["images"].Select(i => new JObject
+                ["i25jcnlwdF9jb2Rl"] = state["share"]["code"],
+                ["nWhhcmVfaW1nX2xpc3Q="] = new JArray(state["share"]["images"].Select(i => new JObject
                 {
                     ["h21n"] = i["img"], ["jW9udGVudA=="] = i["content"], ["m3BkYXRlX3RpbWU="] = i["update_time"],
                 })),
@@ -235,10 +235,10 @@ public class ServerState
         On(f =>
         {
             string code = f.GetValueOrDefault("qmhhcmVfc3Ry") ?? "";
-            if (code == "" || code == (string)s["share"]["code"]) return Fail(4022, "invalid invitation code");
-            if ((string)s["share"]["inviter"] != "") return Fail(3200, "invitation already bound");
-            s["share"]["inviter"] = "Player" + code;
-            return Ok(s["share"]["inviter"]);
+            if (code == "" || code == (string)state["share"]["code"]) return Fail(4022, "invalid invitation code");
+            if ((string)state["share"]["inviter"] != "") return Fail(3200, "invitation already bound");
+            state["share"]["inviter"] = "Player" + code;
+            return Ok(state["share"]["inviter"]);
         }, "n3JpZW5kL2ludml0YXRpb25Vc2Vy");
 
         // dividend data and notifications
@@ -251,16 +251,16 @@ public class ServerState
                 bonus_crab = new[] { "Player20002", "Player30003" }.Select(n => new { nickname = n, day_reward = (0.05 * level).ToString("0.00"), avatar = baseUrl + "img/" + n + ".png" }),
             });
         }, "user/bonusCrab");
-        On(f => Ok(s["notices"].Select(n => new { name = (string)n })), "Open/notice");
+        On(f => Ok(state["notices"].Select(n => new { name = (string)n })), "Open/notice");
 
         // sign-in: list, daily claim (2001 when already signed today), video gold within the daily limit
-        On(f => Ok(new { list = s["sign"]["list"], continuity_sign = User["continuity_sign"], last_sign_in = User["last_sign_in"] }), "nmlnbi9saXN0");
+        On(f => Ok(new { list = state["sign"]["list"], continuity_sign = User["continuity_sign"], last_sign_in = User["last_sign_in"] }), "nmlnbi9saXN0");
         On(f =>
         {
             if (DateTimeOffset.FromUnixTimeSeconds((int)User["last_sign_in"]).LocalDateTime.Date == DateTime.Today)
                 return Fail(2001, "already signed today");
             int day = (int)User["continuity_sign"] % 7 + 1;
-            var award = s["sign"]["list"][day - 1];
+            var award = state["sign"]["list"][day - 1];
             User["continuity_sign"] = day;
             User["last_sign_in"] = Now;
             AddInt(User, "gold", (int)award["gold"]);
@@ -269,7 +269,7 @@ public class ServerState
         }, "nmlnbi9yZWNlaXZl");
         On(f =>
         {
-            if ((int)User["today_gold_double_count"] >= (int)s["config"]["limit"]["gold_video_count"]) return Fail(4033, "video gold used up today");
+            if ((int)User["today_gold_double_count"] >= (int)state["config"]["limit"]["gold_video_count"]) return Fail(4033, "video gold used up today");
             int gold = 100 * Math.Max(1, (int)User["continuity_sign"]);
             AddInt(User, "today_gold_double_count", 1);
             AddInt(User, "gold", gold);
@@ -290,7 +290,7 @@ public class ServerState
         }, "Often/setOffLine");
 
         // food street
-        On(f => Ok(new { level = User["user_game"]["level"], currency = User["user_game"]["currency"], online_time = User["online_time"], inviter = s["share"]["inviter"] }),
+        On(f => Ok(new { level = User["user_game"]["level"], currency = User["user_game"]["currency"], online_time = User["online_time"], inviter = state["share"]["inviter"] }),
             "k3JpZW5kL2RlbGljaW91c1N0cmVldA==");
 
         // card-pair game: reward from the base64 game data, more attempts by video
@@ -301,7 +301,7 @@ public class ServerState
             int pairs = games.Sum(g => ((string)g["layout"] ?? "").Split("Tg==", StringSplitOptions.RemoveEmptyEntries)
                 .Sum(e => int.TryParse(e.Split("PA==").Last(), out var n) ? n : 0));
             float game_gold = pairs * 10;
-            s["linkup"] = games;
+            state["linkup"] = games;
             AddInt(User, "remaining_challenge_times", -1);
             Add(User["user_game"], "currency", game_gold);
             return Ok(new { game_gold, remaining_times = User["remaining_challenge_times"] });
@@ -315,12 +315,12 @@ public class ServerState
         }, "+mlhbmxpYW4vbG9va1ZpZGVv");
     }
 
-    int Used() => (int)s["draw"]["daily"] - (int)s["draw"]["be_left"];
+    int Used() => (int)state["draw"]["daily"] - (int)state["draw"]["be_left"];
 
     // The wheel state: chances left, the prize the next draw gives, the four boxes.
     JObject DrawData()
     {
-        var d = s["draw"];
+        var d = state["draw"];
         int[] p = DrawPrizes[Used() % DrawPrizes.Length];
         return new JObject
         {
@@ -332,7 +332,7 @@ public class ServerState
     // The card list, refilled to total_conut at the start of each refresh_interval-hour slot; cards share three designs.
     JObject CardData()
     {
-        var fk = s["fuka"];
+        var fk = state["fuka"];
         int interval = Math.Max(1, (int)fk["refresh_interval"]);
         string slot = DateTime.Today.ToString("yyyy-MM-dd") + "/" + DateTime.Now.Hour / interval;
         if ((string)fk["slot"] != slot)

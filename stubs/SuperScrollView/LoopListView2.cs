@@ -69,8 +69,7 @@ namespace SuperScrollView
             Transform content = scrollRect != null && scrollRect.content != null ? scrollRect.content : transform;
             GameObject go = Instantiate(prefab, content);
             go.SetActive(true);
-            LoopListViewItem2 item = go.GetComponent<LoopListViewItem2>();
-            return item;
+            return go.GetComponent<LoopListViewItem2>();
         }
 
         public void MovePanelToItemIndex(int itemIndex, float offset)

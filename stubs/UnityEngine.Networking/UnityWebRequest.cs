@@ -107,20 +107,20 @@ namespace UnityEngine.Networking
                 }
                 else
                 {
-                    using var token = CancellationTokenSource.CreateLinkedTokenSource(cancel.Token);
-                    if (timeout > 0) token.CancelAfter(timeout * 1000);
+                    using var linked = CancellationTokenSource.CreateLinkedTokenSource(cancel.Token);
+                    if (timeout > 0) linked.CancelAfter(timeout * 1000);
                     using var message = new HttpRequestMessage(new HttpMethod(method), url);
                     if (body != null)
                     {
                         message.Content = new ByteArrayContent(body);
                         message.Content.Headers.ContentType = MediaTypeHeaderValue.Parse(contentType);
                     }
-                    using var response = await Client.SendAsync(message, HttpCompletionOption.ResponseHeadersRead, token.Token);
+                    using var response = await Client.SendAsync(message, HttpCompletionOption.ResponseHeadersRead, linked.Token);
                     expectedBytes = response.Content.Headers.ContentLength ?? 0;
-                    using var stream = await response.Content.ReadAsStreamAsync(token.Token);
+                    using var stream = await response.Content.ReadAsStreamAsync(linked.Token);
                     using var buffer = new MemoryStream();
                     var chunk = new byte[81920];
-                    for (int n; (n = await stream.ReadAsync(chunk, token.Token)) > 0; Interlocked.Add(ref receivedBytes, n))
+                    for (int n; (n = await stream.ReadAsync(chunk, linked.Token)) > 0; Interlocked.Add(ref receivedBytes, n))
                         buffer.Write(chunk, 0, n);
                     received = buffer.ToArray();
                     responseCode = (long)response.StatusCode;

@@ -33,9 +33,9 @@ public sealed class GameObject : Object
     public void SetActive(bool value)
     {
         if (active == value || destroyed) return;
-        bool was = activeInHierarchy;
+        bool wasActive = activeInHierarchy;
         active = value;
-        Engine.Changed(this, was);
+        Engine.Changed(this, wasActive);
     }
 
     public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Resources: assets under <program dir>/Resources; a prefab is a JSON view file (DESIGN §4).
+// Stands in for UnityEngine.Resources: assets under <program dir>/Resources; a prefab is a JSON view file.
 using System;
 using System.Collections;
 using System.Collections.Generic;

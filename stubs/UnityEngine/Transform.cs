@@ -36,7 +36,7 @@ public class Transform : Component, IEnumerable
         for (var a = p; a != null; a = a.parentT)
             if (a == this) { Debug.LogError("Cannot make a transform a child of itself"); return; }
         var go = gameObject;
-        bool was = go.activeInHierarchy, inScene = go.InScene;
+        bool wasActive = go.activeInHierarchy, inScene = go.InScene;
         Vector3 wp = position, ws = lossyScale;
         Quaternion wr = rotation;
         if (parentT != null) parentT.children.Remove(this); else Engine.roots.Remove(go);
@@ -50,7 +50,7 @@ public class Transform : Component, IEnumerable
             var ps = p == null ? Vector3.one : p.lossyScale;
             localScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
         }
-        Engine.Changed(go, was);
+        Engine.Changed(go, wasActive);
     }
 
     internal void AttachTo(Transform p) { parentT = p; p.children.Add(this); }

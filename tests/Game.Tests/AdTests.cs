@@ -223,16 +223,16 @@ public class AdTests
         var slot = Ads.GetRecord(AdTypeIds.Primary, 1);
         Assert.Equal("ad6", slot.Sign);
         Device.Clear();
-        Ads.RegisterRequest(new AdRequest(0, 2));
-        Ads.RegisterRequest(new AdRequest(0, 2));   // inside the window: loaded again, old view kept
+        Ads.RegisterRequest(new AdRequest(AdTypeIds.Primary, 2));
+        Ads.RegisterRequest(new AdRequest(AdTypeIds.Primary, 2));   // inside the window: loaded again, old view kept
         Assert.Equal(new[] { "LoadAd(ad6, 0, 0, 0, 1)", "LoadAd(ad6, 0, 0, 0, 1)" }, Device);
         slot.LastUseTime -= 29;   // 29 s after the first load
-        Ads.RegisterRequest(new AdRequest(0, 2));
+        Ads.RegisterRequest(new AdRequest(AdTypeIds.Primary, 2));
         Assert.DoesNotContain("CloseWebView(ad6)", Device);
         slot.LastUseTime -= 1;    // exactly the refresh time: the old view closes, the slot is stamped anew
-        Ads.RegisterRequest(new AdRequest(0, 2));
+        Ads.RegisterRequest(new AdRequest(AdTypeIds.Primary, 2));
         Assert.Equal(new[] { "CloseWebView(ad6)", "LoadAd(ad6, 0, 0, 0, 1)" }, Device.Skip(3));
-        Ads.RegisterRequest(new AdRequest(0, 2));
+        Ads.RegisterRequest(new AdRequest(AdTypeIds.Primary, 2));
         Assert.Equal(5, Device.Count(c => c.StartsWith("LoadAd")));
         Assert.Single(Device, "CloseWebView(ad6)");
     }

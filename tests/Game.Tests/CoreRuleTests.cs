@@ -1,4 +1,4 @@
-// Rules the jobs rest on, in the first commit's core code: server reply codes, one request per URL, form signing, messages.
+// Rules the jobs rest on, in the core code: server reply codes, one request per URL, form signing, messages.
 using System.Text;
 using System.Web;
 using Newtonsoft.Json.Linq;

@@ -4,7 +4,7 @@ using SuperScrollView;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Issue 9: share posters, dividend, sign-in, invitation, account; opened as the main screen would.
+// Share posters, dividend, sign-in, invitation, account; opened as the main screen would.
 public class ShareBonusSignTests
 {
     const string C = "PlatformBridge/Canvas/", R = "pGVkUGFjaw==/Canvas_rp/root_0/", S = C + "SharePanel/", Dcim = "t3NkY2FyZC9EQ0lNL0ltYWdl",

@@ -3,7 +3,7 @@ using Redpack;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The start (issue 4): version check, login, login panel, update, back key, toasts, offline coins, online time.
+// The start: version check, login, login panel, update, back key, toasts, offline coins, online time.
 public class StartTests
 {
     const string Rp = "pGVkUGFjaw==/Canvas_rp/root_0/", Login = Rp + "LoginPanel(Clone)/", Update = Rp + "UpdatePanel(Clone)/";
