@@ -22,7 +22,7 @@ public class AdRewardPanelView : PanelBase
     public override void OnOpen()
     {
         base.OnOpen();
-        closeButton.onClick.AddListener(Close2);
+        closeButton.onClick.AddListener(Close);
         ModuleBootstrap.BindClick(closeButton, ButtonSound.click);
     }
 

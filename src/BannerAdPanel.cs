@@ -61,9 +61,9 @@ public class BannerAdPanel : SignPanelView
         }
     }
 
-    public override void Close2()
+    public override void Close()
     {
-        base.Close2();
+        base.Close();
     }
 
     #endregion

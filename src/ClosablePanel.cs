@@ -20,7 +20,7 @@ public class ClosablePanel : PanelBase
     public override void OnOpen()
     {
         base.OnOpen();
-        closeButton.onClick.AddListener(Close2);
+        closeButton.onClick.AddListener(Close);
     }
     public override void OnLoadData(params object[] args)
     {
@@ -31,10 +31,10 @@ public class ClosablePanel : PanelBase
     public override void OnRelease()
     {
         base.OnRelease();
-        closeButton.onClick.RemoveListener(Close2);
+        closeButton.onClick.RemoveListener(Close);
     }
 
-    public override void Close2()
+    public override void Close()
     {
         RedPackUiManager.GetInstance().ClosePanel(this);
     }

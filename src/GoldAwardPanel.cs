@@ -34,9 +34,9 @@ public class GoldAwardPanel : SignAdView
 
     }
 
-    public override void Close2()
+    public override void Close()
     {
-        base.Close2();
+        base.Close();
     }
 
     #endregion

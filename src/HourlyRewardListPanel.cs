@@ -29,7 +29,7 @@ public class HourlyRewardListPanel : PanelBase
     public override void OnOpen()
     {
         base.OnOpen();
-        ModuleBootstrap.BindClickAction(closeButton, Close2, ButtonSound.off);
+        ModuleBootstrap.BindClickAction(closeButton, Close, ButtonSound.off);
         items = new List<HourlyTimeItem>();
     }
     public override void OnLoadData(params object[] args)
@@ -98,7 +98,7 @@ public class HourlyRewardListPanel : PanelBase
         items.Clear();
     }
 
-    public override void Close2()
+    public override void Close()
     {
         RedPackUiManager.GetInstance().ClosePanel(this);
     }

@@ -92,7 +92,7 @@ public class KebabRewardPanel : SignDoubleGoldView
     /// </summary>
     bool closeRequested;//防止多次点击
 
-    public override void Close2()
+    public override void Close()
     {
         if (closeRequested)
         {
@@ -108,7 +108,7 @@ public class KebabRewardPanel : SignDoubleGoldView
         }, delegate ()
         {
         });
-        base.Close2();
+        base.Close();
     }
 
     #endregion

@@ -21,13 +21,13 @@ public class KjForm : SignDoubleGoldView
     public override void GrantDoubleGold()
     {
         RedPackUiManager.GetInstance().OpenPanel(PanelId.KjFormTwo, fuKaItem, true);
-        base.Close2();
+        base.Close();
     }
 
-    public override void Close2()
+    public override void Close()
     {
         RedPackUiManager.GetInstance().OpenPanel(PanelId.KjFormTwo, fuKaItem, false);
-        base.Close2();
+        base.Close();
     }
 }
 
@@ -55,12 +55,12 @@ public class KjFormThree : SignDoubleGoldView
     public override void GrantDoubleGold()
     {
         RedPackUiManager.GetInstance().OpenPanel(PanelId.KjFormFour, fuKaItem, true);
-        base.Close2();
+        base.Close();
     }
 
-    public override void Close2()
+    public override void Close()
     {
         RedPackUiManager.GetInstance().OpenPanel(PanelId.KjFormFour, fuKaItem, false);
-        base.Close2();
+        base.Close();
     }
 }

@@ -85,7 +85,7 @@ public class LoginPanel : PanelBase
         HideTipButton.onClick.RemoveListener(onBtnGuan);
         LoginOnlyButton.onClick.RemoveListener(onBtnLogin);
         // Home is pushed after listeners are removed, so every close of this panel, by either
-        // button or Close2, leads to the home panel.
+        // button or Close, leads to the home panel.
         MainManager.UIMgr.PushPanel(UIPanelType.Home);
     }
     /// <summary>
@@ -106,7 +106,7 @@ public class LoginPanel : PanelBase
     /// </summary>
     private void onBtnLogin()
     {
-        // The close button, the single login button and Close2 all route here, so the consent
+        // The close button, the single login button and Close all route here, so the consent
         // check also gates simply closing the panel.
         if (isAgreed == false)
         {
@@ -116,7 +116,7 @@ public class LoginPanel : PanelBase
         RedPackUiManager.GetInstance().ClosePanel(this);
     }
 
-    public override void Close2()
+    public override void Close()
     {
         onBtnLogin();
     }

@@ -31,7 +31,7 @@ public class MainForm : PanelBase
     {
         base.OnOpen();
         closeButton.onClick.RemoveAllListeners();
-        ModuleBootstrap.BindClickAction(closeButton, Close2, ButtonSound.off);
+        ModuleBootstrap.BindClickAction(closeButton, Close, ButtonSound.off);
         timeButton.onClick.RemoveAllListeners();
     }
 
@@ -87,7 +87,7 @@ public class MainForm : PanelBase
         timeButton.onClick.RemoveAllListeners();
         if (hourlyPanel.gameObject.activeSelf)
         {
-            hourlyPanel.Close2();
+            hourlyPanel.Close();
         }
     }
 

@@ -71,7 +71,7 @@ public class PanelBase : MonoBehaviour
     /// <summary>
     /// 关闭UI
     /// </summary>
-    public virtual void Close2()
+    public virtual void Close()
     {
         RedPackUiManager.GetInstance().ClosePanel(this);
     }

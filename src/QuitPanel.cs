@@ -260,7 +260,7 @@ public class LuckDrawPanel : PanelBase
             // fire each box twice.
             PrizeBoxButtons[j].onClick.AddListener(() => { OnBoxClick(j); });
         }
-        CloseButton.onClick.AddListener(Close2);
+        CloseButton.onClick.AddListener(Close);
         ModuleBootstrap.BindClick(CloseButton, ButtonSound.off);
         WheelTransform.transform.localEulerAngles = Vector3.zero;
     }
@@ -549,7 +549,7 @@ public class LuckDrawPanel : PanelBase
         feedAd.CloseAd();
     }
 
-    public override void Close2()
+    public override void Close()
     {
         AudioManager.Instance.StopMusic();
         RedPackUiManager.GetInstance().ClosePanel(this);
@@ -575,7 +575,7 @@ public class LuckDrawPanel : PanelBase
 }
 
 /// <summary>
-/// Gold doubling popup. Whichever way it closes, Close2 asks for the base draw at most once per
+/// Gold doubling popup. Whichever way it closes, Close asks for the base draw at most once per
 /// open.
 /// </summary>
 public class GoldDoubleTipPanel : SignDoubleGoldView
@@ -598,20 +598,20 @@ public class GoldDoubleTipPanel : SignDoubleGoldView
         if (ModuleBootstrap.CurrentUser.today_gold_double_count >= ModuleBootstrap.Config.limit.gold_video_count || AdManager.GetInstance().IsRewardAvailable() == false)
         {
             RedPackUiManager.GetInstance().OpenPanel(PanelId.DoubleAwardForm, false);
-            base.Close2();
+            base.Close();
         }
     }
 
     public override void GrantDoubleGold()
     {
         RedPackUiManager.GetInstance().OpenPanel(PanelId.DoubleAwardForm, true);
-        base.Close2();
+        base.Close();
     }
 
-    public override void Close2()
+    public override void Close()
     {
-        base.Close2();
-        // drawRequested stops a second StartLuckDraw when Close2 runs more than once.
+        base.Close();
+        // drawRequested stops a second StartLuckDraw when Close runs more than once.
         if (drawRequested == false)
         {
             drawRequested = true;
@@ -656,14 +656,14 @@ public class MoneyRewardPanel : SignDoubleGoldView
     public override void GrantDoubleGold()
     {
         // The video result panel opens with true, and the popup is closed directly instead of
-        // through Close2.
+        // through Close.
         RedPackUiManager.GetInstance().OpenPanel(PanelId.SignDoubleForm, true);
         RedPackUiManager.GetInstance().ClosePanel(this);
     }
 
-    public override void Close2()
+    public override void Close()
     {
-        base.Close2();
+        base.Close();
         if (drawRequested == false)
         {
             drawRequested = true;
@@ -768,7 +768,7 @@ public class SignDoublePanel : SignAdView
         {
             DoubleButton = this.transform.Find(StringDecoder.bisr("s29udGVudC9TaWduUGFuZWwvSW1hZ2VfaGVhZC9CdXR0b25fZG91Ymxl")).GetComponent<Button>();
         }
-        DoubleButton.onClick.AddListener(Close2);
+        DoubleButton.onClick.AddListener(Close);
     }
 
     /// <summary>
@@ -806,9 +806,9 @@ public class SignDoublePanel : SignAdView
         luckDrawPanel.Refresh();
     }
 
-    public override void Close2()
+    public override void Close()
     {
-        base.Close2();
+        base.Close();
     }
 
     /// <summary>
@@ -817,7 +817,7 @@ public class SignDoublePanel : SignAdView
     public override void OnRelease()
     {
         base.OnRelease();
-        DoubleButton.onClick.RemoveListener(Close2);
+        DoubleButton.onClick.RemoveListener(Close);
     }
 }
 
@@ -829,7 +829,7 @@ public class DailyCountdownPanel : PanelBase
     public override void OnOpen()
     {
         base.OnOpen();
-        CloseButton.onClick.AddListener(Close2);
+        CloseButton.onClick.AddListener(Close);
     }
 
     public override void OnLoadData(params object[] args) {
@@ -851,7 +851,7 @@ public class DailyCountdownPanel : PanelBase
     {
         base.OnUpdateData();
     }
-    public override void Close2()
+    public override void Close()
     {
         RedPackUiManager.GetInstance().ClosePanel(this);
     }
@@ -862,6 +862,6 @@ public class DailyCountdownPanel : PanelBase
         // Stops the countdown started in OnLoadData so it no longer writes to the text once the
         // panel is released.
         StopCoroutine(countdownRoutine);
-        CloseButton.onClick.RemoveListener(Close2);
+        CloseButton.onClick.RemoveListener(Close);
     }
 }

@@ -63,9 +63,9 @@ public class RedpackClaimPanel : SignAdView
     /// <summary>
     /// Closing also removes the scratch form underneath and reopens the main form.
     /// </summary>
-    public override void Close2()
+    public override void Close()
     {
-        base.Close2();
+        base.Close();
         RedPackUiManager.GetInstance().ClosePanelById(PanelId.ScratchForm);
         RedPackUiManager.GetInstance().OpenPanel(PanelId.MainForm, Array.Empty<object>());
     }

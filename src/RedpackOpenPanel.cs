@@ -34,7 +34,7 @@ public class RedpackOpenPanel : AdRewardPanelView
         id = (int)args[0];
     }
 
-    public override void Close2()
+    public override void Close()
     {
         // Listeners are dropped first so a second close tap cannot send another reward request
         // while the first is pending.
@@ -42,7 +42,7 @@ public class RedpackOpenPanel : AdRewardPanelView
         // The panel only closes inside the callback, so if no reply arrives it stays open.
         fukaModule.RequestFuKaReward(id, 0, (a) =>
         {
-            base.Close2();
+            base.Close();
             RedPackUiManager.GetInstance().ClosePanelById(PanelId.ScratchForm);
             RedPackUiManager.GetInstance().OpenPanel(PanelId.MainForm, Array.Empty<object>());
         });

@@ -31,8 +31,8 @@ public class RedpackResultPanel : SignAdView
             openButton = transform.Find(StringDecoder.bisr("s29udGVudC9TaWduUGFuZWwvSW1hZ2VfaGVhZC9CdXR0b25fZG91Ymxl")).GetComponent<Button>();
         }
         // Added on every open and removed in OnRelease, so each open and release must stay paired
-        // or Close2 runs more than once per tap.
-        openButton.onClick.AddListener(Close2);
+        // or Close runs more than once per tap.
+        openButton.onClick.AddListener(Close);
     }
 
     public override void OnLoadData(params object[] args)
@@ -72,9 +72,9 @@ public class RedpackResultPanel : SignAdView
         }
     }
 
-    public override void Close2()
+    public override void Close()
     {
-        base.Close2();
+        base.Close();
         // Here the main form opens before the scratch form closes, the reverse of the claim
         // panel's order.
         RedPackUiManager.GetInstance().OpenPanel(PanelId.MainForm, Array.Empty<object>());
@@ -84,7 +84,7 @@ public class RedpackResultPanel : SignAdView
     public override void OnRelease()
     {
         base.OnRelease();
-        openButton.onClick.RemoveListener(Close2);
+        openButton.onClick.RemoveListener(Close);
     }
 
     #endregion

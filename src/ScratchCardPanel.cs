@@ -48,7 +48,7 @@ public class ScratchCardPanel : PanelBase
     public override void OnOpen()
     {
         base.OnOpen();
-        closeButton.onClick.AddListener(Close2);
+        closeButton.onClick.AddListener(Close);
 
         ModuleBootstrap.BindClick(closeButton, ButtonSound.off);
 
@@ -236,7 +236,7 @@ public class ScratchCardPanel : PanelBase
         Debug.Log(StringDecoder.Decode6("cLey57uP5Y+W5ruh5LqG"));
         return -1;
     }
-    public override void Close2()
+    public override void Close()
     {
         // While a reward is pending, closing is refused with a message, unless the app is
         // quitting; in that case the reward request is sent with mode 0 and no callback, and the
@@ -328,7 +328,7 @@ public class ScratchCardPanel : PanelBase
                 RedPackUiManager.GetInstance().OpenPanel(PanelId.KjFormFour, new object[] { fuKaItem, false });
             }
         }
-        // Cleared only after the follow-up panel opens, so Close2 stays blocked during the
+        // Cleared only after the follow-up panel opens, so Close stays blocked during the
         // one-second delay.
         rewardPending = false;
     }

@@ -21,7 +21,7 @@ public class SignAdView : PanelBase
     public override void OnOpen()
     {
         base.OnOpen();
-        closeButton.onClick.AddListener(Close2);
+        closeButton.onClick.AddListener(Close);
         ModuleBootstrap.BindClick(closeButton, ButtonSound.click);
     }
 

@@ -5,7 +5,7 @@ using Redpack;
 
 /// <summary>
 /// Award offer: shows the gold, doubles it after a reward video (GrantDoubleGold) or closes through
-/// closeButton (Close2, where subclasses claim the plain award).
+/// closeButton (Close, where subclasses claim the plain award).
 /// </summary>
 public class SignDoubleGoldView : PanelBase
 {
@@ -25,7 +25,7 @@ public class SignDoubleGoldView : PanelBase
         base.OnOpen();
         doubleButton.onClick.AddListener(OnDoubleClick);
         ModuleBootstrap.BindClick(doubleButton, ButtonSound.click);
-        closeButton.onClick.AddListener(Close2);
+        closeButton.onClick.AddListener(Close);
         ModuleBootstrap.BindClick(closeButton, ButtonSound.off);
         PlayMusic();
     }

@@ -1,5 +1,5 @@
 /// <summary>
-/// Panel closed by its single close button (closeButton -> Close2); base of the banner-ad panel.
+/// Panel closed by its single close button (closeButton -> Close); base of the banner-ad panel.
 /// </summary>
 public class SignPanelView : ClosablePanel
 {

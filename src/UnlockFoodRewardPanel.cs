@@ -14,7 +14,7 @@ public class UnlockFoodRewardPanel : PanelBase
     private Button videoButton;
     int gold;
     public FeedADView adView;
-    public override void Close2()
+    public override void Close()
     {
         Redpack.ModuleBootstrap.CurrentUser.GoldChange(gold);
         MainManager.UIMgr.PushToast(UIPanelType.Toast,StringDecoder.biut("XI635b6X6YeR5biB")+Utils.GetShowNum(gold,3));
@@ -69,8 +69,8 @@ public class UnlockFoodRewardPanel : PanelBase
     }
     private void AddButtonListeners()
     {
-        videoButton.onClick.AddListener(Close2);
-        closeButton.onClick.AddListener(Close2);
+        videoButton.onClick.AddListener(Close);
+        closeButton.onClick.AddListener(Close);
     }
     private void RemoveButtonListeners()
     {

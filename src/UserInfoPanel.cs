@@ -17,7 +17,7 @@ public class UserInfoPanel : PanelBase
         base.OnOpen();
 
 
-        closeButton.onClick.AddListener(Close2);
+        closeButton.onClick.AddListener(Close);
         Redpack.ModuleBootstrap.BindClick(closeButton, Redpack.ButtonSound.click);
         userButton.onClick.AddListener(onBtnUser);
         Redpack.ModuleBootstrap.BindClick(userButton, Redpack.ButtonSound.click);
@@ -58,7 +58,7 @@ public class UserInfoPanel : PanelBase
         adView.CloseAd();
 
     }
-    public override void Close2()
+    public override void Close()
     {
         Redpack.RedPackUiManager.GetInstance().ClosePanel(this);
     }

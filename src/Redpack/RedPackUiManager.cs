@@ -204,14 +204,14 @@ namespace Redpack
 
 
         /// <summary>
-        /// Asks the top view to close itself through Close2. Does nothing when no view is open.
+        /// Asks the top view to close itself through Close. Does nothing when no view is open.
         /// </summary>
         public void CloseTopPanel()
         {
             if (GetInstance().panelStack.Count > 0)
             {
                 int topIndex = GetInstance().panelStack.Count - 1;
-                GetInstance().panelStack[topIndex].Close2();
+                GetInstance().panelStack[topIndex].Close();
             }
         }
 

@@ -133,7 +133,7 @@ public class AdTests
         ui.ClosePanelById(PanelId.RedpackWonForm);
         GameRun.Wait(0.1f);
         Device.Clear();
-        Open(PanelId.LuckDrawForm).Close2();
+        Open(PanelId.LuckDrawForm).Close();
         GameRun.Wait(0.1f);
         Assert.Equal(new[] { "CloseWebView(ad6)" }, Device);
 

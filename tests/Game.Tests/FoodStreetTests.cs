@@ -117,7 +117,7 @@ public class FoodStreetTests
             Assert.Equal(type == 2, Active(R + "KebabRewardPanel(Clone)/doubleButton/pnVwZXJEb3VibGU="));
             GameRun.Tap(R + "KebabRewardPanel(Clone)/" + button, 1);
             Assert.Null(ui.GetOpenPanel(PanelId.KebabRewardForm));
-            if (button == "closeButton") ui.UI_Dictionnary[PanelId.KebabRewardForm].Close2();   // a second close claims nothing
+            if (button == "closeButton") ui.UI_Dictionnary[PanelId.KebabRewardForm].Close();   // a second close claims nothing
             Assert.Equal(gold + got, ModuleBootstrap.CurrentUser.gold);
             Assert.Equal(server + got, ServerGold(game));
             if (button == "doubleButton")

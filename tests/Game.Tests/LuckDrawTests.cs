@@ -213,8 +213,8 @@ public class LuckDrawTests
             int before = (int)State(game)["draw"]["be_left"];
             GameRun.Tap(Wheel + "Draw", 6);
             var offer = RedPackUiManager.GetInstance().GetOpenPanel(id);
-            offer.Close2();   // e.g. the back key's close and the close button
-            offer.Close2();
+            offer.Close();   // e.g. the back key's close and the close button
+            offer.Close();
             GameRun.Wait(0.5f);
             Assert.Equal(before - 1, (int)State(game)["draw"]["be_left"]);
         }
