@@ -12,7 +12,7 @@ namespace Redpack
         /// <summary>
         /// Raised with the news list each time CheckNotification gets a code 0 reply.
         /// </summary>
-        public event Action<List<NotificationResult>> NotificationEvetn;
+        public event Action<List<NotificationResult>> NotificationEvent;
 
         private Action<object> bonusCallback;
 
@@ -30,7 +30,7 @@ namespace Redpack
             NotificationData data = JsonConvert.DeserializeObject<NotificationData>(text.ToString());
             if (data != null && data.code == 0)
             {
-                NotificationEvetn?.Invoke(data.result);
+                NotificationEvent?.Invoke(data.result);
             }
         }
 

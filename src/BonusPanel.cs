@@ -100,12 +100,12 @@ public class BonusPanel : BasePanel
 		});
 		// Subscribed on every enter and removed on exit, so enter and exit must stay paired or
 		// ShowNotification fires more than once.
-		bonusModule.NotificationEvetn += ShowNotification;
+		bonusModule.NotificationEvent += ShowNotification;
 	}
 
 	private void RemoveEvent()
 	{
-		bonusModule.NotificationEvetn -= ShowNotification;
+		bonusModule.NotificationEvent -= ShowNotification;
 	}
 
 	private void Display()

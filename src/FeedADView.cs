@@ -43,12 +43,12 @@ public class FeedADView : MonoBehaviour
     public void HideAd()
     {
         isShow = false;
-        AdManager.GetInstance().UntrackRequest(CodeId);
+        AdManager.GetInstance().HideAd(CodeId);
     }
     
     //关闭广告
     public void CloseAd(){
         isShow = false;
-        AdManager.GetInstance().TrackRequest(CodeId);
+        AdManager.GetInstance().CloseAd(CodeId);
     }
 }

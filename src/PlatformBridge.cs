@@ -219,7 +219,7 @@ public class PlatformBridge : MonoBehaviour
         return msg;
     }
 
-    public void SetUserData(int num, string name)
+    public void ShareWxPicture(int num, string name)
     {
         if (RuntimePlatform.Android == Application.platform)
         {
@@ -283,7 +283,7 @@ public class PlatformBridge : MonoBehaviour
         }
     }
 
-    public void CallNativeWithId(string uid, int num)
+    public void CloseAdView(string uid, int num)
     {
         if (RuntimePlatform.Android == Application.platform)
         {
@@ -295,7 +295,7 @@ public class PlatformBridge : MonoBehaviour
         }
     }
 
-    public void OpenLink(string uid, int num)
+    public void HideAdView(string uid, int num)
     {
         if (RuntimePlatform.Android == Application.platform)
         {

@@ -421,7 +421,7 @@ public class LuckDrawPanel : PanelBase
         {
             // Type 3 shows the interstitial over its backdrop (fb) and asks for the draw at once,
             // without spinning the wheel.
-            AdManager.GetInstance().ShowRewardPanel();
+            AdManager.GetInstance().ShowBubbleAd();
             luckDrawModule.StartLuckDraw(0, OnAdDrawDone);
         }
         else

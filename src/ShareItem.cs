@@ -189,7 +189,7 @@ public class ShareItem : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 		// Only the saved file path and share type are handed to the platform side; it reads the
 		// JPG from disk.
-		PlatformBridge.GetInstance().SetUserData(type, path);
+		PlatformBridge.GetInstance().ShareWxPicture(type, path);
 		yield break;
 	}
 

@@ -18,7 +18,7 @@ namespace Redpack
         #region 属性
 
         /// <summary>
-        /// Set when the bubble panel opens and cleared on ad failure or close; IsVideoShowing
+        /// Set when the bubble panel opens and cleared on ad failure or close; IsBubbleShowing
         /// reports this flag.
         /// </summary>
         private bool isBubbleShowing = false; // 是否有气泡广告
@@ -61,7 +61,7 @@ namespace Redpack
             return instance;
         }
 
-        public bool IsVideoShowing()
+        public bool IsBubbleShowing()
         {
             return isBubbleShowing;
         }
@@ -220,7 +220,7 @@ namespace Redpack
 
                             Debug.LogError(TextDecoder.bikr("fi0tLS0tLS0tLS0tLS0tLS0t5L+h5oGv5rWBIOmHjeaWsOWKoOi9vS0tLS0tLS0tLS0tLS0tLS0tLS0t") + message.Sign);
 
-                            TrackRequest(message.Sign);
+                            CloseAd(message.Sign);
 
                             //刷新时间
                             temAd[i].LastUseTime = currentStamp;
@@ -498,29 +498,29 @@ namespace Redpack
         /// <summary>
         /// 关闭广告
         /// </summary>
-        public void TrackRequest(String sig)
+        public void CloseAd(String sig)
         {
             if (requests.TryGetValue(sig, out var msg))
             {
-                PlatformBridge.GetInstance().CallNativeWithId(sig, (int) msg.Kind);
+                PlatformBridge.GetInstance().CloseAdView(sig, (int) msg.Kind);
             }
         }
 
         /// <summary>
-        /// 点击广告
+        /// 隐藏广告
         /// </summary>
-        public void UntrackRequest(String sig)
+        public void HideAd(String sig)
         {
             if (requests.TryGetValue(sig, out var msg))
             {
-                PlatformBridge.GetInstance().OpenLink(sig, (int) msg.Kind);
+                PlatformBridge.GetInstance().HideAdView(sig, (int) msg.Kind);
             }
         }
 
         /// <summary>
         /// 展示气泡广告
         /// </summary>
-        public void ShowRewardPanel()
+        public void ShowBubbleAd()
         {
             int imgWidth = 600, imgHeight = 900;
             var unit = PlatformBridge.GetInstance().CanvasScale;

@@ -95,7 +95,7 @@ namespace Redpack
             }
 
             // The signature field is added after hashing and is not part of its own input.
-            formData.AddField(TextDecoder.bila("DHBpU2lnbg=="), ApiSecurity.Md5Hex(str));
+            formData.AddField(TextDecoder.bila("DHBpU2lnbg=="), ApiSecurity.HmacMd5Hex(str));
             
 
             return formData;

@@ -15,10 +15,10 @@ namespace Redpack
         public static string hmacKey = TextDecoder.bipk("dEjCDqooQDCraQlxJylqA631BAQUScABdcaUYuJaf0q=");
         
         /// <summary>
-        /// Despite the name, this is a keyed HMAC-MD5 with hmacKey, not a plain MD5; it returns a
-        /// 32-character lowercase hex string.
+        /// A keyed HMAC-MD5 with hmacKey, not a plain MD5; it returns a 32-character lowercase hex
+        /// string.
         /// </summary>
-        public static string Md5Hex(string text){
+        public static string HmacMd5Hex(string text){
             try{
                 var md5String = Encoding.UTF8.GetBytes(hmacKey);
                 HMAC md5 = new HMACMD5(md5String);

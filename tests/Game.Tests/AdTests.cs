@@ -87,15 +87,15 @@ public class AdTests
         var closed = new List<Notification>();
         MessageDispacher.Instance.AddNotification(10009, closed.Add);
         Device.Clear();
-        Ads.ShowRewardPanel();
+        Ads.ShowBubbleAd();
         Assert.NotNull(Open(PanelId.AutoCloseForm));
-        Assert.True(Ads.IsVideoShowing());
+        Assert.True(Ads.IsBubbleShowing());
         GameRun.Wait(0.2f);
         Assert.Equal(new[] { "LoadAd(ad2, 3, 600000, 900000, 1)", "ShowAd(ad2, 3, 0, 240, 510, 600000, 900000)",
             "LoadAd(ad2, 3, 600000, 900000, 1)" }, Device);
         Assert.Single(closed);
         Assert.Null(Open(PanelId.AutoCloseForm));
-        Assert.False(Ads.IsVideoShowing());
+        Assert.False(Ads.IsBubbleShowing());
 
         // The device reports a failed show: the backdrop closes the same way.
         RedPackUiManager.GetInstance().OpenPanel(PanelId.AutoCloseForm);

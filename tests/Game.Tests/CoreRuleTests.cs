@@ -82,9 +82,9 @@ public class CoreRuleTests
             Assert.Contains(form, f => long.TryParse(f.Value, out var t) && Math.Abs(t - DateTimeOffset.UtcNow.ToUnixTimeSeconds()) < 5);
 
             // The signature comes last, over the other fields' encoded values in key order (List.Sort's default order).
-            // At run time Md5Hex's hex format is a hidden literal, so every signature reads alike: this checks its place.
+            // At run time HmacMd5Hex's hex format is a hidden literal, so every signature reads alike: this checks its place.
             var signed = form.Take(form.Count - 1).OrderBy(f => f.Key, StringComparer.CurrentCulture);
-            Assert.Equal(ApiSecurity.Md5Hex(string.Concat(signed.Select(f => FormBuilder.EncodeUrlChars(f.Value)))), form[^1].Value);
+            Assert.Equal(ApiSecurity.HmacMd5Hex(string.Concat(signed.Select(f => FormBuilder.EncodeUrlChars(f.Value)))), form[^1].Value);
         }
         finally { GameConfig.id = saved; }
     }
