@@ -22,10 +22,10 @@ class CoinDao
         return t.coin;
     }
 
-    public void Update(double res)
+    public void Update(double balance)
     {
         TLocalStorage t = MainManager.DataMgr.GetLocalStorage();
-        t.coin = res;
+        t.coin = balance;
         MainManager.DataMgr.SetLocalStorage(t);
     }
 }

@@ -68,8 +68,8 @@ public class CoinDialog : BasePanel
         // The shown limit and remainder come from the server config, as the check on a click does;
         // e.g. a limit of 15 with 4 used today shows 11.
         int limit = ModuleBootstrap.Config.limit.coin_video_count;
-        int leftC = limit - ModuleBootstrap.CurrentUser.today_coin_double_count;
-        leftCount.text = "每日限领" + limit + "次剩余<color=#DF2A17>" + leftC + "</color>次";
+        int remaining = limit - ModuleBootstrap.CurrentUser.today_coin_double_count;
+        leftCount.text = "每日限领" + limit + "次剩余<color=#DF2A17>" + remaining + "</color>次";
 
     }
 

@@ -53,12 +53,12 @@ public class EventManager : BaseManager
             _msgDic.Add(msg_type, new List<Action<MyEventType, System.Object>>());
         }
 
-        List<Action<MyEventType, System.Object>> _list = _msgDic[msg_type];
-        if (_list.Contains(action))
+        List<Action<MyEventType, System.Object>> handlers = _msgDic[msg_type];
+        if (handlers.Contains(action))
         {
             return;
         }
-        _list.Add(action);
+        handlers.Add(action);
     }
 
     /// <summary>

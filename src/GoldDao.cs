@@ -37,10 +37,10 @@ class GoldDao
         return t.gold;
     }
 
-    private void Update(double res)
+    private void Update(double balance)
     {
         TLocalStorage t = MainManager.DataMgr.GetLocalStorage();
-        t.gold = res;
+        t.gold = balance;
         MainManager.DataMgr.SetLocalStorage(t);
 
         ChangeEvent.Invoke();

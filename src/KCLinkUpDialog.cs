@@ -272,7 +272,7 @@ public class KCLinkUpDialog : BasePanel
             FCTypeIdPool.Add(random[i]);
         }
         // Shuffling after the pairs are added scatters the two copies of each id across the grid.
-        GetRandomNum(ref FCTypeIdPool);
+        Shuffle(ref FCTypeIdPool);
         // The loop reads FCTypeIdPool by card index. The pool holds exactly 2 × pairsNumber ids,
         // which equals the level value, so the enabled card count must never exceed the level
         // value.
@@ -614,7 +614,7 @@ public class KCLinkUpDialog : BasePanel
     #region 随即生成FC类型
 
     //洗牌：生成一个介于 0~cards.Count 之间的随机数，然后交换这两个数的值，仍作为索引
-    private List<int> GetRandomNum(ref List<int> cards)
+    private List<int> Shuffle(ref List<int> cards)
     {
         for (int i = 0; i < cards.Count; i++)
         {
@@ -639,7 +639,7 @@ public class KCLinkUpDialog : BasePanel
             allints.Add(i);
         }
 
-        GetRandomNum(ref allints);
+        Shuffle(ref allints);
 
         List<int> results = new List<int>();
         for (int i = 0; i < need; i++)

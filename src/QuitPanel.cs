@@ -270,12 +270,12 @@ public class LuckDrawPanel : PanelBase
         base.OnRefresh();
         // The feed ad is requested on every refresh; its callback may arrive after the panel has
         // left the top of the stack.
-        AdRequest param_ = new AdRequest(0, 2);
-        param_.Placement = AdPosition.Award20002;
-        param_.Size = new Vector2(655, 490);
-        param_.count = 2;
-        param_.Callback = OnFeedAdLoaded;
-        AdManager.GetInstance().RegisterRequest(param_);
+        AdRequest request = new AdRequest(0, 2);
+        request.Placement = AdPosition.Award20002;
+        request.Size = new Vector2(655, 490);
+        request.count = 2;
+        request.Callback = OnFeedAdLoaded;
+        AdManager.GetInstance().RegisterRequest(request);
     }
 
     private void OnFeedAdLoaded(string adId)
@@ -442,18 +442,18 @@ public class LuckDrawPanel : PanelBase
         // Six full turns plus the target, so the wheel always ends at targetAngle modulo 360.
         float endAngle = 360 * 6 + targetAngle;
         float elapsed = 0;
-        float deltaTime = 0;
-        float velocity = 0;
+        float speed = 0;
+        float progress = 0;
         float acceleration = 1f;
         while (true)
         {
             elapsed += UnityEngine.Time.deltaTime;
-            deltaTime += (acceleration * UnityEngine.Time.deltaTime);
-            velocity += (deltaTime * UnityEngine.Time.deltaTime);
-            // velocity grows from a speed that rises for one spinDuration, holds for half, then
-            // falls; velocity/6 is the Lerp fraction, and Lerp clamps it to 1 so the wheel stops
+            speed += (acceleration * UnityEngine.Time.deltaTime);
+            progress += (speed * UnityEngine.Time.deltaTime);
+            // progress grows from a speed that rises for one spinDuration, holds for half, then
+            // falls; progress/6 is the Lerp fraction, and Lerp clamps it to 1 so the wheel stops
             // at endAngle.
-            float t = Mathf.Lerp(startAngle, endAngle, velocity / 6);
+            float t = Mathf.Lerp(startAngle, endAngle, progress / 6);
             WheelTransform.transform.localEulerAngles = new Vector3(0, 0, t);
             if (elapsed < 1 * spinDuration)
             {
@@ -835,16 +835,16 @@ public class DailyCountdownPanel : PanelBase
     public override void OnLoadData(params object[] args) {
         base.OnLoadData(args);
         // Local time is used, so the countdown ends at local midnight.
-        DateTime d = DateTime.Now;
-        long t = d.Ticks;
-        DateTime dy = new DateTime(d.Year, d.Month, d.Day, 0, 0, 0);
-        long ty = dy.Ticks;
-        TimeSpan n = new TimeSpan(t - ty);
+        DateTime now = DateTime.Now;
+        long nowTicks = now.Ticks;
+        DateTime midnight = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0);
+        long midnightTicks = midnight.Ticks;
+        TimeSpan sinceMidnight = new TimeSpan(nowTicks - midnightTicks);
         // Seconds left until midnight. At 21:30:00, 77400 seconds have passed, leaving 9000, which
         // shows as hours 2, minutes 30, seconds 0.
-        int int_time = 86400 - (int)n.TotalSeconds;
-        countdownText.text = (int_time / 3600).ToString() + StringDecoder.bist("Kw==") + (int_time % 3600 / 60).ToString() + StringDecoder.bist("Kw==") + (int_time % 60).ToString();
-        countdownRoutine = StartCoroutine(ModuleBootstrap.HourCountdown(int_time, countdownText, null));
+        int secondsLeft = 86400 - (int)sinceMidnight.TotalSeconds;
+        countdownText.text = (secondsLeft / 3600).ToString() + StringDecoder.bist("Kw==") + (secondsLeft % 3600 / 60).ToString() + StringDecoder.bist("Kw==") + (secondsLeft % 60).ToString();
+        countdownRoutine = StartCoroutine(ModuleBootstrap.HourCountdown(secondsLeft, countdownText, null));
     }
 
     public override void OnUpdateData()

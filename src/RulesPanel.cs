@@ -24,8 +24,8 @@ public class RulesPanel : PanelBase
     public override void OnOpen()
     {
         base.OnOpen();
-        closeButton.onClick.AddListener(OnDispose);
-        backButton.onClick.AddListener(OnDispose);
+        closeButton.onClick.AddListener(OnClose);
+        backButton.onClick.AddListener(OnClose);
     }
     public override void OnLoadData(params object[] args)
     {
@@ -37,11 +37,11 @@ public class RulesPanel : PanelBase
     public override void OnRelease()
     {
         base.OnRelease();
-        closeButton.onClick.RemoveListener(OnDispose);
-        backButton.onClick.RemoveListener(OnDispose);
+        closeButton.onClick.RemoveListener(OnClose);
+        backButton.onClick.RemoveListener(OnClose);
     }
 
-    private void OnDispose()
+    private void OnClose()
     {
         RedPackUiManager.GetInstance().ClosePanel(this);
     }

@@ -129,23 +129,23 @@ public class ScratchCardPanel : PanelBase
     private void init()
     {
         // One flag per cell; true means the cell is taken.
-        List<bool> hasC = new List<bool>();
+        List<bool> cellTaken = new List<bool>();
         for (int i = 0; i < cellTransforms.Length; i++)
         {
-            hasC.Add(false);
+            cellTaken.Add(false);
         }
-        int a = setItem(ref hasC);//主题objs
-        int[] ot = new int[1];
+        int prizeCell = setItem(ref cellTaken);//主题objs
+        int[] bonusCells = new int[1];
         // With probability 65, a roll of 66 to 100 (35% of rolls) gives two bonus items, and 1 to
         // 65 gives one.
         if (UnityEngine.Random.Range(1, 101) > probability)
         {
-            ot = new int[2] { 0, 1 };
+            bonusCells = new int[2] { 0, 1 };
         }
-        for (int i = 0; i < ot.Length; i++)
+        for (int i = 0; i < bonusCells.Length; i++)
         {
             // The two placeholder values are overwritten here by real cell indices.
-            ot[i] = setItem(ref hasC);
+            bonusCells[i] = setItem(ref cellTaken);
         }
         // Types 0 and 1 are remapped from gold_type so the prize matches the currency; type 2
         // keeps its value and always shows the red-packet item.
@@ -163,7 +163,7 @@ public class ScratchCardPanel : PanelBase
         }
         if (rewardType == 0)
         {
-            GameObject jin = GameObject.Instantiate(goldPrefab, cellTransforms[a], true); //金币
+            GameObject jin = GameObject.Instantiate(goldPrefab, cellTransforms[prizeCell], true); //金币
             jin.GetComponentInChildren<Text>().text = rewardValue.ToString();
             jin.transform.localPosition = Vector3.zero;
             jin.transform.localScale = Vector3.one;
@@ -171,31 +171,31 @@ public class ScratchCardPanel : PanelBase
         }
         else if (information.type == 2)
         {
-            GameObject b = GameObject.Instantiate(itemPrefab, cellTransforms[a], true); //红包
+            GameObject b = GameObject.Instantiate(itemPrefab, cellTransforms[prizeCell], true); //红包
             b.transform.localPosition = Vector3.zero;
             b.transform.localScale = Vector3.one;
             spawnedItems.Add(b);
         }
         else
         {
-            GameObject jb = GameObject.Instantiate(cashPrefab, cellTransforms[a], true); //金币加红包
+            GameObject jb = GameObject.Instantiate(cashPrefab, cellTransforms[prizeCell], true); //金币加红包
             jb.GetComponentInChildren<Text>().text = rewardValue.ToString();
             jb.transform.localPosition = Vector3.zero;
             jb.transform.localScale = Vector3.one;
             spawnedItems.Add(jb);
         }
-        for (int i = 0; i < ot.Length; i++)
+        for (int i = 0; i < bonusCells.Length; i++)
         {
             // setItem returns -1 when every cell is taken, which would make this index out of
             // range, so there must be at least three cells.
-            GameObject shier = GameObject.Instantiate(bonusPrefab, cellTransforms[ot[i]], true); //白金12铜钱
+            GameObject shier = GameObject.Instantiate(bonusPrefab, cellTransforms[bonusCells[i]], true); //白金12铜钱
             shier.transform.localPosition = Vector3.zero;
             shier.transform.localScale = Vector3.one;
             spawnedItems.Add(shier);
         }
-        for (int i = 0; i < hasC.Count; i++)
+        for (int i = 0; i < cellTaken.Count; i++)
         {
-            if (!hasC[i])
+            if (!cellTaken[i])
             {
                 GameObject rubish = GameObject.Instantiate(emptyPrefabs[UnityEngine.Random.Range(0, emptyPrefabs.Length)], cellTransforms[i], true); //垃圾
                 rubish.transform.localPosition = Vector3.zero;
@@ -220,18 +220,18 @@ public class ScratchCardPanel : PanelBase
     /// marks it and returns it. For example, with 9 cells, a start of 7 and cells 7 and 8 taken, it
     /// returns 0.
     /// </summary>
-    private int setItem(ref List<bool> a)
+    private int setItem(ref List<bool> taken)
     {
-        int one = UnityEngine.Random.Range(0, a.Count);
-        for (int i = 0; i < a.Count; i++)
+        int cell = UnityEngine.Random.Range(0, taken.Count);
+        for (int i = 0; i < taken.Count; i++)
         {
-            if (!a[one])
+            if (!taken[cell])
             {
-                a[one] = true;
-                return one;
+                taken[cell] = true;
+                return cell;
             }
-            one++;
-            one %= a.Count;
+            cell++;
+            cell %= taken.Count;
         }
         Debug.Log(StringDecoder.Decode6("cLey57uP5Y+W5ruh5LqG"));
         return -1;
@@ -297,7 +297,7 @@ public class ScratchCardPanel : PanelBase
     /// 延迟1秒给钱
     /// </summary>
     /// <returns></returns>
-    IEnumerator WaitNowTime()
+    IEnumerator GrantRewardAfterDelay()
     {
         yield return new WaitForSeconds(1);
         if (rewardType == 0)
@@ -336,7 +336,7 @@ public class ScratchCardPanel : PanelBase
     public void OnScratchOver()
     {
         // The handle is kept so OnRelease can stop a pending grant.
-        rewardCoroutine = StartCoroutine(WaitNowTime());
+        rewardCoroutine = StartCoroutine(GrantRewardAfterDelay());
     }
 
     #endregion

@@ -143,8 +143,8 @@ public class SharePanel : BasePanel
             byte[] jpg = www.texture.EncodeToJPG(98);
             // LoadImage replaces the texture's size with the decoded image's size, so 539x953 is
             // only the starting size.
-            Texture2D oldTexture2D = new Texture2D(539, 953);
-            oldTexture2D.LoadImage(jpg);
+            Texture2D imageTexture = new Texture2D(539, 953);
+            imageTexture.LoadImage(jpg);
 
             string tmp = StringDecoder.bigu("nnNkY2FyZC9EQ0lNL0ltYWdl");
             if (!Directory.Exists(tmp))
@@ -154,7 +154,7 @@ public class SharePanel : BasePanel
             // The file name is built from shareIndex, so saving the same carousel position again
             // overwrites the earlier file.
             string path = tmp + StringDecoder.bigu("ng==") + shareIndex + StringDecoder.bigu("n3BuZw==");
-            File.WriteAllBytes(path, oldTexture2D.EncodeToPNG());
+            File.WriteAllBytes(path, imageTexture.EncodeToPNG());
             Debug.Log(StringDecoder.bigu("3W9hZCB0ZXh0dXJlIHN1Y2NlZWQ="));
             // The scan runs after the write so the gallery can pick up the new file.
             PlatformBridge.GetInstance().ScanFile(path, StringDecoder.bigu("VJu+54mH5L+d5a2Y5oiQ5Yqf"));

@@ -22,17 +22,17 @@ public class SpinningPanel : PanelBase
     public override void OnOpen()
     {
         base.OnOpen();
-        closeButton.onClick.AddListener(closeBtn);
+        closeButton.onClick.AddListener(OnCloseClicked);
         closeButton.gameObject.SetActive(false);
-        StartCoroutine(delayClose());
+        StartCoroutine(ShowCloseButtonLater());
     }
-    IEnumerator delayClose()
+    IEnumerator ShowCloseButtonLater()
     {
         yield return new WaitForSeconds(1);
         closeButton.gameObject.SetActive(true);
     }
 
-    void closeBtn()
+    void OnCloseClicked()
     {
         RedPackUiManager.GetInstance().ClosePanel(this);
     }

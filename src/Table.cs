@@ -101,8 +101,8 @@ public class Table : MonoBehaviour
     {
         // The seat side comes from the index parity, so indices 0, 2, 4 are left and 1, 3, 5 are
         // right.
-        var _direction = getDirection(index);
-        switch (_direction)
+        var direction = getDirection(index);
+        switch (direction)
         {
             case SeatType.Left:
                 // The index and data are stored so a later click can report them; a second call
@@ -128,8 +128,8 @@ public class Table : MonoBehaviour
     // 隐藏小费
     public void hideAward(int index)
     {
-        var _direction = getDirection(index);
-        switch (_direction)
+        var direction = getDirection(index);
+        switch (direction)
         {
             case SeatType.Left:
                 awardLeft.gameObject.SetActive(false);

@@ -259,10 +259,10 @@ public class DataManager : BaseManager
         }
         return "";
     }
-    public void setMusic(bool IsMusicOn)
+    public void setMusic(bool isMusicOn)
     {
         TLocalStorage t = GetLocalStorage();
-        t.isMusicOn = IsMusicOn;
+        t.isMusicOn = isMusicOn;
         MainManager.DataMgr.SetLocalStorage(t);
     }
     public bool getMusic()
@@ -396,12 +396,12 @@ public class DataManager : BaseManager
     public void CheckToday()
     {
         TLocalStorage t = GetLocalStorage();
-        String Today = DateTime.Today.ToString(StringDecoder.DecodeTodayLog("S3l5eU1NZGRISA=="));
-        Debug.Log(StringDecoder.DecodeTodayLog("1J+l5om+57yT5a2Y6YeM55qE55m76ZmG5pe26Ze0IA==") + t.today + StringDecoder.DecodeTodayLog("EnRvZGF5IDog") + Today );
-        if (t.today != Today)
+        String today = DateTime.Today.ToString(StringDecoder.DecodeTodayLog("S3l5eU1NZGRISA=="));
+        Debug.Log(StringDecoder.DecodeTodayLog("1J+l5om+57yT5a2Y6YeM55qE55m76ZmG5pe26Ze0IA==") + t.today + StringDecoder.DecodeTodayLog("EnRvZGF5IDog") + today );
+        if (t.today != today)
         {
             Debug.Log(StringDecoder.DecodeTodayLog("1Kyh5pel55m75b2V"));
-            t.today = Today;
+            t.today = today;
             t.isBonusFirstShowToday = true;
             t.isFoodStreetFirstShowToday = true;
             MainManager.DataMgr.SetLocalStorage(t);

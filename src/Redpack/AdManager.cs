@@ -193,19 +193,19 @@ namespace Redpack
             {
                 // Indexing throws KeyNotFoundException if the config held no type 0 entry, so
                 // banner requests need one configured.
-                List<AdRecord> temAd = records[AdTypeIds.Primary];
-                if (temAd != null)
+                List<AdRecord> feedSlots = records[AdTypeIds.Primary];
+                if (feedSlots != null)
                 {
-                    for (int i = 0; i < temAd.Count; i++)
+                    for (int i = 0; i < feedSlots.Count; i++)
                     {
-                        if (temAd[i].Sign.Equals(message.Sign))
+                        if (feedSlots[i].Sign.Equals(message.Sign))
                         {
-                            int laterTimestamp = temAd[i].LastUseTime;
+                            int lastUseTime = feedSlots[i].LastUseTime;
                             // A zero timestamp means this slot was never used in this session, so
                             // the first banner load does not track; it stamps the slot.
-                            if (laterTimestamp == 0)
+                            if (lastUseTime == 0)
                             {
-                                temAd[i].LastUseTime = Utils.GetCurrentTimestampS();
+                                feedSlots[i].LastUseTime = Utils.GetCurrentTimestampS();
                                 break;
                             }
 
@@ -213,7 +213,7 @@ namespace Redpack
                             // Within the slot's refresh window the banner is only re-requested,
                             // without tracking or restamping. Example: used at 1000, refresh 60,
                             // now 1030 gives 30 < 60, so it skips.
-                            if (currentStamp - laterTimestamp < temAd[i].RefreshTime)
+                            if (currentStamp - lastUseTime < feedSlots[i].RefreshTime)
                             {
                                 break;
                             }
@@ -223,7 +223,7 @@ namespace Redpack
                             CloseAd(message.Sign);
 
                             //刷新时间
-                            temAd[i].LastUseTime = currentStamp;
+                            feedSlots[i].LastUseTime = currentStamp;
                             break;
                         }
                     }
@@ -283,20 +283,20 @@ namespace Redpack
                         {
                             if (videoAd[i].Sign.Equals(ad.Sign))
                             {
-                                int laterTimestamp = videoAd[i].LastUseTime;
-                                if (laterTimestamp == 0)
+                                int lastUseTime = videoAd[i].LastUseTime;
+                                if (lastUseTime == 0)
                                 {
                                     // After a restart the in-memory time is zero, so the stored
                                     // timestamp keeps the cooldown across sessions.
-                                    laterTimestamp = PlayerPrefs.GetInt(TextDecoder.biks("fWV3YXJkQWRf") + sig, 0);
+                                    lastUseTime = PlayerPrefs.GetInt(TextDecoder.biks("fWV3YXJkQWRf") + sig, 0);
                                 }
                                 int currentStamp = Utils.GetCurrentTimestampS();
-                                Debug.LogError(videoAd[i].RefreshTime + TextDecoder.biks("L+inhumikSA=") + (currentStamp - laterTimestamp));
-                                if (currentStamp - laterTimestamp < videoAd[i].RefreshTime)
+                                Debug.LogError(videoAd[i].RefreshTime + TextDecoder.biks("L+inhumikSA=") + (currentStamp - lastUseTime));
+                                if (currentStamp - lastUseTime < videoAd[i].RefreshTime)
                                 {
                                     // Seconds left to wait. Example: refresh 120, last use 1000,
                                     // now 1090 gives 30.
-                                    float rewardTime = videoAd[i].RefreshTime - currentStamp + laterTimestamp;
+                                    float rewardTime = videoAd[i].RefreshTime - currentStamp + lastUseTime;
                                     string msg = string.Format(TextDecoder.biks("67iN6IO96aKR57mB6KeC55yL6KeG6aKR77yM6K+35LqOezB956eS5ZCO5YaN6K+V"), rewardTime);
                                     RedPackUiManager.GetInstance().ShowMessage(msg);
                                     // The ad is not shown and the stamp is left unchanged while
@@ -352,7 +352,7 @@ namespace Redpack
             return isVideoLoaded;
         }
 
-        private bool IsInCooldown(String id)
+        private bool IsInCooldown(String sign)
         {
             // Throws if no type 1 slot is configured; a sign not in the list counts as not cooling
             // down.
@@ -362,18 +362,18 @@ namespace Redpack
             {
                 for (int i = 0; i < videoAd.Count; i++)
                 {
-                    if (videoAd[i].Sign.Equals(id))
+                    if (videoAd[i].Sign.Equals(sign))
                     {
-                        int laterTimestamp = videoAd[i].LastUseTime;
-                        if (laterTimestamp == 0)
+                        int lastUseTime = videoAd[i].LastUseTime;
+                        if (lastUseTime == 0)
                         {
-                            laterTimestamp = PlayerPrefs.GetInt(TextDecoder.biks("fWV3YXJkQWRf") + id, 0);
+                            lastUseTime = PlayerPrefs.GetInt(TextDecoder.biks("fWV3YXJkQWRf") + sign, 0);
                         }
                         int currentStamp = Utils.GetCurrentTimestampS();
-                        Debug.LogError(videoAd[i].RefreshTime + TextDecoder.biku("eOinhumikSA=") + (currentStamp - laterTimestamp));
+                        Debug.LogError(videoAd[i].RefreshTime + TextDecoder.biku("eOinhumikSA=") + (currentStamp - lastUseTime));
                         // At or past the refresh time the slot is free; otherwise it is still
                         // cooling down.
-                        if (currentStamp - laterTimestamp >= videoAd[i].RefreshTime)
+                        if (currentStamp - lastUseTime >= videoAd[i].RefreshTime)
                         {
                             break;
                         }

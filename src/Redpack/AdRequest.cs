@@ -32,9 +32,9 @@ namespace Redpack
         /// </summary>
         public AdRequest(int type, int index = 1)
         {
-            var readAd  = AdManager.GetInstance().GetRecord(type, index - 1);
-            if(readAd !=null)
-                Sign = readAd.Sign;
+            var adRecord  = AdManager.GetInstance().GetRecord(type, index - 1);
+            if(adRecord !=null)
+                Sign = adRecord.Sign;
             count = 1;
 
             // Maps ad type ids to kinds; unknown types fall back to the banner kind.

@@ -20,10 +20,10 @@ namespace Redpack
         /// </summary>
         public static string HmacMd5Hex(string text){
             try{
-                var md5String = Encoding.UTF8.GetBytes(hmacKey);
-                HMAC md5 = new HMACMD5(md5String);
+                var keyBytes = Encoding.UTF8.GetBytes(hmacKey);
+                HMAC hmac = new HMACMD5(keyBytes);
                 byte[] bytData = Encoding.UTF8.GetBytes(text);
-                byte[] retVal = md5.ComputeHash(bytData);
+                byte[] retVal = hmac.ComputeHash(bytData);
 
                 StringBuilder sb = new StringBuilder();
                 for (int i = 0; i < retVal.Length; i++){
